@@ -16,7 +16,7 @@ namespace PMSBL.Manager
     /// through BaseParentChildEntity and asks the profiling data manager for the matches of each
     /// criterion.
     /// </summary>
-    public class HybrideCriteriaExpressionElementsManager : BaseParentChildEntity<Entity.HybrideCriteriaExpressionElements>
+    public partial class HybrideCriteriaExpressionElementsManager : BaseParentChildEntity<Entity.HybrideCriteriaExpressionElements>
     {
 
         #region Methods

@@ -360,7 +360,7 @@ namespace PMSBL.Manager
 
         /// <summary>
         /// Same dispatch as HybrideCriteriaExpressionElementsForReportGet, but it calls
-        /// PanelistByCountCriteriaGetForNewBucket. That call takes no market and returns no base
+        /// PanelistByCriteriaGet. That call takes no market and returns no base
         /// count, so TotalPanelistBaseCount is never set here. Any change to the branching or to
         /// which answer value is sent should be mirrored in both methods.
         /// </summary>
@@ -427,7 +427,7 @@ namespace PMSBL.Manager
                                     {
                                         // Fill checks send an empty answer and run without
                                         // consulting the operator list.
-                                        List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToStringSafe(), "");
+                                        List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToStringSafe(), "");
                                         if (iPanelistId != null)
                                             objQueryOutPut.PanelistIds = iPanelistId;
                                         lstQueryOutput.Add(objQueryOutPut);
@@ -443,21 +443,21 @@ namespace PMSBL.Manager
                                             {
                                                 if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
                                                 }
                                                 else if (iQuestionTypeId == (int)QuestionTypeEnum.Place_Holder)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
                                                 }
                                                 else if (iQuestionTypeId == (int)QuestionTypeEnum.Multi_Response)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
@@ -466,7 +466,7 @@ namespace PMSBL.Manager
                                                 {
                                                     // Dropdown, Boolean and Scale send the answer choice
                                                     // ID as text; the other types send the answer text.
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
@@ -484,28 +484,28 @@ namespace PMSBL.Manager
                                             {
                                                 if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
                                                 }
                                                 else if (iQuestionTypeId == (int)QuestionTypeEnum.Place_Holder)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
                                                 }
                                                 else if (iQuestionTypeId == (int)QuestionTypeEnum.Multi_Response)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
                                                 }
                                                 else if (iQuestionTypeId == (int)QuestionTypeEnum.Dropdown || iQuestionTypeId == (int)QuestionTypeEnum.Boolean || iQuestionTypeId == (int)QuestionTypeEnum.Scale)
                                                 {
-                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
+                                                    List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
                                                     if (iPanelistId != null)
                                                         objQueryOutPut.PanelistIds = iPanelistId;
                                                     lstQueryOutput.Add(objQueryOutPut);
@@ -520,7 +520,7 @@ namespace PMSBL.Manager
                         {
                             // Hybrid is the only call that passes the category name; all others
                             // pass an empty string.
-                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strQuestioncategoryText);
+                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strQuestioncategoryText);
                             if (iPanelistId != null)
                                 objQueryOutPut.PanelistIds = iPanelistId;
                             lstQueryOutput.Add(objQueryOutPut);
@@ -533,7 +533,7 @@ namespace PMSBL.Manager
                             lstOprator = _OperatorManager.OperatorGet(list);
                             if (item.OperatorText == "Is filled" || item.OperatorText == "Is not filled")
                             {
-                                List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToStringSafe(), "");
+                                List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToStringSafe(), "");
                                 if (iPanelistId != null)
                                     objQueryOutPut.PanelistIds = iPanelistId;
                                 lstQueryOutput.Add(objQueryOutPut);
@@ -549,21 +549,21 @@ namespace PMSBL.Manager
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
                                         }
                                         else if (iQuestionTypeId == (int)QuestionTypeEnum.Place_Holder)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
                                         }
                                         else if (iQuestionTypeId == (int)QuestionTypeEnum.Multi_Response)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
@@ -572,7 +572,7 @@ namespace PMSBL.Manager
                                         {
                                             // Choice ID rather than answer text, matching the
                                             // report method.
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
@@ -591,28 +591,28 @@ namespace PMSBL.Manager
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
                                         }
                                         else if (iQuestionTypeId == (int)QuestionTypeEnum.Place_Holder)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
                                         }
                                         else if (iQuestionTypeId == (int)QuestionTypeEnum.Multi_Response)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);
                                         }
                                         else if (iQuestionTypeId == (int)QuestionTypeEnum.Dropdown || iQuestionTypeId == (int)QuestionTypeEnum.Boolean || iQuestionTypeId == (int)QuestionTypeEnum.Scale)
                                         {
-                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCountCriteriaGetForNewBucket(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
+                                            List<int> iPanelistId = _PanelistProfilingDataManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToStringSafe(), "");
                                             if (iPanelistId != null)
                                                 objQueryOutPut.PanelistIds = iPanelistId;
                                             lstQueryOutput.Add(objQueryOutPut);

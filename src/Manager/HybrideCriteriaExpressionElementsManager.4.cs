@@ -15,7 +15,7 @@ namespace PMSBL.Manager
     /// element into a QueryOutput row that carries the panelist IDs matching that one criterion.
     /// The base class supplies the Get call used to load the elements.
     /// </summary>
-    public class HybrideCriteriaExpressionElementsManager : BaseParentChildEntity<HybrideCriteriaExpressionElements>
+    public partial class HybrideCriteriaExpressionElementsManager : BaseParentChildEntity<HybrideCriteriaExpressionElements>
     {
         /// <summary>
         /// Returns one QueryOutput per loaded element that reaches a panelist lookup, in the order
@@ -155,7 +155,7 @@ namespace PMSBL.Manager
                                                 // projectId and isAProjectLevelReminder. If it
                                                 // returns null, the ?? keeps whatever PanelistIds a
                                                 // new QueryOutput starts with.
-                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                 // Exactly one Add runs for each element that reaches
                                                 // a lookup. That rule keeps rows and elements
                                                 // matched one to one wherever a row is produced.
@@ -168,7 +168,7 @@ namespace PMSBL.Manager
                                                 // neither flag is "true". It receives the
                                                 // SendOutReminder session value converted with
                                                 // ToIntSafe, together with the operator list.
-                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                 lstTemp.Add(objTemp);
                                             }
                                             else
@@ -200,12 +200,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -218,12 +218,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -236,12 +236,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -254,12 +254,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -288,12 +288,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -306,12 +306,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -324,12 +324,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -342,12 +342,12 @@ namespace PMSBL.Manager
                                                     {
                                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                         {
-                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                         {
-                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                            objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                             lstTemp.Add(objTemp);
                                                         }
                                                         else
@@ -373,12 +373,12 @@ namespace PMSBL.Manager
                                 {
                                     // The operator list is null on purpose in this branch. The
                                     // element's question type plays no part for Hybrid.
-                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                     lstTemp.Add(objTemp);
                                 }
                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                 {
-                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
+                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
                                     lstTemp.Add(objTemp);
                                 }
                                 else
@@ -411,12 +411,12 @@ namespace PMSBL.Manager
                                     // IsReminderPanelistFilter exists.
                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                     {
-                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                     {
-                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else
@@ -439,12 +439,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -457,12 +457,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -475,12 +475,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -496,14 +496,14 @@ namespace PMSBL.Manager
                                                     // The reminder variant receives the choice ID text
                                                     // together with projectId and
                                                     // isAProjectLevelReminder.
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
                                                     // The send-out variant receives the choice ID text
                                                     // and the SendOutReminder session value.
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -529,12 +529,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -547,12 +547,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -565,12 +565,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -583,12 +583,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -652,12 +652,12 @@ namespace PMSBL.Manager
                                                 // lookup.
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -685,12 +685,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -703,12 +703,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -721,12 +721,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -739,12 +739,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -772,12 +772,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -790,12 +790,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -808,12 +808,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -826,12 +826,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -859,12 +859,12 @@ namespace PMSBL.Manager
                                         // Campaign and communique IDs are passed here while
                                         // sampleId is 0, so the reminder lookup sees the
                                         // not-started context.
-                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                     {
-                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else
@@ -897,12 +897,12 @@ namespace PMSBL.Manager
                                     {
                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                         {
-                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                             lstTemp.Add(objTemp);
                                         }
                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                         {
-                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                             lstTemp.Add(objTemp);
                                         }
                                         else
@@ -927,12 +927,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -945,12 +945,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -963,12 +963,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -981,12 +981,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -1012,12 +1012,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -1030,12 +1030,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -1048,12 +1048,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -1066,12 +1066,12 @@ namespace PMSBL.Manager
                                                 {
                                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                     {
-                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                         lstTemp.Add(objTemp);
                                                     }
                                                     else
@@ -1120,12 +1120,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -1153,12 +1153,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -1173,12 +1173,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -1204,12 +1204,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -1224,12 +1224,12 @@ namespace PMSBL.Manager
                                                         {
                                                             if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) : objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                             {
-                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = (Convert.ToInt32(item.QuestionId) == 3 ? objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) : objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator)) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                             else
@@ -1253,12 +1253,12 @@ namespace PMSBL.Manager
                                     // zero IDs.
                                     if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                     {
-                                        objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, null, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                     {
-                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
+                                        objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), null) ?? objTemp.PanelistIds;
                                         lstTemp.Add(objTemp);
                                     }
                                     else
@@ -1285,12 +1285,12 @@ namespace PMSBL.Manager
                                     {
                                         if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                         {
-                                            objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                            objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                             lstTemp.Add(objTemp);
                                         }
                                         else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                         {
-                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                            objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                             lstTemp.Add(objTemp);
                                         }
                                         else
@@ -1312,12 +1312,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -1332,12 +1332,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistListByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerChoiceId.ToString(), item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else

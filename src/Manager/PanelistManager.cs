@@ -8,6 +8,7 @@ using PMSBL.Entity;
 using PMSDAL;
 using PMSLIB;
 using System.MyExtensionMethods;
+using PSWebService = PMSBL.Entity.PSWebService;
 
 namespace PMSBL.Manager
 {

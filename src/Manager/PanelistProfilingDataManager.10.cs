@@ -16,7 +16,7 @@ namespace PMSBL.Manager
     /// registration and profile-save procedures; each public method logs and swallows exceptions,
     /// so callers only see default return values.
     /// </summary>
-    public class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
+    public partial class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
     {
         /// <summary>
         /// This Method is use for Save Panelist profiling Data using the Web API

@@ -104,7 +104,7 @@ namespace PMSBL.Manager
                 }
                 else
                 {
-                    if (categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe())
+                    if (categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe())
                     {
                         queryFilter = new List<KeyValuePair<string, object>>();
                         queryFilter.Add(new KeyValuePair<string, object>("QuestionId", questionId));
@@ -131,7 +131,7 @@ namespace PMSBL.Manager
                             {
                                 QType = "numeric";
                             }
-                            else if (type == 6 && categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe()) //MultiSelectGrid
+                            else if (type == 6 && categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe()) //MultiSelectGrid
                             {
                                 QType = "numeric";
                             }
@@ -212,7 +212,7 @@ namespace PMSBL.Manager
                     }
                     else
                     {
-                        if (opr.ToLower().Equals("not in list".ToLower()) && categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe())
+                        if (opr.ToLower().Equals("not in list".ToLower()) && categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe())
                         {
                             Ans = " not in ( " + Ans + ")";
                         }
@@ -402,7 +402,7 @@ namespace PMSBL.Manager
                 }
                 else
                 {
-                    if (categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe())
+                    if (categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe())
                     {                        
                         queryFilter = new List<KeyValuePair<string, object>>();
                         queryFilter.Add(new KeyValuePair<string, object>("QuestionId", questionId));
@@ -427,7 +427,7 @@ namespace PMSBL.Manager
                             {
                                 QType = "numeric";
                             }
-                            else if (type == 6 && categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe()) //MultiSelectGrid
+                            else if (type == 6 && categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe()) //MultiSelectGrid
                             {
                                 QType = "numeric";
                             }
@@ -510,7 +510,7 @@ namespace PMSBL.Manager
                     }
                     else
                     {
-                        if (opr.ToLower().Equals("not in list".ToLower()) && categoryId.ToStringSafe() == Convert.ToInt32(QuestionCategory.Child).ToStringSafe())
+                        if (opr.ToLower().Equals("not in list".ToLower()) && categoryId.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.Child).ToStringSafe())
                         {
                             Ans = " not in ( " + Ans + ")";
                         }

@@ -12,7 +12,7 @@ using PMSLIB;
 
 namespace PMSBL.Manager
 {
-    public class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
+    public partial class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
     {
         /// <summary>
         /// Cache PanelistList for AdhocEmail function

@@ -22,7 +22,7 @@ namespace PMSBL.Manager
     /// rows beforehand: if the same question and category appear in two runs apart from each other,
     /// they produce two separate expressions.
     /// </summary>
-    public class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
+    public partial class PanelistProfilingDataManager : BaseParentChildEntity<PanelistProfilingData>
     {
         #region "Function"
         /// <summary>

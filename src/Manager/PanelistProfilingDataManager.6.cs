@@ -217,7 +217,7 @@ namespace PMSBL.Manager
                                 {
                                     // External questions are looked up by question id plus
                                     // category id; all other categories use the question id alone.
-                                    if (item.Questioncategory.ToStringSafe() == Convert.ToInt32(QuestionCategory.External).ToStringSafe())
+                                    if (item.Questioncategory.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.External).ToStringSafe())
                                     {
                                         list = new List<KeyValuePair<string, object>>();
                                         list.Add(new KeyValuePair<string, object>("QuestionId", item.QuestionId));
@@ -529,7 +529,7 @@ namespace PMSBL.Manager
                                 }
                                 else
                                 {
-                                    if (item.Questioncategory.ToStringSafe() == Convert.ToInt32(QuestionCategory.External).ToStringSafe())
+                                    if (item.Questioncategory.ToStringSafe() == Convert.ToInt32(PMSLIB.Enumerations.QuestionCategory.External).ToStringSafe())
                                     {
                                         list = new List<KeyValuePair<string, object>>();
                                         list.Add(new KeyValuePair<string, object>("QuestionId", item.QuestionId));

@@ -11,7 +11,7 @@ using PMSLIB;
 
 namespace PMSBL.Manager
 {
-    public class PanelistProfilingDataManager : BaseParentChildEntity<PMSBL.Entity.PanelistProfilingData>
+    public partial class PanelistProfilingDataManager : BaseParentChildEntity<PMSBL.Entity.PanelistProfilingData>
     {
         #region "Draw"
         /// <summary>

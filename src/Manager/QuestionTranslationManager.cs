@@ -42,7 +42,8 @@ namespace PMSBL.Manager
             List<QuestionTranslation> list = new List<QuestionTranslation>();
             KeyValuePair<string, object> questionIdParam = new KeyValuePair<string, object>("@QuestionID", questionID);
 
-            list = Get(questionIdParam, ExcludedEntityFldForGet: "QuestionTranslation");
+            ExcludedFieldsForGet = new string[] { "QtId", "QuestionTranslation" };
+            list = Get(questionIdParam, TableName);
             return list;
 
         }

@@ -164,18 +164,18 @@ namespace PMSBL.Manager
       
                 try
             {
-                PMSLIBCommon.AdminEmail = Common.GetSettingValue("Error_Mail").ToStringSafe();
-                PMSLIBCommon.EnableAutherization = Common.GetSettingValue("EnableAutherization").ToStringSafe();
-                PMSLIBCommon.ShowErrorPage = Common.GetSettingValue("ShowErrorPage").ToStringSafe();
+                PMSLIBCommon.AdminEmail = System.Common.GetSettingValue("Error_Mail").ToStringSafe();
+                PMSLIBCommon.EnableAutherization = System.Common.GetSettingValue("EnableAutherization").ToStringSafe();
+                PMSLIBCommon.ShowErrorPage = System.Common.GetSettingValue("ShowErrorPage").ToStringSafe();
 
-                PMSLIBCommon.PanelStationMailSetting = Common.GetSettingValue("PanelStationMailSetting").ToStringSafe();
-                PMSLIBCommon.TestMailSetting = Common.GetSettingValue("TestMailSetting").ToStringSafe();
+                PMSLIBCommon.PanelStationMailSetting = System.Common.GetSettingValue("PanelStationMailSetting").ToStringSafe();
+                PMSLIBCommon.TestMailSetting = System.Common.GetSettingValue("TestMailSetting").ToStringSafe();
                 // These settings are converted with ToBooleanSafe, while the ones above stay
                 // strings. Changing a setting's stored form needs the matching conversion here.
-                PMSLIBCommon.UseTestMailSetting = Common.GetSettingValue("UseTestMailSetting").ToBooleanSafe();
-                PMSLIBCommon.Localization = Common.GetSettingValue("Localization").ToBooleanSafe();
-                PMSLIBCommon.EnableMarketListCaching = Common.GetSettingValue("EnableMarketListCaching").ToBooleanSafe();
-                PMSLIBCommon.EnableQuestionListCaching = Common.GetSettingValue("EnableQuestionListCaching").ToBooleanSafe();
+                PMSLIBCommon.UseTestMailSetting = System.Common.GetSettingValue("UseTestMailSetting").ToBooleanSafe();
+                PMSLIBCommon.Localization = System.Common.GetSettingValue("Localization").ToBooleanSafe();
+                PMSLIBCommon.EnableMarketListCaching = System.Common.GetSettingValue("EnableMarketListCaching").ToBooleanSafe();
+                PMSLIBCommon.EnableQuestionListCaching = System.Common.GetSettingValue("EnableQuestionListCaching").ToBooleanSafe();
             }
             catch (Exception ex)
             {

@@ -166,7 +166,7 @@ namespace PMSBL.Manager
                     question.IsNonEditable = IsNonEditable;
 
 
-                    if (question.QuestionTypeId == (short)QuestionType.Grid
+                    if (question.QuestionTypeId == (short)PMSLIB.Enumerations.QuestionType.Grid
                         && question.IsGridType.ToBooleanSafe())
                     {
                         QuestionManager objQuestionManager = new QuestionManager();
@@ -311,7 +311,7 @@ namespace PMSBL.Manager
                     }
                     question.Mandatory = Mandatory;
                     question.IsNonEditable = IsNonEditable;
-                    if (question.QuestionTypeId == (short)QuestionType.Grid
+                    if (question.QuestionTypeId == (short)PMSLIB.Enumerations.QuestionType.Grid
                         && question.IsGridType.ToBooleanSafe())
                     {
                         QuestionManager objQuestionManager = new QuestionManager();
@@ -395,7 +395,7 @@ namespace PMSBL.Manager
                         question.MaxDt = MaxDt;
 
                     }
-                    if (question.QuestionTypeId == (short)QuestionType.Grid
+                    if (question.QuestionTypeId == (short)PMSLIB.Enumerations.QuestionType.Grid
                         && question.IsGridType.ToBooleanSafe())
                     {
                         QuestionManager objQuestionManager = new QuestionManager();
@@ -523,7 +523,7 @@ namespace PMSBL.Manager
                             foreach (XQuestion question in lstquestion)
                             {
                                 question.AnswerChoice = tempAnswerChoicelst.Where(an => an.QId == question.ID).ToList();
-                                if (question.QuestionTypeId == (short)QuestionType.Grid
+                                if (question.QuestionTypeId == (short)PMSLIB.Enumerations.QuestionType.Grid
                                     && question.IsGridType.ToBooleanSafe())
                                 {
                                     QuestionManager objQuestionManager = new QuestionManager();
@@ -702,7 +702,7 @@ namespace PMSBL.Manager
                             foreach (XQuestion question in lstquestion)
                             {
                                 question.AnswerChoice = tempAnswerChoicelst.Where(an => an.QId == question.ID).ToList();
-                                if (question.QuestionTypeId == (short)QuestionType.Grid
+                                if (question.QuestionTypeId == (short)PMSLIB.Enumerations.QuestionType.Grid
                                     && question.IsGridType.ToBooleanSafe())
                                 {
                                     QuestionManager objQuestionManager = new QuestionManager();

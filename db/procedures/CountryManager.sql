@@ -1,0 +1,6 @@
+DELIMITER //
+CREATE PROCEDURE CountryGet()
+BEGIN
+    SELECT c.* FROM Country c ORDER BY c.ID;
+END //
+DELIMITER ;

@@ -1,0 +1,12 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A country lookup row.
+    /// </summary>
+    [Serializable]
+    public class Country : BaseEntity
+    {
+    }
+}

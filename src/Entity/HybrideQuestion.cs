@@ -1,0 +1,13 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A hybrid question defined by an expression over other questions.
+    /// </summary>
+    [Serializable]
+    public class HybrideQuestion : BaseEntity
+    {
+        public string ExpressionIdText { get; set; }
+    }
+}

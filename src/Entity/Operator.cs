@@ -1,0 +1,13 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A criteria operator and the question type it applies to.
+    /// </summary>
+    [Serializable]
+    public class Operator : BaseEntity
+    {
+        public int QuestionTypeID { get; set; }
+    }
+}

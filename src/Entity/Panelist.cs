@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A panel member with profiling answers.
+    /// </summary>
+    [Serializable]
+    public class Panelist : BaseEntity
+    {
+        public List<PanelistProfilingData> PanelistProfilingData { get; set; }
+        public string ErrorMessage { get; set; }
+        public string ReasonForUnsubscription { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// Links a panelist to a campaign.
+    /// </summary>
+    [Serializable]
+    public class PanelistCampaign : BaseEntity
+    {
+    }
+}

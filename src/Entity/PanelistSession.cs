@@ -1,0 +1,15 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A panelist's login session.
+    /// </summary>
+    [Serializable]
+    public class PanelistSession : BaseEntity
+    {
+        public string DeviceId { get; set; }
+        public string IP { get; set; }
+        public string PSessionId { get; set; }
+    }
+}

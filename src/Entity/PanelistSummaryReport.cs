@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A panelist's points earned and redeemed.
+    /// </summary>
+    [Serializable]
+    public class PanelistSummaryReport : BaseEntity
+    {
+        public List<Transactiondetails> EarnedHistory { get; set; }
+        public List<Transactiondetails> RedemptionHistory { get; set; }
+    }
+}

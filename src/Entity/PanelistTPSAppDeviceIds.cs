@@ -1,0 +1,12 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A panelist's app device id for notifications.
+    /// </summary>
+    [Serializable]
+    public class PanelistTPSAppDeviceIds : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A question type lookup row.
+    /// </summary>
+    [Serializable]
+    public class QuestionType : BaseEntity
+    {
+    }
+}

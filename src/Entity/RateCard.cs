@@ -1,0 +1,9 @@
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A rate card used in bid costing.
+    /// </summary>
+    public class RateCard : BaseEntity
+    {
+    }
+}

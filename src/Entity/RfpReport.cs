@@ -1,0 +1,9 @@
+namespace PMSBL.Entity
+{
+    /// <summary>
+    /// A report row on RFPs.
+    /// </summary>
+    public class RfpReport : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using PMSBL.Entity;
+
+namespace PMSBL.Manager
+{
+    public class UserManager : BaseParentChildEntity<User>
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PMSDAL;
+
+namespace PMSBL.Tests
+{
+    /// <summary>Rows a test makes for itself, written with plain SQL through the project's SqlHelper.</summary>
+    public static class Db
+    {
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        public static DataTable Query(string sql, params object[] values)
+        {
+            SqlCommand command = new SqlCommand(sql) { CommandType = CommandType.Text };
+            for (int i = 0; i < values.Length; i++)
+            {
+                command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            }
+            return new SqlHelper().GetDataTable(command);
+        }
+
+        public static int Insert(string sql, params object[] values)
+        {
+            return Convert.ToInt32(Query(sql + "; SELECT LAST_INSERT_ID()", values).Rows[0][0]);
+        }
+    }
+}
