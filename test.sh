@@ -7,6 +7,13 @@ if [ -n "${PMS_DB:-}" ]; then
     export PMS_CONNECTION_STRING="Server=127.0.0.1;Port=3306;Database=$PMS_DB;User ID=pms;Password=pms"
 fi
 bash db/start.sh
+# The mail host: a local SMTP server keeping each message as a file in $PMS_MAILDIR.
+export PMS_MAILDIR="${PMS_MAILDIR:-/tmp/pms-mail}"
+if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
+    mkdir -p "$PMS_MAILDIR"
+    (/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$PMS_MAILDIR" >/dev/null 2>&1 &)
+    for _ in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null && break; sleep 0.5; done
+fi
 dotnet build PMS.slnx
 dotnet test tests/PMSBL.Tests.csproj --no-build | tee /tmp/pms-test.log
 sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' /tmp/pms-test.log
