@@ -62,10 +62,6 @@ namespace PMSBL.Manager
 
         }
 
-        /// <summary>
-        /// This always returns false, even when the procedure ran, and any exception is logged and
-        /// swallowed, so the return value cannot tell success from failure.
-        /// </summary>
         public bool PSCatalogDelete(PSCatalog psCatalog)
         {
             bool isDelete = false;
@@ -76,6 +72,7 @@ namespace PMSBL.Manager
                 parameters.Add(new KeyValuePair<string, string>("ID", psCatalog.ID.ToString()));
                 SqlHelper sqlHelper = new SqlHelper();
                 sqlHelper.GetDataTable("dbo.PSCatalogDelete", parameters);
+                isDelete = true;
             }
             catch (Exception ex)
             {

@@ -430,10 +430,6 @@ namespace PMSBL.Manager
             return dt;
         }
 
-        /// <summary>
-        /// Always returns false: TID is never assigned, so the result does not show whether the
-        /// delete ran.
-        /// </summary>
         public bool SweepStakesDelete(SweepStakes sweepStakes)
         {
             bool TID = false;
@@ -444,7 +440,8 @@ namespace PMSBL.Manager
                 // this key.
                 ID.Add(new KeyValuePair<string, string>("ID", sweepStakes.DrawID.ToString()));
                 SqlHelper SqlHelperobj = new SqlHelper();
-                SqlHelperobj.GetDataTable("dbo.DrawDelete", ID);                
+                SqlHelperobj.GetDataTable("dbo.DrawDelete", ID);
+                TID = true;
             }
             catch (Exception ex)
             {
