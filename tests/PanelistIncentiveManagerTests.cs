@@ -43,6 +43,7 @@ namespace PMSBL.Tests
             Assert.DoesNotContain(panelist, Panelists(manager.PanelistIncemtivesToExcelConvert(market.ToString(), "2021-04")));
             Assert.Contains(panelist, Panelists(manager.PanelistIncemtivesToExcelConvert(market.ToString(), Day.AddDays(-1), Day.AddDays(1))));
             Assert.DoesNotContain(panelist, Panelists(manager.PanelistIncemtivesToExcelConvert(market.ToString(), Day.AddDays(1), Day.AddDays(2))));
+            Assert.Contains(panelist, Panelists(manager.PanelistIncemtivesToExcelConvert("", "")));
             Assert.Contains(panelist, Panelists(manager.PanelistIncemtivesToExcelConvert()));
             Assert.Contains(panelist, Panelists(manager.PanelistIncemtivesToExcelConvertDemo()));
         }

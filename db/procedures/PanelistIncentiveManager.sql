@@ -1,10 +1,12 @@
 DELIMITER //
 -- One procedure for the three parameter sets the code sends: (MarkeetID, FromMonth),
--- (MarketID, FromDate, ToDate) and none. FromMonth is 'yyyy-MM' (or a date in that month).
-CREATE PROCEDURE PanelistIncentivesToExcelGet(IN MarkeetID INT, IN FromMonth VARCHAR(20), IN MarketID INT,
+-- (MarketID, FromDate, ToDate) and none. FromMonth is 'yyyy-MM' (or a date in that month);
+-- an empty (or 0) market or month means all.
+CREATE PROCEDURE PanelistIncentivesToExcelGet(IN MarkeetID VARCHAR(20), IN FromMonth VARCHAR(20), IN MarketID VARCHAR(20),
     IN FromDate DATETIME, IN ToDate DATETIME)
 BEGIN
-    DECLARE v_market INT DEFAULT IFNULL(MarketID, MarkeetID);
+    DECLARE v_market VARCHAR(20) DEFAULT NULLIF(NULLIF(IFNULL(MarketID, MarkeetID), ''), '0');
+    SET FromMonth = NULLIF(FromMonth, '');
     SELECT i.ID, i.PanelistId, p.FirstName, p.LastName, p.Email, p.MobileNo, p.MarketID, i.Points,
         c.ItemName, i.TransactionDate
     FROM PanelistIncentive i
@@ -20,8 +22,9 @@ CREATE PROCEDURE PanelistIncentivesToExcelGet_Demo1()
 BEGIN
     CALL PanelistIncentivesToExcelGet(NULL, NULL, NULL, NULL, NULL);
 END //
-CREATE PROCEDURE PanelistOfflineIncentivesToExcelGet(IN MarketID INT, IN FromMonth VARCHAR(20))
+CREATE PROCEDURE PanelistOfflineIncentivesToExcelGet(IN MarketID VARCHAR(20), IN FromMonth VARCHAR(20))
 BEGIN
+    SET MarketID = NULLIF(NULLIF(MarketID, ''), '0'), FromMonth = NULLIF(FromMonth, '');
     SELECT o.ID, o.PanelistID, p.FirstName, p.LastName, p.Email, p.MarketID, o.Points, o.CreatedDate
     FROM PanelistOfflineIncentives o
     LEFT JOIN Panelist p ON p.ID = o.PanelistID
