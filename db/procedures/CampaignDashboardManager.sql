@@ -2,8 +2,10 @@ DELIMITER //
 -- Dates arrive as the caller's DateTime.ToString() text: US/invariant forms (with or without AM/PM) or ISO.
 CREATE PROCEDURE CampaignDashboardGet(IN CampaignId VARCHAR(20), IN StartDate VARCHAR(50), IN EndDate VARCHAR(50))
 BEGIN
-    DECLARE fromDate DATETIME DEFAULT COALESCE(STR_TO_DATE(StartDate, '%m/%d/%Y %h:%i:%s %p'), STR_TO_DATE(StartDate, '%m/%d/%Y %H:%i:%s'), CAST(StartDate AS DATETIME));
-    DECLARE toDate DATETIME DEFAULT COALESCE(STR_TO_DATE(EndDate, '%m/%d/%Y %h:%i:%s %p'), STR_TO_DATE(EndDate, '%m/%d/%Y %H:%i:%s'), CAST(EndDate AS DATETIME));
+    DECLARE fromDate DATETIME DEFAULT CASE WHEN StartDate LIKE '%M' THEN STR_TO_DATE(StartDate, '%m/%d/%Y %h:%i:%s %p')
+        WHEN StartDate LIKE '%/%' THEN STR_TO_DATE(StartDate, '%m/%d/%Y %H:%i:%s') ELSE CAST(StartDate AS DATETIME) END;
+    DECLARE toDate DATETIME DEFAULT CASE WHEN EndDate LIKE '%M' THEN STR_TO_DATE(EndDate, '%m/%d/%Y %h:%i:%s %p')
+        WHEN EndDate LIKE '%/%' THEN STR_TO_DATE(EndDate, '%m/%d/%Y %H:%i:%s') ELSE CAST(EndDate AS DATETIME) END;
     SELECT c.ID AS CampaignId, c.CampaignName, c.MarketId, m.MarketName, c.RecruitmentType, c.CampaignTypeId, NULL AS CampaignType,
         c.VendorId, v.VendorName, c.LeadsRequired, c.Cpa, c.Loi, c.CreatedDate, c.Status,
         s.SOI, s.DOI, s.TOI, s.Screened, s.NoOfClicks, s.UniqueClicks, s.StartedNotCompleted, s.Completed, s.`Terminated`, s.QoutaFull,

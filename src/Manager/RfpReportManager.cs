@@ -23,18 +23,18 @@ namespace PMSBL.Manager
             SqlHelper helper = new SqlHelper();
             DataTable dt = new DataTable();
             dt = helper.GetDataTable(cmd);
+            rfpreportobj = new RfpReport();
             if (dt != null && dt.Rows.Count > 0)
             {
                 // Only the first row is read, so any later rows are ignored.
                 rfpreportobj = ConvertToEntity<PMSBL.Entity.RfpReport>(dt.Rows[0], null);
             }
-            // When no rows come back, the result is the default RfpReport or the one from an
-            // earlier call on this instance.
+            // When no rows come back, the result is an empty RfpReport.
             return rfpreportobj;
         }
 
         /// <summary>
-        /// Field, so one instance keeps the last report between calls.
+        /// The report of the last call.
         /// </summary>
         private RfpReport rfpreportobj = new RfpReport();
 

@@ -1,0 +1,48 @@
+using System;
+using PMSBL.Entity;
+using PMSBL.Manager;
+using Xunit;
+
+namespace PMSBL.Tests
+{
+    public class CampaignDashboardManagerTests
+    {
+        [Fact]
+        public void GetReadsTheCampaignAndCountsItsResponsesInTheDateRange()
+        {
+            int market = Db.Insert("INSERT INTO Market (MarketName) VALUES (@p0)", Db.Unique("Market"));
+            int vendor = Db.Insert("INSERT INTO Vendor (VendorName) VALUES (@p0)", Db.Unique("Vendor"));
+            string name = Db.Unique("Campaign");
+            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName, MarketId, VendorId, LeadsRequired, Cpa, TotalBudget, UTMSource) VALUES (@p0, 1, @p1, 50, 2.5, 100, 'news')", name, vendor);
+            Db.Query("UPDATE Campaign SET MarketId = @p0 WHERE ID = @p1", market % 256, campaign);
+            Db.Insert("INSERT INTO PanelistCampaign (CampaignId, PanelistId, Status, CreatedDate) VALUES (@p0, 1, 'Completed', '2020-05-02'), (@p0, 2, 'Completed', '2020-05-03'), (@p0, 3, 'Terminated', '2020-05-04'), (@p0, 4, 'Completed', '2020-07-01')", campaign);
+
+            CampaignDashboard d = new CampaignDashboardManager().Get(campaign, new DateTime(2020, 5, 1), new DateTime(2020, 5, 31));
+            Assert.Equal(campaign, d.CampaignId);
+            Assert.Equal(name, d.CampaignName);
+            Assert.Equal(vendor, d.VendorId);
+            Assert.Equal(50, d.LeadsRequired);
+            Assert.Equal("news", d.UtmSource);
+            Assert.Equal(3, d.NoOfClicks);
+            Assert.Equal(2, d.Completed);
+            Assert.Equal(1, d.Terminated);
+            Assert.Equal(5m, d.BudgetUtilisationInMoney);
+            Assert.Equal(4, new CampaignDashboardManager().Get(campaign, null, null).NoOfClicks);
+        }
+
+        [Fact]
+        public void GetGivesZeroEmptyAndMinValueForMissingFigures()
+        {
+            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName) VALUES (NULL)");
+
+            CampaignDashboard d = new CampaignDashboardManager().Get(campaign, null, null);
+            Assert.Equal("", d.CampaignName);
+            Assert.Equal("", d.VendorName);
+            Assert.Equal(0, d.VendorId);
+            Assert.Equal(0m, d.Cpa);
+            Assert.Equal(0m, d.CR);
+            Assert.Equal(DateTime.MinValue, d.CreatedDate);
+            Assert.Equal(0, new CampaignDashboardManager().Get(-1, null, null).CampaignId);
+        }
+    }
+}

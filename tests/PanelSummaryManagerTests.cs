@@ -1,0 +1,26 @@
+using System.Linq;
+using PMSBL.Manager;
+using Xunit;
+
+namespace PMSBL.Tests
+{
+    public class PanelSummaryManagerTests
+    {
+        [Fact]
+        public void PanelSummariesCountEachMarketsPanelistsAndProjects()
+        {
+            string market = Db.Unique("Market");
+            int id = Db.Insert("INSERT INTO Market (MarketName) VALUES (@p0)", market);
+            int panelist = Db.Insert("INSERT INTO Panelist (MarketId) VALUES (@p0), (@p0)", id);
+            Db.Insert("INSERT INTO Project (MarketId, IsActive) VALUES (@p0, 1), (@p0, 0)", id);
+            Db.Insert("INSERT INTO PanelistCampaign (PanelistId) VALUES (@p0)", panelist);
+
+            var survey = new PanelSummaryManager().SurveyPanelSummaryGet().Single(s => s.MarketId == id);
+            Assert.Equal(market, survey.Market);
+            Assert.Equal(2, survey.PanelistCount);
+            Assert.Equal(2, survey.NumberOfProject);
+            Assert.Equal(1, survey.NumberOfLiveProject);
+            Assert.NotEmpty(new PanelSummaryManager().PEPanelSummaryGet());
+        }
+    }
+}
