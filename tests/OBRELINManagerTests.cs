@@ -68,5 +68,39 @@ namespace PMSBL.Tests
             Assert.Equal("PID=" + project, EncryptedQueryString.Decrypt(OBRELINManager.GetProjetIdByUniqueId(unique)));
             Assert.Equal("PID=", EncryptedQueryString.Decrypt(OBRELINManager.GetProjetIdByUniqueId("unknown")));
         }
+            [Fact]
+        public void SaveCompleteFeedHandsTheFeedRowsToTheCallersProcedure()
+        {
+            string procedure = Db.Unique("SaveFeed"), client = Db.Unique("Client");
+            Db.Query("CREATE PROCEDURE " + procedure + "(IN ClientID VARCHAR(50), IN UpdateOperationType VARCHAR(20), IN Integration_BAPartnerApiDataMap_UsType TEXT) "
+                + "INSERT INTO Integration_Apilist (ApiName, ApiUrl) SELECT ClientID, CONCAT(UpdateOperationType, ':', f.Email) "
+                + "FROM JSON_TABLE(Integration_BAPartnerApiDataMap_UsType, '$[*]' COLUMNS (Email VARCHAR(100) PATH '$.Email')) f");
+            var feed = new System.Data.DataTable();
+            feed.Columns.Add("Email");
+            feed.Rows.Add("a@example.com");
+            feed.Rows.Add("b@example.com");
+
+            new OBRELINManager().SaveCompleteFeed(client, feed, "Insert", procedure);
+            var urls = Db.Query("SELECT ApiUrl FROM Integration_Apilist WHERE ApiName = @p0 ORDER BY ApiUrl", client).Rows.Cast<System.Data.DataRow>().Select(r => r[0]);
+            Assert.Equal(new object[] { "Insert:a@example.com", "Insert:b@example.com" }, urls);
+        }
+
+        [Fact]
+        public void AddProjectSavesStepOneAndThenStepThreeUnderTheNewId()
+        {
+            string procedure = Db.Unique("SaveProject");
+            var names = typeof(Project).GetProperties().Where(p => !p.PropertyType.IsGenericType || p.PropertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
+                .Select(p => p.Name).Except(new[] { "CompletesPercentage", "ProjectNameWithID" });
+            Db.Query("CREATE PROCEDURE " + procedure + "(" + string.Join(", ", names.Select(n => "IN " + n + " TEXT")) + ") BEGIN "
+                + "IF IFNULL(ID, 0) = 0 THEN INSERT INTO Project (CreatedBy) VALUES (StepID); SET ID = LAST_INSERT_ID(); "
+                + "ELSE UPDATE Project p SET p.ModifiedBy = StepID WHERE p.ID = ID; END IF; SELECT ID AS ID; END");
+            var project = new Project();
+
+            new OBRELINManager().AddProject(project, procedure);
+            var row = Db.Query("SELECT CreatedBy, ModifiedBy FROM Project WHERE ID = @p0", project.ID).Rows[0];
+            Assert.Equal(1, row["CreatedBy"]);
+            Assert.Equal(3, row["ModifiedBy"]);
+            Assert.Equal(3, project.StepID);
+        }
     }
 }
