@@ -312,7 +312,8 @@ namespace PMSDAL
 
         private static string Name(string parameterName)
         {
-            return (parameterName ?? "").TrimStart('@', '?');
+            // A name written with a trailing space ("@GroupId ") finds its parameter, as on SQL Server.
+            return (parameterName ?? "").Trim().TrimStart('@', '?');
         }
 
         private static object ToMySqlValue(object value)
