@@ -1546,7 +1546,7 @@ namespace PMSBL.Manager
                         // ID goes through Convert.ToInt16 and questiontypeid through
                         // Convert.ToByte. Values above 32767 or 255 throw OverflowException, which
                         // ends the loop. A null or non-int oldfeatureid becomes 0.
-                        favevent.Add(new Question() { ID = Convert.ToInt16(dr["id"]), OldFeatureID = dr["oldfeatureid"] as int? ?? 0, QuestionName = Convert.ToString(dr["questionname"]), QuestionText = Convert.ToString(dr["questiontext"]), QuestionCategory = Convert.ToString(dr["QuestionCategory"]), QuestionType = Convert.ToString(dr["QuestionType"]), QuestionCategoryId = Convert.ToByte(dr["questiontypeid"]) });
+                        favevent.Add(new Question() { ID = Convert.ToInt16(dr["id"]), OldFeatureID = dr["oldfeatureid"] as int? ?? 0, QuestionName = Convert.ToString(dr["questionname"]), QuestionText = Convert.ToString(dr["questiontext"]), QuestionCategory = Convert.ToString(dr["QuestionCategory"]), QuestionType = Convert.ToString(dr["QuestionType"]), QuestionTypeId = Convert.ToByte(dr["questiontypeid"]) });
                     }
 
 
