@@ -37,6 +37,8 @@ namespace PMSBL.Tests
             XQuestion campaign = new XQuestionManager().Get("10", null, false, id, 3, true);
             Assert.Equal("10", campaign.MaxLength);
             Assert.Null(campaign.SubQuestions);
+            Assert.Null(new XQuestionManager().Get(null, null, false, -1, false));
+            Assert.Null(new XQuestionManager().Get(null, null, null, null, null, null, null, false, -1, false, 5));
         }
 
         [Fact]
@@ -110,6 +112,7 @@ namespace PMSBL.Tests
             List<XQuestion> byCampaign = manager.QuestionGetByCampaign(campaign, 6);
             Assert.Equal(new[] { second, first, 2107 }, byCampaign.Select(q => q.ID));
             Assert.Equal("f", byCampaign[1].AnswerChoice.Single().AnswerChoiceText);
+            Assert.Null(manager.QuestionGetByCampaign(-1, 6));
 
             int prescreener = Db.Insert("INSERT INTO PreScreener (PrescreenerXML) VALUES (@p0)",
                 "<XCampiagn><pages><XPage><questions><XQuestion><ID>" + first + "</ID></XQuestion></questions></XPage></pages></XCampiagn>");
