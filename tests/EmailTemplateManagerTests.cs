@@ -131,6 +131,8 @@ namespace PMSBL.Tests
             string other = Guid.NewGuid().ToString();
             Assert.True(manager.GenerateEmailTemplate(other, "given"));
             Assert.Equal("given", File.ReadAllText(Path.Combine(folder, other + ".html")));
+            File.Delete(Path.Combine(folder, guid + ".html"));
+            File.Delete(Path.Combine(folder, other + ".html"));
 
             Assert.True(manager.DeleteGeneratedTemplate(name));
             Assert.False(File.Exists(file));

@@ -23,7 +23,7 @@ BEGIN
     LEFT JOIN (SELECT x.ID, x.EmailRowId, x.EmailPerBatch, x.BatchStartTime, x.IsEmailScheduled, x.IsSent FROM EmailSchedule x WHERE NOT FromSymelor
         UNION ALL SELECT y.ID, y.EmailRowId, y.EmailPerBatch, y.BatchStartTime, y.IsEmailScheduled, y.IsSent FROM EmailSchedule_SYMELOR y WHERE FromSymelor) s
         ON s.EmailRowId = e.ID AND IFNULL(s.IsSent, 0) = 0
-    WHERE e.EmailType = SenderType AND CASE
+    WHERE (SenderType IS NULL OR e.EmailType = SenderType) AND CASE
         WHEN ForSample IS NOT NULL THEN e.SampleId = ForSample
         WHEN ForCommunique IS NOT NULL THEN e.EmailCommuniqueID = ForCommunique
         ELSE s.ID IS NOT NULL AND s.BatchStartTime <= BatchTime AND IFNULL(s.EmailPerBatch, 0) > MinBatch
@@ -116,7 +116,12 @@ BEGIN
 END //
 CREATE PROCEDURE EmailScheduleGet(IN ID INT, IN EmailRowId INT)
 BEGIN
-    SELECT s.* FROM EmailSchedule s WHERE (ID IS NULL OR s.ID = ID) AND (EmailRowId IS NULL OR s.EmailRowId = EmailRowId) ORDER BY s.ID;
+    -- EmailRowId, ProjectID and IsEmailScheduled map to non-nullable members.
+    SELECT s.ID, s.CreatedDate, s.ModifiedDate, s.CreatedBy, s.ModifiedBy, s.IsActive, IFNULL(s.EmailRowId, 0) AS EmailRowId, s.EmailPerBatch,
+        s.FrequencyInMinutes, s.SendOnMonday, s.SendOnTuesday, s.SendOnWednesday, s.SendOnThursday, s.SendOnFriday, s.SendOnSaturday, s.SendOnSunday,
+        s.TimeFrame, s.FromTime, s.ToTime, s.BatchStartTime, s.ReminderDate, s.ReminderCount, IFNULL(s.IsEmailScheduled, 0) AS IsEmailScheduled,
+        s.SamplePageType, s.CombinedFinalExpression, IFNULL(s.ProjectID, 0) AS ProjectID
+    FROM EmailSchedule s WHERE (ID IS NULL OR s.ID = ID) AND (EmailRowId IS NULL OR s.EmailRowId = EmailRowId) ORDER BY s.ID;
 END //
 CREATE PROCEDURE EmailScheduleSave(IN ID INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN,
     IN EmailRowId INT, IN EmailPerBatch SMALLINT, IN FrequencyInMinutes DECIMAL(18,2), IN SendOnMonday BOOLEAN, IN SendOnTuesday BOOLEAN,
