@@ -186,7 +186,7 @@ namespace PMSBL.Tests
             var grid = new DataTable();
             foreach (string c in new[] { "ID", "SampleId", "AnswerChoiceId", "QuestionID", "Criteria", "Options", "AchievedCount", "TotalPanelist", "OperatorText", "Quota", "QlevelCount", "QuestionCategoryId", "CategoryName", "TotalAchievedcount", "ProjectId", "QuotaId", "QuotaType" })
                 grid.Columns.Add(c, typeof(object));
-            grid.Rows.Add(DBNull.Value, sample, "4", "12", "Q12 = A$Yes", "Yes", 3, 40, "=", 5, 0, 1, "Profile", 3, project, quota, false);
+            grid.Rows.Add(DBNull.Value, sample, "4", "12", "Q12 = A$Yes", "Yes", 5, 40, "=", 5, 0, 1, "Profile", 5, project, quota, false);
             grid.Rows.Add(DBNull.Value, sample, "5", "12", "Q12 = A$No", "No", 6, 40, "=", 5, 0, 1, "Profile", 6, project, quota, true);
             var pm = new ProjectManager();
 
@@ -197,7 +197,7 @@ namespace PMSBL.Tests
             DataTable rows = pm.SampleQuota(project);
             Assert.Equal(new[] { 40, 40 }, rows.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["TotalPanelist"])));
             Assert.Equal(10, Convert.ToInt32(pm.GetSamplesQuotaByProjectID(project).Rows[0]["Quota"]));
-            Assert.Equal(9, Convert.ToInt32(pm.GetProjectQuotaByProjectID(project).Compute("SUM(AchievedCount)", "")));
+            Assert.Equal(11, Convert.ToInt32(pm.GetProjectQuotaByProjectID(project).Compute("SUM(AchievedCount)", "")));
             Assert.Equal("Q12 = A$Yes", pm.GetSampleCriteriaByProjectIDSampleID(project, sample).Rows.Cast<DataRow>().Single()["Criteria"]);
             Assert.Equal("Q12 = A$No", pm.GetSampleNestedCriteriaByProjectIDSampleID(project, sample).Tables[0].Rows.Cast<DataRow>().Single()["Criteria"]);
             Assert.Equal(1, pm.GetProjectQuotaMonitorStatus(quota));
@@ -270,12 +270,14 @@ namespace PMSBL.Tests
         public void PanelistSurveySaveRecordsTheEntry()
         {
             string uid = Db.Unique("U");
+            int project = NewProject(Db.Unique("Prj"));
+            int sample = NewSample(project);
             var pm = new ProjectManager();
-            Assert.Equal("Success", pm.PanelistSurveySave(new List<string> { uid, "5", "http://survey.test/x", "8", "9", "1", "http://client.test", "Firefox 1", "extra", "True" }));
+            Assert.Equal("Success", pm.PanelistSurveySave(new List<string> { uid, "5", "http://survey.test/x", project.ToString(), sample.ToString(), "1", "http://client.test", "Firefox 1", "extra", "True" }));
             Assert.True(pm.UpdatePanelistSurveyIPAddress(uid, "10.0.0.1"));
             Assert.True(pm.PanelistSurveyPreviouspageurlsave(uid, "http://prev.test", true));
             DataRow row = Db.Query("SELECT * FROM PanelistSurvey WHERE UniqueId = @p0", uid).Rows[0];
-            Assert.Equal(new object[] { 5, 8, 9, "Firefox 1", true, "10.0.0.1", "http://prev.test", true },
+            Assert.Equal(new object[] { 5, project, sample, "Firefox 1", true, "10.0.0.1", "http://prev.test", true },
                 new[] { row["PanelistId"], row["ProjectId"], row["SampleId"], row["BrowserNameVersion"], row["IsMobilebrowser"], row["IPAddress"], row["Previouspage"], row["Ishttps"] });
 
             Assert.Equal("", pm.PanelistSurveySave(new List<string> { Db.Unique("U"), "5" }));
@@ -296,7 +298,7 @@ namespace PMSBL.Tests
             int sample = NewSample(project);
             string first = NewEntry(project, sample), second = NewEntry(project, sample), third = NewEntry(project, sample);
             var pm = new ProjectManager();
-            Func<int> mailsToTeam = () => Directory.GetFiles(maildir).Count(f => File.ReadAllText(f).Contains(mail));
+            Func<int> mailsToTeam = () => Directory.GetFiles(maildir).Select(File.ReadAllText).Count(m => m.Contains("To: " + mail) && m.Contains("Hello Team member, " + name + " (" + project + ") is complete."));
 
             List<string> entry = pm.ProjectStatusupdate(new PanelistSurvey { UniqueId = first, PanelistSurveyStatus = 1, ProjectId = project });
             Assert.Equal(new[] { first, "0", project.ToString(), sample.ToString(), "1", "", name }, entry);
@@ -304,7 +306,7 @@ namespace PMSBL.Tests
 
             Assert.Equal(name, pm.ProjectStatusupdate(new PanelistSurvey { UniqueId = second, PanelistSurveyStatus = 1, ProjectId = project })[6]);
             Assert.Equal(1, mailsToTeam());
-            Assert.Empty(Directory.GetFiles("/tmp/pms-files/htmlfile").Where(f => File.GetLastWriteTime(f) > DateTime.Now.AddSeconds(-30)));
+            Assert.DoesNotContain(Directory.GetFiles("/tmp/pms-files/htmlfile"), f => File.ReadAllText(f).Contains("(#ProjectID#) is complete"));
 
             // Past the required completes no further mail goes out.
             pm.ProjectStatusupdate(new PanelistSurvey { UniqueId = third, PanelistSurveyStatus = 1, ProjectId = project });
