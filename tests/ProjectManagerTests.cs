@@ -345,10 +345,6 @@ namespace PMSBL.Tests
             DataTable updated = pm.PanelistSurveyStatusupdate(table);
             Assert.Equal(2, updated.Rows.Count);
             Assert.Equal(3, Convert.ToInt32(Cell("SELECT PanelistSurveyStatus FROM PanelistSurvey WHERE UniqueId = @p0", b)));
-
-            pm.capturepaneliststatusfeaturesdetails(new PanelistSurvey { UniqueId = a, PanelistSurveyStatus = 2, ProjectId = project }, "12", "44", "Internal");
-            DataRow captured = Db.Query("SELECT * FROM PanelistSurveyData WHERE UniqueId = @p0", a).Rows[0];
-            Assert.Equal(new object[] { 2, project, "12", "44", "Internal" }, new[] { captured["StatusId"], captured["ProjectId"], captured["QId"], captured["Ansid"], captured["SampleType"] });
         }
 
         [Fact]

@@ -1250,8 +1250,8 @@ namespace PMSBL.Manager
         }
 
         /// <summary>
-        /// Saves one question/answer pair for a panelist's survey status. It runs through the helper
-        /// on the connection opened here. Nothing is returned.
+        /// Saves one question/answer pair for a panelist's survey status. It runs on a connection
+        /// opened here rather than through the helper's table or scalar calls. Nothing is returned.
         /// </summary>
         public void capturepaneliststatusfeaturesdetails(PanelistSurvey p, string qid, string anschoiceid, string sampletype)
         {
@@ -1278,7 +1278,7 @@ namespace PMSBL.Manager
                 }
                 // The affected-row count is not used; this call's success or failure is not
                 // visible to the caller.
-                int result = sqlHelper.ExecuteNonQuery(cmd);
+                int result = cmd.ExecuteNonQuery();
                 
             }
             catch (Exception ex)
