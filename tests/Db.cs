@@ -2,6 +2,10 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PMSDAL;
+using Xunit;
+
+// The jobs share static settings (PMSLIBCommon, the config system): test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PMSBL.Tests
 {
