@@ -1,0 +1,6 @@
+DELIMITER //
+CREATE PROCEDURE AgeGroupGet()
+BEGIN
+    SELECT a.* FROM AgeGroup a ORDER BY a.StartNumber, a.ID;
+END //
+DELIMITER ;

@@ -1,0 +1,6 @@
+DELIMITER //
+CREATE PROCEDURE spbindComplexityDropdown()
+BEGIN
+    SELECT c.ID, c.ID AS ComplexityID, c.ComplexityName FROM Complexity c ORDER BY c.ID;
+END //
+DELIMITER ;

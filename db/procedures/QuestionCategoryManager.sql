@@ -1,0 +1,6 @@
+DELIMITER //
+CREATE PROCEDURE QuestionCategoryGet(IN ID INT)
+BEGIN
+    SELECT q.* FROM QuestionCategory q WHERE ID IS NULL OR q.ID = ID ORDER BY q.ID;
+END //
+DELIMITER ;
