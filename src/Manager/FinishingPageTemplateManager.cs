@@ -33,8 +33,8 @@ namespace PMSBL.Manager
             this.ExcludedFieldsForSave = new string[] { "MarketID" };
             this.AppendGetSetAfterProcName = true;
             FinishingPageTemplate finishingPageTemplate = this.Save(fpt, this.ExcludedFieldsForSave);
-            // Only a null result from Save is reported as false.
-            if (finishingPageTemplate == null)
+            // Save returns its argument when it fails, so a template still without an ID was not saved.
+            if (finishingPageTemplate == null || finishingPageTemplate.ID == 0)
                 return false;
             else
                 return true;

@@ -1,0 +1,7 @@
+DELIMITER //
+CREATE PROCEDURE FAQCategoryGet(IN ID INT, IN LanguageId SMALLINT)
+BEGIN
+    SELECT c.* FROM FAQCategory c
+    WHERE (ID IS NULL OR c.ID = ID) AND (LanguageId IS NULL OR c.LanguageId = LanguageId) ORDER BY c.ID;
+END //
+DELIMITER ;
