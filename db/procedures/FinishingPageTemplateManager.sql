@@ -1,9 +1,12 @@
 DELIMITER //
-CREATE PROCEDURE FinishingPageTemplateGet(IN ID INT, IN TemplateType INT, IN LanguageID INT)
+-- The save leaves MarketID out, so a template without a market reads as market 0.
+CREATE PROCEDURE FinishingPageTemplateGet(IN ID INT, IN TemplateType INT, IN LanguageID INT, IN MarketID INT)
 BEGIN
-    SELECT f.* FROM FinishingPageTemplate f
+    SELECT f.ID, f.CreatedDate, f.ModifiedDate, f.CreatedBy, f.ModifiedBy, f.IsActive, f.TemplateContent, f.TemplateType, f.LanguageID,
+           COALESCE(f.MarketID, 0) AS MarketID
+    FROM FinishingPageTemplate f
     WHERE (ID IS NULL OR f.ID = ID) AND (TemplateType IS NULL OR f.TemplateType = TemplateType)
-      AND (LanguageID IS NULL OR f.LanguageID = LanguageID)
+      AND (LanguageID IS NULL OR f.LanguageID = LanguageID) AND (MarketID IS NULL OR f.MarketID = MarketID)
     ORDER BY f.ID;
 END //
 CREATE PROCEDURE FinishingPageTemplateSave(IN ID INT, IN TemplateContent TEXT, IN TemplateType INT, IN LanguageID INT,
