@@ -22,7 +22,7 @@ BEGIN
             f.ModifiedDate = COALESCE(ModifiedDate, NOW()), f.ModifiedBy = ModifiedBy, f.IsActive = IsActive
         WHERE f.ID = ID;
     END IF;
-    SELECT f.* FROM FinishingPageTemplate f WHERE f.ID = savedId;
+    CALL FinishingPageTemplateGet(savedId, NULL, NULL, NULL);
 END //
 -- The survey-end pages of a language, one row per template type.
 CREATE PROCEDURE FinishingPageTemplateContentGet(IN LanguageID INT)
