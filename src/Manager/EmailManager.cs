@@ -911,7 +911,7 @@ namespace PMSBL.Manager
                 AlternateView plainViews = AlternateView.CreateAlternateViewFromString(email.TextContent, null, "Text/html");
                 myMessage.AlternateViews.Add(plainViews);
 
-                myMessage.From = new MailAddress(email.emailSender.SenderEmail.Trim());
+                myMessage.From = new MailAddress((email.emailSender?.SenderEmail ?? email.Sender).Trim());
 
                 myMessage.Subject = email.MailSubject.Trim();
 
