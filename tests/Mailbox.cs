@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Specialized;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Net.Mail;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 
@@ -37,16 +33,6 @@ namespace PMSBL.Tests
                 catch (FormatException) { }
             }
             return all.ToString();
-        }
-
-        /// <summary>Points one appSettings key elsewhere for the rest of the run.</summary>
-        public static void SetAppSetting(string key, string value)
-        {
-            NameValueCollection settings = ConfigurationManager.AppSettings;
-            PropertyInfo readOnly = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
-            readOnly.SetValue(settings, false);
-            settings[key] = value;
-            readOnly.SetValue(settings, true);
         }
 
         /// <summary>Writes a mail body file under &lt;root&gt;/htmlfile, as the site's template editor does.</summary>

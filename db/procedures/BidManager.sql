@@ -29,18 +29,18 @@ BEGIN
             CurrencyConversioRate DECIMAL(18,2) PATH '$.CurrencyConversioRate', RatecardGenpop INT PATH '$.RatecardGenpop',
             RatecardB2B INT PATH '$.RatecardB2B', SalesOwner INT PATH '$.SalesOwner', StudyForm INT PATH '$.StudyForm',
             TargetList BOOLEAN PATH '$.TargetList', ProfitMargin INT PATH '$.ProfitMargin')) j
-        ON DUPLICATE KEY UPDATE AccountEntityID = VALUES(AccountEntityID), BidExecutiveID = VALUES(BidExecutiveID),
-            OppurtunityName = VALUES(OppurtunityName), MethodologyID = VALUES(MethodologyID), TypeOfStudyID = VALUES(TypeOfStudyID),
-            RFPDescription = VALUES(RFPDescription), CurrencyID = VALUES(CurrencyID), CostingTemplateID = VALUES(CostingTemplateID),
-            RateCardID = VALUES(RateCardID), ModifiedBy = VALUES(ModifiedBy), ModifiedDate = VALUES(ModifiedDate),
-            TermsandConditionsID = VALUES(TermsandConditionsID), BidStatusID = VALUES(BidStatusID), IsActive = VALUES(IsActive),
-            Comments = VALUES(Comments), AllowAccessTo = VALUES(AllowAccessTo), ShowGrandTotal = VALUES(ShowGrandTotal),
-            ShowCompositeCPI = VALUES(ShowCompositeCPI), OfficeLocation = VALUES(OfficeLocation), ClientName = VALUES(ClientName),
-            ShowDataCollectionCosts = VALUES(ShowDataCollectionCosts), ClientFileName = VALUES(ClientFileName),
-            OtherActivitiesComments = VALUES(OtherActivitiesComments), CurrencyConversioRate = VALUES(CurrencyConversioRate),
-            RatecardGenpop = COALESCE(VALUES(RatecardGenpop), RatecardGenpop), RatecardB2B = COALESCE(VALUES(RatecardB2B), RatecardB2B),
-            SalesOwner = COALESCE(VALUES(SalesOwner), SalesOwner), StudyForm = COALESCE(VALUES(StudyForm), StudyForm),
-            TargetList = COALESCE(VALUES(TargetList), TargetList), ProfitMargin = COALESCE(VALUES(ProfitMargin), ProfitMargin);
+        ON DUPLICATE KEY UPDATE Bid.AccountEntityID = VALUES(AccountEntityID), Bid.BidExecutiveID = VALUES(BidExecutiveID),
+            Bid.OppurtunityName = VALUES(OppurtunityName), Bid.MethodologyID = VALUES(MethodologyID), Bid.TypeOfStudyID = VALUES(TypeOfStudyID),
+            Bid.RFPDescription = VALUES(RFPDescription), Bid.CurrencyID = VALUES(CurrencyID), Bid.CostingTemplateID = VALUES(CostingTemplateID),
+            Bid.RateCardID = VALUES(RateCardID), Bid.ModifiedBy = VALUES(ModifiedBy), Bid.ModifiedDate = VALUES(ModifiedDate),
+            Bid.TermsandConditionsID = VALUES(TermsandConditionsID), Bid.BidStatusID = VALUES(BidStatusID), Bid.IsActive = VALUES(IsActive),
+            Bid.Comments = VALUES(Comments), Bid.AllowAccessTo = VALUES(AllowAccessTo), Bid.ShowGrandTotal = VALUES(ShowGrandTotal),
+            Bid.ShowCompositeCPI = VALUES(ShowCompositeCPI), Bid.OfficeLocation = VALUES(OfficeLocation), Bid.ClientName = VALUES(ClientName),
+            Bid.ShowDataCollectionCosts = VALUES(ShowDataCollectionCosts), Bid.ClientFileName = VALUES(ClientFileName),
+            Bid.OtherActivitiesComments = VALUES(OtherActivitiesComments), Bid.CurrencyConversioRate = VALUES(CurrencyConversioRate),
+            Bid.RatecardGenpop = COALESCE(VALUES(RatecardGenpop), Bid.RatecardGenpop), Bid.RatecardB2B = COALESCE(VALUES(RatecardB2B), Bid.RatecardB2B),
+            Bid.SalesOwner = COALESCE(VALUES(SalesOwner), Bid.SalesOwner), Bid.StudyForm = COALESCE(VALUES(StudyForm), Bid.StudyForm),
+            Bid.TargetList = COALESCE(VALUES(TargetList), Bid.TargetList), Bid.ProfitMargin = COALESCE(VALUES(ProfitMargin), Bid.ProfitMargin);
         IF vBid IS NULL THEN
             SET vBid = LAST_INSERT_ID();
         END IF;
