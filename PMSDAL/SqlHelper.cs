@@ -21,7 +21,7 @@ namespace PMSDAL
     public class SqlHelper
     {
         private static readonly string connectionString = BuildConnectionString("PMSConnectionString", null);
-        private static readonly string russiaConnectionString = BuildConnectionString("PMSConnectionStringRussia", connectionString);
+        private static readonly string russiaConnectionString = BuildConnectionString("PMSConnectionStringRussia", connectionString, "_russia");
         private static readonly ConcurrentDictionary<string, List<MySqlParameter>> procedureParameters = new ConcurrentDictionary<string, List<MySqlParameter>>(StringComparer.OrdinalIgnoreCase);
         private static readonly Regex bareName = new Regex(@"^\s*(\[?dbo\]?\.)?\[?\w+\]?\s*$", RegexOptions.IgnoreCase);
 
@@ -52,11 +52,13 @@ namespace PMSDAL
             }
         }
 
-        private static string BuildConnectionString(string name, string fallback)
+        private static string BuildConnectionString(string name, string fallback, string databaseSuffix = "")
         {
-            // PMS_CONNECTION_STRING, where set, points a run at another database (one per test run).
+            // PMS_CONNECTION_STRING, where set, points a run at another database (one per test run);
+            // a second connection that the config names then goes to that database + databaseSuffix.
             ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[name];
             string value = Environment.GetEnvironmentVariable("PMS_CONNECTION_STRING");
+            string suffix = !string.IsNullOrEmpty(value) && settings != null ? databaseSuffix : "";
             if (string.IsNullOrEmpty(value))
             {
                 value = settings != null ? settings.ConnectionString : fallback;
@@ -66,6 +68,7 @@ namespace PMSDAL
                 value = "Server=127.0.0.1;Port=3306;Database=pms;User ID=pms;Password=pms;AllowUserVariables=true";
             }
             MySqlConnectionStringBuilder builder = new MySqlConnectionStringBuilder(value);
+            builder.Database += suffix;
             builder.AllowUserVariables = true;
             builder.ConvertZeroDateTime = true;
             builder.AutoEnlist = true;
