@@ -12,5 +12,7 @@ namespace PMSBL.Entity
         public List<PanelistProfilingData> PanelistProfilingData { get; set; }
         public string ErrorMessage { get; set; }
         public string ReasonForUnsubscription { get; set; }
+        public string Email { get; set; }
+        public string Password { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace PMSBL.Entity
         public string DeviceId { get; set; }
         public string IP { get; set; }
         public string PSessionId { get; set; }
+        public int PanelistId { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace PMSBL.Entity
     [Serializable]
     public class PanelistTPSAppDeviceIds : BaseEntity
     {
+        public int PanelistId { get; set; }
+        public int AppDeviceTypeID { get; set; }
+        public string AppDeviceID { get; set; }
     }
 }

@@ -1432,6 +1432,7 @@ namespace PMSBL.Manager
                 // This output is declared with a size of 50 characters.
                 SqlParameter objparam = new SqlParameter("@ErrorMessage", SqlDbType.VarChar, 50);
                 objparam.Direction = ParameterDirection.Output;
+                cmd.Parameters.Add(objparam);
                 SqlHelper objSql = new SqlHelper();
                 Result = objSql.ExecuteQuery(cmd);
                 ErrorMessage = objparam.Value.ToStringSafe();
