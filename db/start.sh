@@ -26,3 +26,7 @@ fi
 client -e "DROP DATABASE IF EXISTS $db; CREATE DATABASE $db CHARACTER SET utf8mb4;"
 client "$db" < "$root/db/tables.sql"
 for f in "$root"/db/procedures/*.sql; do client "$db" < "$f"; done
+# The second database that SqlHelper.GetDataTablerussia reads ("PMSConnectionStringRussia"): <db>_russia, loaded alike.
+client -e "DROP DATABASE IF EXISTS ${db}_russia; CREATE DATABASE ${db}_russia CHARACTER SET utf8mb4;"
+client "${db}_russia" < "$root/db/tables.sql"
+for f in "$root"/db/procedures/*.sql; do client "${db}_russia" < "$f"; done
