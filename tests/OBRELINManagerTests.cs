@@ -63,7 +63,8 @@ namespace PMSBL.Tests
         public void GetProjetIdByUniqueIdEncryptsThePidOfTheProject()
         {
             string unique = Guid.NewGuid().ToString();
-            int project = Db.Insert("INSERT INTO Project (UniqueId) VALUES (@p0)", unique);
+            int project = Db.Insert("INSERT INTO Project (IsActive) VALUES (1)");
+            Db.Query("INSERT INTO PanelistSurvey (ProjectId, UniqueId) VALUES (@p0, @p1)", project, unique);
 
             Assert.Equal("PID=" + project, EncryptedQueryString.Decrypt(OBRELINManager.GetProjetIdByUniqueId(unique)));
             Assert.Equal("PID=", EncryptedQueryString.Decrypt(OBRELINManager.GetProjetIdByUniqueId("unknown")));

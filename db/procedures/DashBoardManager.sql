@@ -4,9 +4,9 @@ CREATE PROCEDURE spGetListofBids(IN BidID INT, IN GroupID INT, IN BidCreationFro
     IN OppurtunityName VARCHAR(250), IN ClientName VARCHAR(250), IN CountryName VARCHAR(100), IN BidExecutiveName VARCHAR(250),
     IN AudienceName VARCHAR(100), IN Keyword VARCHAR(250))
 BEGIN
-    SELECT b.ID AS BidID, b.OppurtunityName, b.ClientName, b.CountryName, b.BidExecutiveName, b.AudienceName, b.GroupID, b.CreatedDate
+    SELECT b.BidID, b.OppurtunityName, b.ClientName, b.CountryName, b.BidExecutiveName, b.AudienceName, b.GroupID, b.CreatedDate
     FROM Bid b
-    WHERE (BidID IS NULL OR b.ID = BidID)
+    WHERE (BidID IS NULL OR b.BidID = BidID)
       AND (GroupID IS NULL OR b.GroupID = GroupID)
       AND (BidCreationFromDate IS NULL OR b.CreatedDate >= BidCreationFromDate)
       AND (BidCreationToDate IS NULL OR b.CreatedDate < BidCreationToDate + INTERVAL 1 DAY)
@@ -16,7 +16,7 @@ BEGIN
       AND (BidExecutiveName IS NULL OR b.BidExecutiveName LIKE CONCAT('%', BidExecutiveName, '%'))
       AND (AudienceName IS NULL OR b.AudienceName = AudienceName)
       AND (Keyword IS NULL OR CONCAT_WS(' ', b.OppurtunityName, b.ClientName, b.RfpDescription) LIKE CONCAT('%', Keyword, '%'))
-    ORDER BY b.ID DESC;
+    ORDER BY b.BidID DESC;
 END //
 CREATE PROCEDURE spGetRevisions(IN Bidid INT)
 BEGIN

@@ -1,10 +1,11 @@
 -- Procedures of EmailTemplateManager (issue 18). Templates live in EmailTemplate; Category and
 -- Market are the filters the code sends, CampaignId links a template to a campaign.
 DELIMITER //
-CREATE PROCEDURE EmailTemplateGet(IN ID INT, IN Category VARCHAR(100), IN Market INT)
+CREATE PROCEDURE EmailTemplateGet(IN ID INT, IN Category VARCHAR(100), IN Market INT, IN TemplateName VARCHAR(200))
 BEGIN
     SELECT t.* FROM EmailTemplate t
     WHERE (ID IS NULL OR t.ID = ID) AND (Category IS NULL OR t.Category = Category) AND (Market IS NULL OR t.Market = Market)
+      AND (TemplateName IS NULL OR t.TemplateName = TemplateName)
     ORDER BY t.ID;
 END //
 CREATE PROCEDURE EmailTemplateSave(IN ID INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN,

@@ -8,9 +8,5 @@ CREATE PROCEDURE API_ApilistGet(IN SampleID VARCHAR(20))
 BEGIN
     SELECT a.* FROM Integration_Apilist a WHERE a.SampleID = SampleID AND IFNULL(a.IsActive, 1) = 1 ORDER BY a.ID;
 END //
--- Also called by CintManager: created here only if not there already.
-CREATE PROCEDURE IF NOT EXISTS API_GetProjectIdByUniqueId(IN UniqueId VARCHAR(50))
-BEGIN
-    SELECT p.ID FROM Project p WHERE p.UniqueId = UniqueId;
-END //
+-- API_GetProjectIdByUniqueId (also called here) is in CintManager.sql: the survey entry's unique id gives its project.
 DELIMITER ;

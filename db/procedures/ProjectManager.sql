@@ -517,11 +517,6 @@ BEGIN
     WHERE p.ID = ProjectID AND COALESCE(u.Email, '') <> '';
 END //
 
--- The mail template lookup, when the e-mail template issue has not defined it.
-CREATE PROCEDURE IF NOT EXISTS EmailTemplateGet(IN ID INT, IN TemplateName VARCHAR(200))
-BEGIN
-    SELECT t.ID, t.TemplateName, t.Subject, t.Sender, t.Content, t.TextContent, t.CreatedDate, t.ModifiedDate, t.CreatedBy, t.ModifiedBy, t.IsActive
-    FROM EmailTemplate t WHERE (ID IS NULL OR t.ID = ID) AND (TemplateName IS NULL OR t.TemplateName = TemplateName) ORDER BY t.ID;
-END //
+-- EmailTemplateGet (the completion mail's template by name) is in EmailTemplateManager.sql.
 
 DELIMITER ;
