@@ -33,7 +33,7 @@ namespace PMSBL.Tests
         public void SavePanelistStoresThePanelistWithItsProfileRowsAndGetReadsThemBack()
         {
             string email = Db.Unique("reg") + "@example.org";
-            var panelist = new Panelist { Email = email, Password = "secret", PanelistProfilingData = new List<PanelistProfilingData> { new PanelistProfilingData { QuestionId = 12, Answer = "Yes" } } };
+            var panelist = new Panelist { Email = email, Password = "secret", PanelistProfilingData = new List<PanelistProfilingData> { new PanelistProfilingData { QuestionId = (short)Db.Insert("INSERT INTO Question (QuestionName) VALUES (@p0)", Db.Unique("Q")), Answer = "Yes" } } };
 
             Assert.True(new PanelistManager().SavePanelist(panelist));
 

@@ -13,6 +13,16 @@ namespace PMSBL.Tests
     {
         private static readonly Random random = new Random();
 
+        // Under Mono the first HttpUtility call (XQuestionManager decodes its texts) swaps the process's config system for
+        // the web one, which lacks App.config's settings the other classes read: make that call here and put the old one back.
+        static XQuestionManagerTests()
+        {
+            var field = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object exeConfig = field.GetValue(null);
+            System.Web.HttpUtility.HtmlDecode("&amp;");
+            field.SetValue(null, exeConfig);
+        }
+
         [Fact]
         public void GetAppliesOnlyTheOverridesGiven()
         {
