@@ -15,5 +15,6 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
     for _ in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null && break; sleep 0.5; done
 fi
 dotnet build PMS.slnx
-dotnet test tests/PMSBL.Tests.csproj --no-build | tee "${log:=$(mktemp)}"
+log="${log:-$(mktemp)}"
+dotnet test tests/PMSBL.Tests.csproj --no-build | tee "$log"
 sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$log"

@@ -93,6 +93,7 @@ namespace PMSBL.Tests
                 PMSLIBCommon.UseTestMailSetting = useTest;
                 PMSLIBCommon.PanelStationMailSetting = panelMail;
                 PMSLIBCommon.TestMailSetting = testMail;
+                Db.Query("DELETE FROM Settings WHERE (`Key` = 'Error_Mail' AND Value = @p0) OR (`Key` = 'EnableMarketListCaching' AND Value = '1')", mail);
             }
         }
     }
