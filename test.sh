@@ -16,5 +16,16 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
 fi
 dotnet build PMS.slnx
 log="${log:-$(mktemp)}"
-dotnet test tests/PMSBL.Tests.csproj --no-build | tee "$log"
-sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\2 passed, \1 failed/p' "$log"
+rc=0
+dotnet test tests/PMSBL.Tests.csproj --no-build 2>&1 | tee "$log" || rc=$?
+read -r failed passed < <(sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\),.*/\1 \2/p' "$log") || true
+echo "${passed:-0} passed, ${failed:-0} failed"
+# Mono's test host at times crashes while unloading the test AppDomain, after every result is in
+# ("Test Run Aborted"): that run counts when each listed test passed.
+if [ "$rc" -ne 0 ] && grep -q "Test Run Aborted" "$log" && [ "${failed:-1}" = 0 ] \
+    && [ "${passed:-0}" = "$(dotnet test tests/PMSBL.Tests.csproj --no-build --list-tests | grep -c '^    ')" ]; then
+    echo "Every test passed; the test host crashed afterwards, while Mono unloaded its AppDomain."
+    rc=0
+fi
+rm -f tests/mono_crash.*.json
+exit "$rc"

@@ -10,7 +10,9 @@ namespace PMSBL.Tests
         public void PanelSummariesCountEachMarketsPanelistsAndProjects()
         {
             string market = Db.Unique("Market");
-            int id = Db.Insert("INSERT INTO Market (MarketName) VALUES (@p0)", market);
+            // A market id far from the small ids other classes give their panelists' MarketId.
+            int id = new System.Random().Next(100000000, 1000000000);
+            Db.Query("INSERT INTO Market (ID, MarketName) VALUES (@p0, @p1)", id, market);
             int panelist = Db.Insert("INSERT INTO Panelist (MarketId) VALUES (@p0), (@p0)", id);
             Db.Insert("INSERT INTO Project (MarketId, IsActive) VALUES (@p0, 1), (@p0, 0)", id);
             Db.Insert("INSERT INTO PanelistCampaign (PanelistId) VALUES (@p0)", panelist);
