@@ -7,11 +7,28 @@ BEGIN
     ORDER BY d.ID;
 END //
 
+-- Also PanelistProfilingDataManager.PanelistProfileSave's bulk save: the table parameter @PanelistProfilingData
+-- (JSON rows) instead of one row's values; a row with ID 0 replaces the panelist's answer to that question,
+-- or is added; its PanelistId 0 takes the PanelistId parameter. The bulk save returns no rows.
 CREATE PROCEDURE PanelistProfilingDataSave(ID INT, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN,
-    Answer TEXT, Comments TEXT, PanelistId INT, QuestionId SMALLINT)
+    Answer TEXT, Comments TEXT, PanelistId INT, QuestionId SMALLINT, PanelistProfilingData LONGTEXT)
 BEGIN
     DECLARE vId INT DEFAULT ID;
-    IF vId IS NULL OR vId = 0 THEN
+    IF PanelistProfilingData IS NOT NULL THEN
+        UPDATE PanelistProfilingData d JOIN JSON_TABLE(PanelistProfilingData, '$[*]' COLUMNS (ID INT PATH '$.ID', PanelistId INT PATH '$.PanelistId',
+            QuestionId INT PATH '$.QuestionId', Answer TEXT PATH '$.Answer', Comments TEXT PATH '$.Comments', ModifiedBy INT PATH '$.ModifiedBy',
+            ModifiedDate VARCHAR(30) PATH '$.ModifiedDate')) j
+          ON (COALESCE(j.ID, 0) <> 0 AND d.ID = j.ID)
+          OR (COALESCE(j.ID, 0) = 0 AND d.PanelistId = COALESCE(NULLIF(j.PanelistId, 0), PanelistId) AND d.QuestionId = j.QuestionId)
+        SET d.Answer = j.Answer, d.Comments = COALESCE(j.Comments, d.Comments), d.ModifiedBy = j.ModifiedBy,
+            d.ModifiedDate = IF(j.ModifiedDate > '1900', j.ModifiedDate, NOW());
+        INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer, Comments, CreatedBy, CreatedDate, IsActive)
+        SELECT COALESCE(NULLIF(j.PanelistId, 0), PanelistId), j.QuestionId, j.Answer, j.Comments, j.CreatedBy, IF(j.CreatedDate > '1900', j.CreatedDate, NOW()), 1
+        FROM JSON_TABLE(PanelistProfilingData, '$[*]' COLUMNS (ID INT PATH '$.ID', PanelistId INT PATH '$.PanelistId', QuestionId INT PATH '$.QuestionId',
+            Answer TEXT PATH '$.Answer', Comments TEXT PATH '$.Comments', CreatedBy INT PATH '$.CreatedBy', CreatedDate VARCHAR(30) PATH '$.CreatedDate')) j
+        WHERE COALESCE(j.ID, 0) = 0 AND NOT EXISTS (SELECT 1 FROM PanelistProfilingData d
+            WHERE d.PanelistId = COALESCE(NULLIF(j.PanelistId, 0), PanelistId) AND d.QuestionId = j.QuestionId);
+    ELSEIF vId IS NULL OR vId = 0 THEN
         INSERT INTO PanelistProfilingData (CreatedDate, CreatedBy, IsActive, Answer, Comments, PanelistId, QuestionId)
         VALUES (COALESCE(CreatedDate, NOW()), CreatedBy, COALESCE(IsActive, 1), Answer, Comments, PanelistId, QuestionId);
         SET vId = LAST_INSERT_ID();
@@ -20,6 +37,104 @@ BEGIN
             d.Answer = Answer, d.Comments = Comments, d.PanelistId = PanelistId, d.QuestionId = QuestionId
         WHERE d.ID = vId;
     END IF;
-    SELECT d.* FROM PanelistProfilingData d WHERE d.ID = vId;
+    IF PanelistProfilingData IS NULL THEN
+        SELECT d.* FROM PanelistProfilingData d WHERE d.ID = vId;
+    END IF;
+END //
+
+-- PanelistProfileGetData: the active answers, by panelist and question.
+CREATE PROCEDURE PanelistProfilingGetData(PanelistId INT, QuestionId SMALLINT)
+BEGIN
+    SELECT d.* FROM PanelistProfilingData d
+    WHERE (PanelistId IS NULL OR d.PanelistId = PanelistId) AND (QuestionId IS NULL OR d.QuestionId = QuestionId) AND COALESCE(d.IsActive, 1) = 1
+    ORDER BY d.ID;
+END //
+
+-- Registers a panelist for a campaign: the panelist with this e-mail (a new, not yet active one when there is none,
+-- in the campaign's country), a PanelistCampaign row, and the answers. Also the core of the web registrations.
+CREATE PROCEDURE PanelistCampaignDataSave(CampaignId INT, Email VARCHAR(200), FirstName VARCHAR(100), LastName VARCHAR(100), LanguageId INT,
+    MobileNo VARCHAR(20), PanelistProfilingData LONGTEXT, OUT PanelistId INT, OUT PanelistCampaignId INT)
+BEGIN
+    SET PanelistId = (SELECT p.ID FROM Panelist p WHERE p.Email = Email ORDER BY p.ID LIMIT 1);
+    IF PanelistId IS NULL THEN
+        INSERT INTO Panelist (Email, FirstName, LastName, MobileNo, CountryId, LanguagePreference, CreatedDate, IsActive)
+        SELECT Email, FirstName, LastName, MobileNo, (SELECT c.CountryId FROM Campaign c WHERE c.ID = CampaignId),
+            COALESCE(LanguageId, (SELECT c.LanguageId FROM Campaign c WHERE c.ID = CampaignId)), NOW(), 0;
+        SET PanelistId = LAST_INSERT_ID();
+    END IF;
+    INSERT INTO PanelistCampaign (PanelistId, CampaignId, CreatedDate, IsActive) VALUES (PanelistId, CampaignId, NOW(), 1);
+    SET PanelistCampaignId = LAST_INSERT_ID();
+    IF PanelistProfilingData IS NOT NULL THEN
+        CALL PanelistProfilingDataSave(NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, PanelistId, NULL, PanelistProfilingData);
+    END IF;
+END //
+
+-- Unscreened: panelists never activated, registered more than six months ago; their answers are removed.
+CREATE PROCEDURE panelistprofilingdatadelete_unscreeneddata()
+BEGIN
+    DELETE d FROM PanelistProfilingData d JOIN Panelist p ON p.ID = d.PanelistId
+    WHERE COALESCE(p.IsActive, 0) = 0 AND p.CreatedDate < NOW() - INTERVAL 6 MONTH;
+END //
+
+-- @PanelistIds: one-column rows (whatever the column's name); the best responders first, at most Count when Count > 0.
+CREATE PROCEDURE PanelistByIdsGet(PanelistIds LONGTEXT, Count INT)
+BEGIN
+    DECLARE vLimit BIGINT DEFAULT IF(Count > 0, Count, 2147483647);
+    SELECT p.ID AS PanelistId, p.ResponseRate, p.BucketId, b.Priority AS BucketPriority, b.IsIncluded AS IsBucketIncluded
+    FROM Panelist p JOIN (SELECT DISTINCT j.ID FROM JSON_TABLE(PanelistIds, '$[*].*' COLUMNS (ID INT PATH '$')) j) i ON i.ID = p.ID
+    LEFT JOIN Buckets b ON b.ID = p.BucketId
+    ORDER BY COALESCE(p.ResponseRate, 0) DESC, p.ID
+    LIMIT vLimit;
+END //
+
+-- Panelists whose answer to question QuesionId (Category 4: whose Panelist column named by InternalFields.FieldName)
+-- meets @Answer, the comparison fragment GetQuestionType builds. Its T-SQL forms become MariaDB's:
+-- convert(date,'d/m/y',103) reads the date (the stored answer is read the same way), "Between a-b" is BETWEEN a AND b.
+-- A multi-response answer (question type 6, 7 or 8) is a comma list: a positive comparison must hold for one of its
+-- items, a negative one (!=, not ...) for all. CampaignId (not 0) keeps the panelists of that campaign; SampleId is
+-- taken as the calls send it.
+CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT)
+BEGIN
+    DECLARE vCond TEXT DEFAULT TRIM(REGEXP_REPLACE(REGEXP_REPLACE(COALESCE(Answer, ''),
+        "(?i)convert\\(date,('[^']*'),103\\)", "STR_TO_DATE(\\1,'%d/%m/%Y')"),
+        '(?i)between\\s+(-?[0-9.]+)\\s*-\\s*(-?[0-9.]+)', 'BETWEEN \\1 AND \\2'));
+    DECLARE vDate BOOLEAN DEFAULT vCond LIKE '%STR_TO_DATE(%';
+    DECLARE vField VARCHAR(100);
+    SET @qid = QuesionId, @cid = COALESCE(CampaignId, 0);
+    IF vCond = '' THEN
+        SELECT 0 AS PanelistId FROM DUAL WHERE FALSE;
+    ELSE
+        IF Category = 4 THEN
+            SET vField = (SELECT REPLACE(f.FieldName, '`', '') FROM InternalFields f WHERE f.ID = QuesionId);
+            SET @sql = CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND ',
+                IF(vDate, CONCAT('DATE(p.`', vField, '`)'), CONCAT('p.`', vField, '`')), ' ', vCond,
+                ' AND (? = 0 OR p.ID IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?)) ORDER BY p.ID');
+        ELSE
+            SET @sql = CONCAT('SELECT d.PanelistId FROM PanelistProfilingData d, JSON_TABLE(',
+                IF(EXISTS (SELECT 1 FROM Question q WHERE q.ID = QuesionId AND q.QuestionTypeId IN (6, 7, 8)),
+                    'CONCAT(''["'', REPLACE(REPLACE(COALESCE(d.Answer, ''''), ''"'', ''''), '','', ''","''), ''"]'')', 'JSON_ARRAY(d.Answer)'),
+                ', ''$[*]'' COLUMNS (v TEXT PATH ''$'')) e WHERE d.QuestionId = ?',
+                ' AND (? = 0 OR d.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?))',
+                ' GROUP BY d.PanelistId HAVING SUM(', IF(vDate, 'STR_TO_DATE(TRIM(e.v), ''%d/%m/%Y'')', 'TRIM(e.v)'), ' ', vCond, ') ',
+                IF(vCond REGEXP '(?i)^(!=|not )', '= COUNT(*)', '> 0'), ' ORDER BY d.PanelistId');
+        END IF;
+        PREPARE stmt FROM @sql;
+        EXECUTE stmt USING @qid, @cid, @cid;
+        DEALLOCATE PREPARE stmt;
+    END IF;
+END //
+
+-- The same lookup for the callers that read the rows as they come (SampleId and ProjectQuotaId taken as sent).
+CREATE PROCEDURE PanelistByCriteriaGetInternalFields(QuesionId INT, Answer TEXT, Category INT, SampleId INT, ProjectQuotaId INT)
+BEGIN
+    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, 0);
+END //
+
+-- @Answer: a bare comma list of cities; panelists whose answer to the question is one of them.
+CREATE PROCEDURE PanelistByCitiesGet_new(QuesionId INT, Answer TEXT, Category INT, SampleId INT)
+BEGIN
+    SELECT DISTINCT d.PanelistId FROM PanelistProfilingData d
+    WHERE d.QuestionId = QuesionId AND FIND_IN_SET(TRIM(d.Answer), REPLACE(Answer, ', ', ',')) > 0
+    ORDER BY d.PanelistId;
 END //
 DELIMITER ;
