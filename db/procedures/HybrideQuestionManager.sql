@@ -1,0 +1,6 @@
+DELIMITER //
+CREATE PROCEDURE HybrideQuestionGet(ID INT)
+BEGIN
+    SELECT h.* FROM HybrideQuestion h WHERE ID IS NULL OR h.ID = ID ORDER BY h.ID;
+END //
+DELIMITER ;

@@ -1,0 +1,69 @@
+DELIMITER //
+-- The criteria searches run the comparison the C# code builds (GetQuestionType), e.g. "= 'Yes'",
+-- "> cast('5' as int)", "Between 18-30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
+-- CriteriaPanelistSql turns its T-SQL forms into MariaDB's and gives the SELECT of the matching
+-- PanelistId rows, with one placeholder for the question id: the profile answers of the question,
+-- or, for the "Internal Fields" category, the Panelist column that the InternalFields row names.
+CREATE FUNCTION CriteriaPanelistSql(QuesionId INT, Answer TEXT, Category INT) RETURNS TEXT READS SQL DATA
+BEGIN
+    DECLARE a TEXT DEFAULT COALESCE(Answer, '');
+    SET a = REGEXP_REPLACE(a, '(?i)convert\\(\\s*date\\s*,\\s*(\'[^\']*\')\\s*,\\s*103\\s*\\)', 'STR_TO_DATE(\\1,\'%d/%m/%Y\')');
+    SET a = REGEXP_REPLACE(a, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)');
+    SET a = REGEXP_REPLACE(a, '(?i)between\\s+([^\\s-]+)\\s*-\\s*(\\S+)', 'BETWEEN \\1 AND \\2');
+    IF EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = Category AND TRIM(c.CategoryName) = 'Internal Fields') THEN
+        RETURN CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND p.`',
+            (SELECT REPLACE(f.ColumnName, '`', '') FROM InternalFields f WHERE f.ID = QuesionId), '` ', a);
+    END IF;
+    RETURN CONCAT('SELECT pd.PanelistId FROM PanelistProfilingData pd WHERE pd.QuestionId = ? AND pd.Answer ', a);
+END //
+
+-- Sample, campaign and communique ids are taken but narrow nothing here.
+CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT)
+BEGIN
+    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category), ') m ORDER BY m.PanelistId');
+    SET @crit_q = QuesionId;
+    PREPARE crit FROM @crit_sql;
+    EXECUTE crit USING @crit_q;
+    DEALLOCATE PREPARE crit;
+END //
+
+CREATE PROCEDURE SendOutReminderPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, SendOutID INT)
+BEGIN
+    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, CampaignId, EmailCommuniqueId);
+END //
+
+-- A reminder goes to the matching panelists who were sent the survey: of the project when
+-- IsAProjectLevelReminder is 1, else of the sample.
+CREATE PROCEDURE ReminderPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, ProjectID INT, IsAProjectLevelReminder INT)
+BEGIN
+    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category),
+        ') m JOIN PanelistSurvey ps ON ps.PanelistId = m.PanelistId WHERE (? = 1 AND ps.ProjectId = ?) OR (? <> 1 AND ps.SampleId = ?) ORDER BY m.PanelistId');
+    SET @crit_q = QuesionId, @crit_flag = COALESCE(IsAProjectLevelReminder, 0), @crit_project = ProjectID, @crit_sample = SampleId;
+    PREPARE crit FROM @crit_sql;
+    EXECUTE crit USING @crit_q, @crit_flag, @crit_project, @crit_flag, @crit_sample;
+    DEALLOCATE PREPARE crit;
+END //
+
+CREATE PROCEDURE QuotaMonitorPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, ProjectID INT, IsAProjectLevelReminder INT)
+BEGIN
+    CALL ReminderPanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, CampaignId, EmailCommuniqueId, ProjectID, IsAProjectLevelReminder);
+END //
+
+-- Report counts: the matching panelists of the market (every market when MarketId is 0 or NULL).
+CREATE PROCEDURE PanelistCountByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, MarketId INT)
+BEGIN
+    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category),
+        ') m JOIN Panelist p ON p.ID = m.PanelistId WHERE ? = 0 OR p.MarketId = ? ORDER BY m.PanelistId');
+    SET @crit_q = QuesionId, @crit_market = COALESCE(MarketId, 0);
+    PREPARE crit FROM @crit_sql;
+    EXECUTE crit USING @crit_q, @crit_market, @crit_market;
+    DEALLOCATE PREPARE crit;
+END //
+
+-- The same, then the base: the number of panelists of the market.
+CREATE PROCEDURE PanelistCountByCriteriaGet_Overloaded(QuesionId INT, Answer TEXT, Category INT, MarketId INT)
+BEGIN
+    CALL PanelistCountByCriteriaGet(QuesionId, Answer, Category, MarketId);
+    SELECT COUNT(*) AS TotalBaseCount FROM Panelist p WHERE COALESCE(MarketId, 0) = 0 OR p.MarketId = MarketId;
+END //
+DELIMITER ;
