@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using PMSBL.Entity;
+using PMSBL.Manager;
+using Xunit;
+
+namespace PMSBL.Tests
+{
+    /// <summary>Rows the criteria tests make: categories, questions, panelists and their answers.</summary>
+    public static class CriteriaRows
+    {
+        public static int Category(string name = null)
+        {
+            return Db.Insert("INSERT INTO QuestionCategory (CategoryName) VALUES (@p0)", name ?? Db.Unique("Cat"));
+        }
+
+        public static int Question(int typeId, int categoryId)
+        {
+            return Db.Insert("INSERT INTO Question (QuestionText, QuestionTypeId, QuestionCategoryId) VALUES (@p0, @p1, @p2)", Db.Unique("Q"), typeId, categoryId);
+        }
+
+        /// <summary>A panelist with one answer per (question, answer) pair.</summary>
+        public static int Panelist(params object[] answers)
+        {
+            int id = Db.Insert("INSERT INTO Panelist (FirstName, MarketId) VALUES (@p0, 0)", Db.Unique("P"));
+            for (int i = 0; i < answers.Length; i += 2)
+            {
+                Db.Insert("INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer) VALUES (@p0, @p1, @p2)", id, answers[i], answers[i + 1]);
+            }
+            return id;
+        }
+
+        public static QueryOutput Output(int questionId, int categoryId, string categoryText, string op, string answerText, int answerId = 0)
+        {
+            return new QueryOutput { QuestionId = questionId, Questioncategory = categoryId.ToString(), QuestioncategoryText = categoryText, OperatorText = op, AnswerText = answerText, AnswerId = answerId, QuestionText = "Q" + questionId };
+        }
+    }
+
+    public class PanelistProfilingDataManagerCriteriaTests
+    {
+        private static List<int> Find(int q, string answer, string op, int cat)
+        {
+            return new PanelistProfilingDataManager().PanelistByCriteriaGet(q, answer, op, cat.ToString(), "General", 0, 0, 0);
+        }
+
+        [Fact]
+        public void PanelistByCriteriaGetReturnsExactlyThePanelistsMatchingEachQuestionType()
+        {
+            int cat = CriteriaRows.Category();
+            int text = CriteriaRows.Question(1, cat), number = CriteriaRows.Question(3, cat), date = CriteriaRows.Question(4, cat), choice = CriteriaRows.Question(6, cat);
+            int a = CriteriaRows.Panelist(text, "Yes", number, "25", date, "2020-06-01", choice, "15");
+            int b = CriteriaRows.Panelist(text, "No", number, "40", date, "2021-06-01", choice, "16");
+            int c = CriteriaRows.Panelist(text, "", number, "18", choice, "17");
+
+            Assert.Equal(new[] { a }, Find(text, "Yes", "=", cat));
+            Assert.Equal(new[] { a, b }, Find(text, "", "Is filled", cat));
+            Assert.Equal(new[] { b }, Find(number, "30", ">", cat));
+            Assert.Equal(new[] { a, c }, Find(number, "18-30", "Between", cat));
+            Assert.Equal(new[] { a }, Find(date, "31/12/2020", "Before", cat));
+            Assert.Equal(new[] { a, b }, Find(choice, "15,16", "Contains all of", cat));
+            Assert.Equal(new[] { b }, Find(choice, "16", "=", cat));
+            // A category id that is not a number is caught: no panelists.
+            Assert.Empty(new PanelistProfilingDataManager().PanelistByCriteriaGet(text, "Yes", "=", "x", "General", 0, 0, 0));
+        }
+
+        [Fact]
+        public void HybridQuestionCombinesItsSavedElementsWithAndOrNot()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), hybridCat = CriteriaRows.Category("Hybrid");
+            int text = CriteriaRows.Question(1, cat), choice = CriteriaRows.Question(6, cat);
+            int a = CriteriaRows.Panelist(text, "Yes", choice, "15");
+            int b = CriteriaRows.Panelist(text, "Yes", choice, "16");
+            int c = CriteriaRows.Panelist(text, "No", choice, "15");
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            var elements = new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes"), CriteriaRows.Output(choice, cat, general, "=", "Red", 15) };
+            Assert.True(new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(elements, hybrid));
+            Assert.Equal(new[] { "Q" + text + " = A$Yes", "Q" + choice + " = A$15" },
+                Db.Query("SELECT SelectedCriteriaExpression FROM HybrideCriteriaExpressionElements WHERE HybrideQuestionId = @p0 ORDER BY ID", hybrid).Rows.Cast<DataRow>().Select(r => (string)r[0]));
+
+            Func<string, List<int>> resolve = op =>
+            {
+                Db.Query("UPDATE HybrideQuestion SET ExpressionIdText = @p0 WHERE ID = @p1", "(Q" + text + " = A$Yes)" + op + "(Q" + choice + " = A$15)", hybrid);
+                return new PanelistProfilingDataManager().PanelistByCriteriaGet(hybrid, "", "=", hybridCat.ToString(), "Hybrid", 0, 0, 0).OrderBy(x => x).ToList();
+            };
+            Assert.Equal(new[] { a }, resolve("AND"));
+            Assert.Equal(new[] { a, b, c }, resolve("OR"));
+            Assert.Equal(new[] { b }, resolve("NOT"));
+        }
+    }
+}
