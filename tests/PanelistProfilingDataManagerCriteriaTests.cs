@@ -89,5 +89,62 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a, b, c }, resolve("OR"));
             Assert.Equal(new[] { b }, resolve("NOT"));
         }
+
+        [Fact]
+        public void ReminderCountAndInternalFieldSearchesNarrowAsAsked()
+        {
+            int cat = CriteriaRows.Category();
+            int text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes"), c = CriteriaRows.Panelist(text, "No");
+            int project = 900000 + a, market = 900000 + b;
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, 0), (@p2, @p1, 0)", a, project, c);
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID IN (@p1, @p2)", market, b, c);
+            var m = new PanelistProfilingDataManager();
+
+            Assert.Equal(new[] { a }, m.ReminderPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", 0, 0, 0, null, project, 1));
+            Assert.Equal(new[] { b }, m.PanelistByCountCriteriaGet(text, "Yes", "=", cat.ToString(), "General", market));
+            int total;
+            Assert.Equal(new[] { b }, m.PanelistByCountCriteriaGet(text, "Yes", "=", cat.ToString(), "General", market, out total));
+            Assert.Equal(2, total);
+
+            // Internal fields compare a Panelist column, named by the InternalFields row.
+            int field = Db.Insert("INSERT INTO InternalFields (FieldName, ColumnName, QuestionTypeId) VALUES ('First name', 'FirstName', 1)");
+            string name = (string)Db.Query("SELECT FirstName FROM Panelist WHERE ID = @p0", c).Rows[0][0];
+            Assert.Equal(new[] { c }, m.PanelistByCriteriaGet(field, name, "=", "4", "Internal Fields", 0, 0, 0));
+        }
+
+        [Fact]
+        public void ExpressionGridsGroupAdjacentItemsAndTheFinalExpressionCombinesThem()
+        {
+            int cat = CriteriaRows.Category();
+            int choice = CriteriaRows.Question(6, cat), text = CriteriaRows.Question(1, cat);
+            Func<List<QueryOutput>> items = () =>
+            {
+                var red = CriteriaRows.Output(choice, cat, "General", "Contains all of", "Red", 15);
+                var blue = CriteriaRows.Output(choice, cat, "General", "Contains all of", "Blue", 16);
+                var yes = CriteriaRows.Output(text, cat, "General", "=", "Yes");
+                red.PanelistIds = red.PanelistQuotaIds = new List<int> { 1, 2, 3 };
+                blue.PanelistIds = blue.PanelistQuotaIds = new List<int> { 2, 3, 4 };
+                yes.PanelistIds = yes.PanelistQuotaIds = new List<int> { 3, 5 };
+                return new List<QueryOutput> { red, blue, yes };
+            };
+            var m = new PanelistProfilingDataManager();
+
+            var grid = m.BindExpressionTable(items());
+            Assert.Equal(new[] { 1, 2 }, grid.Select(e => e.ElementId));
+            Assert.Equal("Q" + choice + " Contains all of A$15 OR Q" + choice + " Contains all of A$16", grid[0].ExpressionIdText);
+            Assert.Equal(new[] { 2, 3 }, grid[0].PanelistIds);
+            Assert.Equal("Q" + text + " = A$Yes", grid[1].ExpressionIdText);
+
+            var quota = m.BindExpressionTableforQuota(items());
+            Assert.Equal(2, quota.Count);
+            Assert.Equal("Q" + choice + " Contains all of A$15 OR Q" + choice + " Contains all of A$16", quota[0].ExpressionIdText);
+
+            Assert.Equal(new[] { 3 }, m.ValidateFinalExpression("Element1 AND Element2", grid));
+            Assert.Equal(new[] { 2, 3, 5 }, m.ValidateFinalExpression("Element1 OR Element2", grid).OrderBy(x => x));
+            Assert.Equal(new[] { 2 }, m.ValidateFinalExpression("Element1 NOT Element2", grid));
+            Assert.Equal(new[] { 0 }, m.ValidateFinalExpression("Element1", grid));
+            Assert.Equal("Z", m.Number2String(26, true));
+        }
     }
 }
