@@ -1,7 +1,10 @@
 DELIMITER //
+-- Columns the caller never set read as 0 (ProjectID is never saved here).
 CREATE PROCEDURE SelectionCriteriaGet(ID INT, SampleId INT, SendOutPEId INT, ProjectID INT)
 BEGIN
-    SELECT sc.* FROM SelectionCriteria sc
+    SELECT sc.ID, sc.CreatedDate, sc.ModifiedDate, sc.CreatedBy, sc.ModifiedBy, sc.IsActive, COALESCE(sc.SampleId, 0) AS SampleId,
+        COALESCE(sc.SendOutPEId, 0) AS SendOutPEId, COALESCE(sc.ProjectID, 0) AS ProjectID, sc.CombinedFinalExpression
+    FROM SelectionCriteria sc
     WHERE (ID IS NULL OR sc.ID = ID) AND (SampleId IS NULL OR sc.SampleId = SampleId)
       AND (SendOutPEId IS NULL OR sc.SendOutPEId = SendOutPEId) AND (ProjectID IS NULL OR sc.ProjectID = ProjectID)
     ORDER BY sc.ID;
@@ -26,6 +29,6 @@ BEGIN
             sc.SendOutPEId = SendOutPEId, sc.CombinedFinalExpression = CombinedFinalExpression
         WHERE sc.ID = vId;
     END IF;
-    SELECT sc.* FROM SelectionCriteria sc WHERE sc.ID = vId;
+    CALL SelectionCriteriaGet(vId, NULL, NULL, NULL);
 END //
 DELIMITER ;

@@ -5,27 +5,30 @@ namespace PMSBL.Entity
     /// </summary>
     public static class Enumerations
     {
+        // The QuestionTypeId values of the database, as the criteria code compares them by number:
+        // 1-4 answer by text (3 numeric, 4 date), 6-8 by answer choice id.
         public enum QuestionType
         {
-            Text,
-            Numeric,
-            Date,
-            DateTime,
-            Time,
-            Radio,
-            CheckBox,
-            List,
-            MultiSelectList,
-            Dropdown,
-            Datalist,
-            SmallText,
-            LargeText
+            Text = 1,
+            Numeric = 3,
+            Date = 4,
+            DateTime = 2,
+            Time = 4,
+            Radio = 6,
+            CheckBox = 7,
+            List = 7,
+            MultiSelectList = 8,
+            Dropdown = 8,
+            Datalist = 5,
+            SmallText = 1,
+            LargeText = 2
         }
 
+        // Category ids as PMSLIB.Enumerations.QuestionCategory numbers them (Geography = 1, Secondary = 3).
         public enum QuestionCategory
         {
-            Secondary,
-            ZipCode
+            Secondary = 3,
+            ZipCode = 1
         }
 
         public enum EmailStatus

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using PMSBL.Entity;
+using PMSBL.Manager;
+using Xunit;
+
+namespace PMSBL.Tests
+{
+    public class SelectionCriteriaExpressionElementManagerTests
+    {
+        [Fact]
+        public void SavedElementsOfASampleResolveToTheirPanelists()
+        {
+            int sample = 800000 + CriteriaRows.Category();
+            var criteria = new SelectionCriteriaManager().SelectionCriteriaSave(new SelectionCriteria { SampleId = sample, CombinedFinalExpression = "x" });
+            Assert.Equal(sample, new SelectionCriteriaManager().SelectionCriteriaGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("SampleId", sample) }).Single().SampleId);
+
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general);
+            int text = CriteriaRows.Question(1, cat), choice = CriteriaRows.Question(8, cat);
+            int a = CriteriaRows.Panelist(text, "Yes", choice, "15"), b = CriteriaRows.Panelist(text, "No", choice, "16");
+            var yes = CriteriaRows.Output(text, cat, general, "=", "Yes");
+            var red = CriteriaRows.Output(choice, cat, general, "=", "Red", 16);
+            yes.QuestionTypeID = 1;
+            red.QuestionTypeID = 8;
+            var m = new SelectionCriteriaExpressionElementManager();
+            Assert.True(m.SelectionCriteriaExpressionElementSave(new List<QueryOutput> { yes, red }, criteria.ID));
+            Assert.Equal(new[] { "Q" + text + " = A$Yes", "Q" + choice + " = A$16" },
+                Db.Query("SELECT SelectedCriteriaExpression FROM SelectionCriteriaExpressionElement WHERE SelectionCriteriaId = @p0 ORDER BY ID", criteria.ID).Rows.Cast<DataRow>().Select(r => (string)r[0]));
+
+            var resolved = m.SelectionCriteriaExpressionElementGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("SampleId", sample) }, sample);
+            Assert.Equal(2, resolved.Count);
+            Assert.Equal(new[] { a }, resolved[0].PanelistIds);
+            Assert.Equal(new[] { b }, resolved[1].PanelistIds);
+        }
+    }
+}
