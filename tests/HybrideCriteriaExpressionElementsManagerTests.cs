@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.SessionState;
+using PMSBL.Entity;
+using PMSBL.Manager;
+using Xunit;
+
+namespace PMSBL.Tests
+{
+    public class HybrideCriteriaExpressionElementsManagerTests
+    {
+        [Fact]
+        public void SendOutAndReminderLookupsFollowTheSessionFlags()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes");
+            CriteriaRows.Panelist(text, "No");
+            int project = 600000 + a;
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, 0)", a, project);
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes") }, hybrid);
+
+            Assert.Equal(new[] { a }, Resolve(hybrid, project, "IsReminderPanelistFilter", "TRUE"));
+            Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "SendOutReminder", "3"));
+            Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "IsReminderPanelistFilter", "false"));
+        }
+
+        // Under Mono an HttpContext switches the domain's configuration to the web one, so it lives in a domain of its own.
+        private static int[] Resolve(int hybrid, int project, string key, string value)
+        {
+            AppDomain web = AppDomain.CreateDomain("web", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                web.SetData("args", new object[] { hybrid, project, key, value });
+                web.DoCallBack(ResolveInSession);
+                return (int[])web.GetData("ids");
+            }
+            finally
+            {
+                AppDomain.Unload(web);
+            }
+        }
+
+        private static void ResolveInSession()
+        {
+            object[] args = (object[])AppDomain.CurrentDomain.GetData("args");
+            new PMSDAL.SqlHelper(); // reads its connection string before the web configuration takes over
+            var context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s1", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = context;
+            context.Session[(string)args[2]] = args[3];
+            var list = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", args[0]) };
+            var result = new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsGetForSendOutReminderAndSampleReminder(list, 1, 0, 0, (int)args[1], 1);
+            AppDomain.CurrentDomain.SetData("ids", result.SelectMany(r => r.PanelistIds).OrderBy(x => x).ToArray());
+        }
+    }
+}
