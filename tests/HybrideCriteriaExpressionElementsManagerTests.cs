@@ -29,6 +29,25 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "IsReminderPanelistFilter", "false"));
         }
 
+        [Fact]
+        public void ReportCountsOfAHybridQuestionStayInTheMarket()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), hybridCat = CriteriaRows.Category("Hybrid"), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes");
+            int market = 500000 + a;
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID = @p1", market, a);
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText, ExpressionIdText) VALUES (@p0, @p1)", Db.Unique("H"), "(Q" + text + " = A$Yes)");
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes") }, hybrid);
+
+            var report = new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsForReportGet(
+                new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", hybrid) }, market);
+            Assert.Equal(new[] { a }, report.Single().PanelistIds);
+            int total;
+            Assert.Equal(new[] { a }, new PanelistProfilingDataManager().PanelistByCountCriteriaGet(hybrid, "", "=", hybridCat.ToString(), "Hybrid", market, out total));
+            Assert.Equal(1, total);
+        }
+
         // Under Mono an HttpContext switches the domain's configuration to the web one, so it lives in a domain of its own.
         private static int[] Resolve(int hybrid, int project, string key, string value)
         {
