@@ -30,7 +30,7 @@ namespace PMSBL.Manager
             List<KeyValuePair<string, object>> parameterList;
             Entity.SelectionCriteria objMasterSelectionCriteria = new Entity.SelectionCriteria();
             string FinalExpression = string.Empty;
-            int[] returnIds = new int[outputList.Count];
+            int[] returnIds = new int[outputList == null ? 0 : outputList.Count];
             try
             {
                 parameterList = new List<KeyValuePair<string, object>>();
@@ -48,8 +48,6 @@ namespace PMSBL.Manager
                     //Generate Final Expression from Expression 
                     FinalExpression = GenerateFinalExpression(objMasterSelectionCriteria.CombinedFinalExpression);
 
-                    // outputList is already dereferenced when returnIds is sized, so a null list
-                    // throws before reaching this check.
                     if (outputList != null)
                     {
                         List<Entity.ExpressionOutput> bindExpTableforQuota = BindExpressionTableforQuota(outputList);
@@ -219,11 +217,13 @@ namespace PMSBL.Manager
                         count = 0;
                         for (int i = 0; i < colcount - 1; i++)
                         {
-                            // An answer with no quota row gives 0. A running product of 0 restarts
-                            // at the next factor instead of staying at zero.
+                            // An answer with no quota row gives 0 and is skipped, as an unset quota
+                            // (100%) is.
                             var objlist = outList.Where(temp1 => temp1.AnswerText == row[i].ToStringSafe()).Select(temp1 => temp1.Percentage);
                             var temp = objlist.FirstOrDefault();
                             decimal d = temp.ToDecimalSafe();
+                            if (d == 0)
+                                continue;
                             if (count == 0)
                                 count = d.ToDecimalSafe();
                             else

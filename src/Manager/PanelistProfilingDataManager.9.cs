@@ -76,10 +76,10 @@ namespace PMSBL.Manager
                         int toBeFilled = row[identifier].ToIntSafe();
 
                         // This folds the per-column lists pairwise, so a panelist must match every
-                        // answer in the row. For example, lists A, B, C give (A ∩ B) ∩ C. With a
-                        // single matching column, no pair ever forms and output stays empty.
+                        // answer in the row. For example, lists A, B, C give (A ∩ B) ∩ C. A single
+                        // matching column forms no pair and is the output itself.
                         Stack<List<int>> stack = new Stack<List<int>>();
-                        List<int> output = new List<int>();
+                        List<int> output = Alloutputid.Count == 1 ? Alloutputid[0].PanelistIds : new List<int>();
                         foreach (var list in Alloutputid)
                         {
                             if (stack.Count != 2)
