@@ -32,11 +32,12 @@ BEGIN
     SELECT q.* FROM SelectionCriteriaNestedQuotaDistribution q WHERE q.SampleID = SampleID ORDER BY q.ID;
 END //
 
--- The samples (comma list) whose panelists sample ID also takes. ProjectSampleManager calls it as
--- (SampleIds, ProjectID, SampleId) and reads the PanelistID of each row it returns.
+-- The samples (comma list) whose panelists sample ID also takes; returns those panelists.
+-- ProjectSampleManager calls it as (SampleIds, ProjectID, SampleId) and reads their PanelistID.
 CREATE PROCEDURE IncludeSampleSave(ID INT, SampleIDs VARCHAR(1000), ProjectID INT, SampleId INT)
 BEGIN
     UPDATE ProjectSample s SET s.IncludeSampleIds = SampleIDs, s.ModifiedDate = NOW() WHERE s.ID = COALESCE(ID, SampleId);
+    SELECT DISTINCT ps.PanelistId AS PanelistID FROM PanelistSurvey ps WHERE FIND_IN_SET(ps.SampleId, REPLACE(SampleIDs, ' ', ''));
 END //
 
 -- The projects named in the project's DeDupeProjects (comma list), then their samples.
