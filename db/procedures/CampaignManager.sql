@@ -92,7 +92,7 @@ BEGIN
     UPDATE Campaign c SET c.PixelCode = PixelCode, c.ModifiedDate = NOW() WHERE c.ID = ID;
 END //
 -- @StatusId left out keeps the stored status; @Result tells whether the campaign was found.
-CREATE PROCEDURE CampaignXMLSave(IN ID INT, IN CampaignXML LONGTEXT, OUT Result VARCHAR(8000), IN StatusId TINYINT)
+CREATE PROCEDURE CampaignXMLSave(IN ID INT, IN CampaignXML LONGTEXT, OUT Result VARCHAR(8000), IN StatusId INT)
 BEGIN
     IF EXISTS (SELECT 1 FROM Campaign c WHERE c.ID = ID) THEN
         UPDATE Campaign c SET c.CampaignXML = CampaignXML, c.StatusId = COALESCE(StatusId, c.StatusId), c.ModifiedDate = NOW() WHERE c.ID = ID;
@@ -101,7 +101,7 @@ BEGIN
         SET Result = 'Campaign not found';
     END IF;
 END //
-CREATE PROCEDURE CampaignStatusSave(IN ID INT, IN StatusId TINYINT, IN ModifiedBy INT, IN ModifiedDate DATETIME, IN IsPopProfilerEnable BOOLEAN)
+CREATE PROCEDURE CampaignStatusSave(IN ID INT, IN StatusId INT, IN ModifiedBy INT, IN ModifiedDate DATETIME, IN IsPopProfilerEnable BOOLEAN)
 BEGIN
     UPDATE Campaign c SET c.StatusId = StatusId, c.ModifiedBy = COALESCE(ModifiedBy, c.ModifiedBy), c.ModifiedDate = ModifiedDate,
         c.IsPopProfilerEnable = COALESCE(IsPopProfilerEnable, c.IsPopProfilerEnable)
@@ -129,7 +129,7 @@ BEGIN
 END //
 
 -- Pick lists: @CampaignType is a comma list of campaign type ids.
-CREATE PROCEDURE PECampaignIDNameGet(IN CampaignType VARCHAR(100), IN MarketId TINYINT, IN SearchCampaignTerm VARCHAR(250))
+CREATE PROCEDURE PECampaignIDNameGet(IN CampaignType VARCHAR(100), IN MarketId INT, IN SearchCampaignTerm VARCHAR(250))
 BEGIN
     SELECT c.ID, c.CampaignName FROM Campaign c
     WHERE (CampaignType IS NULL OR FIND_IN_SET(c.CampaignTypeId, REPLACE(CampaignType, ' ', '')) > 0)

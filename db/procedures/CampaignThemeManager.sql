@@ -48,7 +48,7 @@ BEGIN
     FROM CampaignTheme ct LEFT JOIN Language l ON l.ID = ct.LanguageId WHERE COALESCE(ct.IsActive, 1) = 1 ORDER BY ct.ID;
 END //
 -- Creates the theme when @ThemeId is 0 or NULL, else updates it; @Return is the theme's id.
-CREATE PROCEDURE CampaignThemeSave(OUT `Return` INT, IN ThemeId INT, IN Type TINYINT, IN LanguageId INT, IN ThemeURL VARCHAR(500),
+CREATE PROCEDURE CampaignThemeSave(OUT `Return` INT, IN ThemeId INT, IN Type INT, IN LanguageId INT, IN ThemeURL VARCHAR(500),
     IN ThemeName VARCHAR(200), IN IsDefault BOOLEAN, IN CreatedBy INT, IN ModifiedBy INT)
 BEGIN
     IF ThemeId IS NULL OR ThemeId = 0 THEN
