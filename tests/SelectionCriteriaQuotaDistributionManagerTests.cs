@@ -60,7 +60,7 @@ namespace PMSBL.Tests
 
             Assert.True(new SelectionCriteriaQuotaDistributionManager().IncludeSampleSave(sample, "3,4"));
 
-            Assert.Equal("3,4", Db.Query("SELECT s.IncludeSampleIds FROM ProjectSample s WHERE s.ID = @p0", sample).Rows[0][0]);
+            Assert.Equal("3,4", Db.Query("SELECT s.IncludedSamples FROM ProjectSample s WHERE s.ID = @p0", sample).Rows[0][0]);
         }
 
         [Fact]

@@ -1,32 +1,5 @@
 DELIMITER //
--- The criteria searches run the comparison the C# code builds (GetQuestionType), e.g. "= 'Yes'",
--- "> cast('5' as int)", "Between 18-30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
--- CriteriaPanelistSql turns its T-SQL forms into MariaDB's and gives the SELECT of the matching
--- PanelistId rows, with one placeholder for the question id: the profile answers of the question,
--- or, for the "Internal Fields" category, the Panelist column that the InternalFields row names.
-CREATE FUNCTION CriteriaPanelistSql(QuesionId INT, Answer TEXT, Category INT) RETURNS TEXT READS SQL DATA
-BEGIN
-    DECLARE a TEXT DEFAULT COALESCE(Answer, '');
-    SET a = REGEXP_REPLACE(a, '(?i)convert\\(\\s*date\\s*,\\s*(\'[^\']*\')\\s*,\\s*103\\s*\\)', 'STR_TO_DATE(\\1,\'%d/%m/%Y\')');
-    SET a = REGEXP_REPLACE(a, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)');
-    SET a = REGEXP_REPLACE(a, '(?i)between\\s+([^\\s-]+)\\s*-\\s*(\\S+)', 'BETWEEN \\1 AND \\2');
-    IF EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = Category AND TRIM(c.CategoryName) = 'Internal Fields') THEN
-        RETURN CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND p.`',
-            (SELECT REPLACE(f.ColumnName, '`', '') FROM InternalFields f WHERE f.ID = QuesionId), '` ', a);
-    END IF;
-    RETURN CONCAT('SELECT pd.PanelistId FROM PanelistProfilingData pd WHERE pd.QuestionId = ? AND pd.Answer ', a);
-END //
-
--- Sample, campaign and communique ids are taken but narrow nothing here.
-CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT)
-BEGIN
-    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category), ') m ORDER BY m.PanelistId');
-    SET @crit_q = QuesionId;
-    PREPARE crit FROM @crit_sql;
-    EXECUTE crit USING @crit_q;
-    DEALLOCATE PREPARE crit;
-END //
-
+-- CriteriaPanelistSql and PanelistByCriteriaGet: in PanelistProfilingDataManager.sql.
 CREATE PROCEDURE SendOutReminderPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, SendOutID INT)
 BEGIN
     CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, CampaignId, EmailCommuniqueId);

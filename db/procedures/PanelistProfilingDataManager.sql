@@ -87,47 +87,55 @@ BEGIN
     LIMIT vLimit;
 END //
 
--- Panelists whose answer to question QuesionId (Category 4: whose Panelist column named by InternalFields.FieldName)
--- meets @Answer, the comparison fragment GetQuestionType builds. Its T-SQL forms become MariaDB's:
--- convert(date,'d/m/y',103) reads the date (the stored answer is read the same way), "Between a-b" is BETWEEN a AND b.
--- A multi-response answer (question type 6, 7 or 8) is a comma list: a positive comparison must hold for one of its
--- items, a negative one (!=, not ...) for all. CampaignId (not 0) keeps the panelists of that campaign; SampleId is
--- taken as the calls send it.
-CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT)
+-- The criteria searches run the comparison fragment the C# code builds (GetQuestionType), e.g. "= 'Yes'",
+-- "> cast('5' as int)", "Between 18-30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
+-- CriteriaPanelistSql turns its T-SQL forms into MariaDB's and gives the SELECT of the matching PanelistId rows, with
+-- one placeholder for the question id: of the profile answers to the question, or, for the internal-fields category
+-- (4), of the Panelist column that the InternalFields row names (ColumnName, else FieldName). A date answer is read
+-- as d/m/y or as y-m-d. A multi-response answer (question type 6, 7 or 8) is a comma list: a positive comparison
+-- must hold for one of its items, a negative one (!=, not ...) for all. An empty fragment matches nobody.
+-- Used by PanelistByCriteriaGet and the reminder/count searches (PanelistProfilingDataManager.2.sql).
+CREATE FUNCTION CriteriaPanelistSql(QuesionId INT, Answer TEXT, Category INT) RETURNS TEXT READS SQL DATA
 BEGIN
-    DECLARE vCond TEXT DEFAULT TRIM(REGEXP_REPLACE(REGEXP_REPLACE(COALESCE(Answer, ''),
-        "(?i)convert\\(date,('[^']*'),103\\)", "STR_TO_DATE(\\1,'%d/%m/%Y')"),
-        '(?i)between\\s+(-?[0-9.]+)\\s*-\\s*(-?[0-9.]+)', 'BETWEEN \\1 AND \\2'));
-    DECLARE vDate BOOLEAN DEFAULT vCond LIKE '%STR_TO_DATE(%';
+    DECLARE vCond TEXT DEFAULT COALESCE(Answer, '');
+    DECLARE vDate BOOLEAN;
     DECLARE vField VARCHAR(100);
-    SET @qid = QuesionId, @cid = COALESCE(CampaignId, 0);
+    SET vCond = REGEXP_REPLACE(vCond, '(?i)convert\\(\\s*date\\s*,\\s*(\'[^\']*\')\\s*,\\s*103\\s*\\)', 'STR_TO_DATE(\\1,\'%d/%m/%Y\')');
+    SET vCond = REGEXP_REPLACE(vCond, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)');
+    SET vCond = TRIM(REGEXP_REPLACE(vCond, '(?i)between\\s+(-?[0-9.]+)\\s*-\\s*(-?[0-9.]+)', 'BETWEEN \\1 AND \\2'));
+    SET vDate = vCond LIKE '%STR_TO_DATE(%';
     IF vCond = '' THEN
-        SELECT 0 AS PanelistId FROM DUAL WHERE FALSE;
-    ELSE
-        IF Category = 4 THEN
-            SET vField = (SELECT REPLACE(f.FieldName, '`', '') FROM InternalFields f WHERE f.ID = QuesionId);
-            SET @sql = CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND ',
-                IF(vDate, CONCAT('DATE(p.`', vField, '`)'), CONCAT('p.`', vField, '`')), ' ', vCond,
-                ' AND (? = 0 OR p.ID IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?)) ORDER BY p.ID');
-        ELSE
-            SET @sql = CONCAT('SELECT d.PanelistId FROM PanelistProfilingData d, JSON_TABLE(',
-                IF(EXISTS (SELECT 1 FROM Question q WHERE q.ID = QuesionId AND q.QuestionTypeId IN (6, 7, 8)),
-                    'CONCAT(''["'', REPLACE(REPLACE(COALESCE(d.Answer, ''''), ''"'', ''''), '','', ''","''), ''"]'')', 'JSON_ARRAY(d.Answer)'),
-                ', ''$[*]'' COLUMNS (v TEXT PATH ''$'')) e WHERE d.QuestionId = ?',
-                ' AND (? = 0 OR d.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?))',
-                ' GROUP BY d.PanelistId HAVING SUM(', IF(vDate, 'STR_TO_DATE(TRIM(e.v), ''%d/%m/%Y'')', 'TRIM(e.v)'), ' ', vCond, ') ',
-                IF(vCond REGEXP '(?i)^(!=|not )', '= COUNT(*)', '> 0'), ' ORDER BY d.PanelistId');
-        END IF;
-        PREPARE stmt FROM @sql;
-        EXECUTE stmt USING @qid, @cid, @cid;
-        DEALLOCATE PREPARE stmt;
+        RETURN 'SELECT NULL AS PanelistId FROM DUAL WHERE ? IS NULL AND FALSE';
     END IF;
+    IF Category = 4 OR EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = Category AND TRIM(c.CategoryName) = 'Internal Fields') THEN
+        SET vField = (SELECT REPLACE(COALESCE(NULLIF(f.ColumnName, ''), f.FieldName), '`', '') FROM InternalFields f WHERE f.ID = QuesionId);
+        RETURN CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND ',
+            IF(vDate, CONCAT('DATE(p.`', vField, '`)'), CONCAT('p.`', vField, '`')), ' ', vCond);
+    END IF;
+    RETURN CONCAT('SELECT d.PanelistId FROM PanelistProfilingData d, JSON_TABLE(',
+        IF(EXISTS (SELECT 1 FROM Question q WHERE q.ID = QuesionId AND q.QuestionTypeId IN (6, 7, 8)),
+            'CONCAT(''["'', REPLACE(REPLACE(COALESCE(d.Answer, ), ", ), '','', ''","''), ''"]'')', 'JSON_ARRAY(d.Answer)'),
+        ', ''$[*]'' COLUMNS (v TEXT PATH ''$'')) e WHERE d.QuestionId = ? GROUP BY d.PanelistId HAVING SUM(',
+        IF(vDate, 'IF(TRIM(e.v) LIKE ''%/%'', STR_TO_DATE(TRIM(e.v), ''%d/%m/%Y''), DATE(TRIM(e.v)))', 'TRIM(e.v)'), ' ', vCond, ') ',
+        IF(vCond REGEXP '(?i)^(!=|not )', '= COUNT(*)', '> 0'));
+END //
+
+-- Panelists matching one criterion; CampaignId (not 0) keeps the panelists of that campaign. SampleId and
+-- EmailCommuniqueId are taken as the calls send them.
+CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT)
+BEGIN
+    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category),
+        ') m WHERE ? = 0 OR m.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?) ORDER BY m.PanelistId');
+    SET @crit_q = QuesionId, @crit_c = COALESCE(CampaignId, 0);
+    PREPARE crit FROM @crit_sql;
+    EXECUTE crit USING @crit_q, @crit_c, @crit_c;
+    DEALLOCATE PREPARE crit;
 END //
 
 -- The same lookup for the callers that read the rows as they come (SampleId and ProjectQuotaId taken as sent).
 CREATE PROCEDURE PanelistByCriteriaGetInternalFields(QuesionId INT, Answer TEXT, Category INT, SampleId INT, ProjectQuotaId INT)
 BEGIN
-    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, 0);
+    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, 0, NULL);
 END //
 
 -- @Answer: a bare comma list of cities; panelists whose answer to the question is one of them.

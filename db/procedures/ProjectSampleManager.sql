@@ -135,13 +135,15 @@ BEGIN
     SELECT COUNT(DISTINCT ps.PanelistId) AS Count FROM PanelistSurvey ps WHERE FIND_IN_SET(ps.SampleId, REPLACE(SampleIds, ' ', ''));
 END //
 
--- Draws: the panelists of the included samples who are not yet in this sample.
-CREATE PROCEDURE IncludeSampleSave(IN SampleIds VARCHAR(4000), IN ProjectID INT, IN SampleId INT)
+-- Draws: the panelists of the included samples who are not yet in this sample (ProjectSampleManager sends SampleIds,
+-- ProjectID, SampleId; SelectionCriteriaQuotaDistributionManager sends the sample as ID). The list is kept in IncludedSamples.
+CREATE PROCEDURE IncludeSampleSave(IN ID INT, IN SampleIds VARCHAR(4000), IN ProjectID INT, IN SampleId INT)
 BEGIN
-    UPDATE ProjectSample s SET s.IncludedSamples = SampleIds, s.ModifiedDate = NOW() WHERE s.ID = SampleId;
+    DECLARE vSample INT DEFAULT COALESCE(SampleId, ID);
+    UPDATE ProjectSample s SET s.IncludedSamples = SampleIds, s.ModifiedDate = NOW() WHERE s.ID = vSample;
     SELECT DISTINCT ps.PanelistId AS PanelistID FROM PanelistSurvey ps
     WHERE FIND_IN_SET(ps.SampleId, REPLACE(SampleIds, ' ', ''))
-      AND NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = SampleId AND o.PanelistId = ps.PanelistId)
+      AND NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = vSample AND o.PanelistId = ps.PanelistId)
     ORDER BY ps.PanelistId;
 END //
 

@@ -32,13 +32,7 @@ BEGIN
     SELECT q.* FROM SelectionCriteriaNestedQuotaDistribution q WHERE q.SampleID = SampleID ORDER BY q.ID;
 END //
 
--- The samples (comma list) whose panelists sample ID also takes; returns those panelists.
--- ProjectSampleManager calls it as (SampleIds, ProjectID, SampleId) and reads their PanelistID.
-CREATE PROCEDURE IncludeSampleSave(ID INT, SampleIDs VARCHAR(1000), ProjectID INT, SampleId INT)
-BEGIN
-    UPDATE ProjectSample s SET s.IncludeSampleIds = SampleIDs, s.ModifiedDate = NOW() WHERE s.ID = COALESCE(ID, SampleId);
-    SELECT DISTINCT ps.PanelistId AS PanelistID FROM PanelistSurvey ps WHERE FIND_IN_SET(ps.SampleId, REPLACE(SampleIDs, ' ', ''));
-END //
+-- IncludeSampleSave (also called by ProjectSampleManager): in ProjectSampleManager.sql.
 
 -- The projects named in the project's DeDupeProjects (comma list), then their samples.
 CREATE PROCEDURE ProjectDeDupeProjectsGet(ProjectID INT)

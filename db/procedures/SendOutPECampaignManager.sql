@@ -75,9 +75,10 @@ CREATE PROCEDURE SendOutEmailSentResultSave_SYMELOR(IN EmailScheduleID INT, IN R
 BEGIN
     CALL SendOutEmailSentResultSave(EmailScheduleID, Result, PanelistCampaignIDs);
 END //
+-- Also reached from TrackRequest.cs (the tracking image of a send-out mail): the open and its time.
 CREATE PROCEDURE IsEmailOpenedUpdatePE(IN PanelistCampaignID INT)
 BEGIN
-    UPDATE PanelistCampaign pc SET pc.IsEmailOpened = 1 WHERE pc.ID = PanelistCampaignID;
+    UPDATE PanelistCampaign pc SET pc.IsEmailOpened = 1, pc.EmailOpenedDate = NOW() WHERE pc.ID = PanelistCampaignID;
 END //
 -- The send-out's panelist ids as one comma list.
 CREATE PROCEDURE PanelistIDBySendOutGet(IN SendOutID INT)
