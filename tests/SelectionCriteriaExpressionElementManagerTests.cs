@@ -34,5 +34,43 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a }, resolved[0].PanelistIds);
             Assert.Equal(new[] { b }, resolved[1].PanelistIds);
         }
+
+        // A panelist's entry (in sample "from") and a live sample "to" of the same project whose one criterion is Q = Yes.
+        static int[] RoutingRows(out int to)
+        {
+            int project = ProjectSampleManagerTests.NewProject();
+            int from = ProjectSampleManagerTests.NewSample(project);
+            to = ProjectSampleManagerTests.NewSample(project);
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "No");
+            var criteria = new SelectionCriteriaManager().SelectionCriteriaSave(new SelectionCriteria { SampleId = to, CombinedFinalExpression = "(Q" + text + " = A$Yes)" });
+            var yes = CriteriaRows.Output(text, cat, general, "=", "Yes");
+            yes.QuestionTypeID = 1;
+            Assert.True(new SelectionCriteriaExpressionElementManager().SelectionCriteriaExpressionElementSave(new List<QueryOutput> { yes }, criteria.ID));
+            foreach (int p in new[] { a, b })
+                Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId, UniqueId) VALUES (@p0, @p1, @p2, @p3)", p, project, from, "U" + p + "_" + from);
+            return new[] { a, b, from };
+        }
+
+        [Fact]
+        public void GetSampleforPanelistFindsTheLiveSampleWhoseCriteriaThePanelistMeets()
+        {
+            int to;
+            int[] r = RoutingRows(out to);
+            Assert.Equal(to + "_" + r[0], new SelectionCriteriaExpressionElementManager().GetSampleforPanelist("U" + r[0] + "_" + r[2]));
+            Assert.Equal(to + "_" + r[0], new SelectionCriteriaOthersExpressionElementManager().GetSampleforPanelist("U" + r[0] + "_" + r[2]));
+            Assert.Equal("0_" + r[1], new SelectionCriteriaExpressionElementManager().GetSampleforPanelist("U" + r[1] + "_" + r[2]));
+        }
+
+        [Fact]
+        public void GetRoutingSampleIdforPanelistFindsTheLiveSampleRoutingThePanelist()
+        {
+            int to;
+            int[] r = RoutingRows(out to);
+            Assert.True(new ProjectSampleManager().SavePanelistIdsforRouting(to, new List<SamplingPanelists> { new SamplingPanelists { PanelistId = r[0] } }));
+            Assert.Equal(to + "_" + r[0], new SelectionCriteriaExpressionElementManager().GetRoutingSampleIdforPanelist("U" + r[0] + "_" + r[2]));
+            Assert.Equal("0_" + r[1], new SelectionCriteriaExpressionElementManager().GetRoutingSampleIdforPanelist("U" + r[1] + "_" + r[2]));
+        }
     }
 }

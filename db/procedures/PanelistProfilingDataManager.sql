@@ -114,7 +114,7 @@ BEGIN
     END IF;
     RETURN CONCAT('SELECT d.PanelistId FROM PanelistProfilingData d, JSON_TABLE(',
         IF(EXISTS (SELECT 1 FROM Question q WHERE q.ID = QuesionId AND q.QuestionTypeId IN (6, 7, 8)),
-            'CONCAT(''["'', REPLACE(REPLACE(COALESCE(d.Answer, ), ", ), '','', ''","''), ''"]'')', 'JSON_ARRAY(d.Answer)'),
+            'CONCAT(''["'', REPLACE(REPLACE(COALESCE(d.Answer, ''''), ''"'', ''''), '','', ''","''), ''"]'')', 'JSON_ARRAY(d.Answer)'),
         ', ''$[*]'' COLUMNS (v TEXT PATH ''$'')) e WHERE d.QuestionId = ? GROUP BY d.PanelistId HAVING SUM(',
         IF(vDate, 'IF(TRIM(e.v) LIKE ''%/%'', STR_TO_DATE(TRIM(e.v), ''%d/%m/%Y''), DATE(TRIM(e.v)))', 'TRIM(e.v)'), ' ', vCond, ') ',
         IF(vCond REGEXP '(?i)^(!=|not )', '= COUNT(*)', '> 0'));

@@ -24,4 +24,17 @@ BEGIN
         SelectedCriteriaExpression TEXT PATH '$.SelectedCriteriaExpression', Category INT PATH '$.Category', AnswerChoiceId INT PATH '$.AnswerChoiceId',
         QuestionId INT PATH '$.QuestionId', OperatorText VARCHAR(50) PATH '$.OperatorText')) j;
 END //
+
+-- Routing in SQL: "<sample>_<panelist>" for the entry's panelist, with the first live sample (as
+-- GetliveProjectsandSamples lists them) whose routing panelists (SavePanelistIdsForRouting) include the panelist,
+-- else sample 0.
+CREATE PROCEDURE GetRoutingSampleIdforPanelist(UniqueID VARCHAR(100))
+BEGIN
+    DECLARE vPanelist INT DEFAULT (SELECT ps.PanelistId FROM PanelistSurvey ps WHERE ps.UniqueId = UniqueID ORDER BY ps.ID LIMIT 1);
+    SELECT CONCAT(COALESCE((SELECT s.ID FROM ProjectSample s JOIN Project p ON p.ID = s.ProjectId
+        WHERE p.IsActive = 1 AND s.IsActive = 1
+          AND NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = s.ID AND o.PanelistId = vPanelist)
+          AND EXISTS (SELECT 1 FROM RoutingPanelist r WHERE r.SampleId = s.ID AND r.PanelistId = vPanelist)
+        ORDER BY s.ID LIMIT 1), 0), '_', COALESCE(vPanelist, 0)) AS SampleIdforRouteUrl;
+END //
 DELIMITER ;

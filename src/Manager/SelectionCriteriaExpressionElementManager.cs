@@ -1002,10 +1002,9 @@ namespace PMSBL.Manager
                 ExceptionLogger.Log(Ex);
                 throw;
             }
-            // SampleId is the sample of the row where the loop stopped: the matched sample, or the
-            // last row when nothing matched. It is 0 when there were no rows. For example, sample
-            // 42 and panelist 1001 give "42_1001".
-            _sampleIDforRouteUrl = String.Format("{0}_{1}", SampleId, _panelistId);
+            // The matched sample, 0 when none matched. For example, sample 42 and panelist 1001
+            // give "42_1001".
+            _sampleIDforRouteUrl = String.Format("{0}_{1}", SampleIdMatched, _panelistId);
 
             return _sampleIDforRouteUrl;
         }
