@@ -269,7 +269,7 @@ namespace PMSBL.Tests
         {
             int country = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", Db.Unique("C"));
             Db.Query("INSERT INTO MobileAppSettings (CountryId, ISDCode, CountryCode, FBLink, TandCLink, PPLink, MobileNumberMaxLength) VALUES (@p0, '+91', 'IN', 'fb', 'tc', 'pp', 10)", country);
-            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName, CountryId, LanguageId, IsQualityFollowUp) VALUES (@p0, @p1, 2, 1)", Db.Unique("Web"), country);
+            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName, CountryId, LanguageId, QualityFollowUp) VALUES (@p0, @p1, 2, 1)", Db.Unique("Web"), country);
             short q = NewQuestion(1);
             string email = Db.Unique("web") + "@example.org";
             var m = new PanelistProfilingDataManager();

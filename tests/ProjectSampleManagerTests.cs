@@ -271,7 +271,7 @@ namespace PMSBL.Tests
             int sendOut = new Random().Next(1000000, int.MaxValue);
             int[] p = NewPanelists(2);
             foreach (int panelist in p)
-                Db.Insert("INSERT INTO PanelistCampaign (PanelistId, CampaignId, SendOutID, IsEmailOpened) VALUES (@p0, @p1, @p2, @p3)", panelist, campaign, sendOut, panelist == p[1]);
+                Db.Insert("INSERT INTO PanelistCampaign (PanelistId, CampaignId, SendOutPEId, IsEmailOpened) VALUES (@p0, @p1, @p2, @p3)", panelist, campaign, sendOut, panelist == p[1]);
             var sm = new ProjectSampleManager();
 
             Assert.Equal(1, Convert.ToInt32(sm.SendOutReminderCountGet(sendOut).Tables[0].Rows[0]["ReminderCount"]));

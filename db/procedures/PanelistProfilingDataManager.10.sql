@@ -12,7 +12,7 @@ END //
 CREATE PROCEDURE RegisteredPanelistGet(PanelistId INT, PanelistCampaignId INT)
 BEGIN
     SELECT p.* FROM Panelist p WHERE p.ID = PanelistId;
-    SELECT COALESCE(c.IsQualityFollowUp, 0) AS ISQUALITYFOLLOWUP, pc.ID AS PANELISTCAMPAIGNID, p.LanguagePreference AS LANGUAGEID,
+    SELECT COALESCE(c.QualityFollowUp, 0) AS ISQUALITYFOLLOWUP, pc.ID AS PANELISTCAMPAIGNID, p.LanguagePreference AS LANGUAGEID,
         s.ISDCode, s.CountryCode, s.FBLink, s.TandCLink, s.PPLink, s.MobileNumberMaxLength
     FROM PanelistCampaign pc JOIN Panelist p ON p.ID = pc.PanelistId LEFT JOIN Campaign c ON c.ID = pc.CampaignId
     LEFT JOIN MobileAppSettings s ON s.ID = (SELECT MIN(m.ID) FROM MobileAppSettings m WHERE m.CountryId = p.CountryId)

@@ -99,7 +99,7 @@ END //
 -- A send-out's panelists who have not opened its mail can be reminded.
 CREATE PROCEDURE SendOutReminderCountGet(IN SendOutID INT)
 BEGIN
-    SELECT COUNT(*) AS ReminderCount FROM PanelistCampaign pc WHERE pc.SendOutID = SendOutID AND NOT COALESCE(pc.IsEmailOpened, 0);
+    SELECT COUNT(*) AS ReminderCount FROM PanelistCampaign pc WHERE pc.SendOutPEId = SendOutID AND NOT COALESCE(pc.IsEmailOpened, 0);
 END //
 
 CREATE PROCEDURE SendOutReminderPanelistSave(IN PanelistSurveyType LONGTEXT, IN CampaignID INT, IN SendOutID INT)
@@ -121,7 +121,7 @@ END //
 
 CREATE PROCEDURE GetSendOutReminderPanelistForCombinedExpression(IN mainqry LONGTEXT, IN SendOutID INT, IN CampaignID INT)
 BEGIN
-    SET @reminderSql = CONCAT('SELECT pc.PanelistId AS ID FROM PanelistCampaign pc WHERE pc.SendOutID = ? AND (? = 0 OR pc.CampaignId = ?)',
+    SET @reminderSql = CONCAT('SELECT pc.PanelistId AS ID FROM PanelistCampaign pc WHERE pc.SendOutPEId = ? AND (? = 0 OR pc.CampaignId = ?)',
         ' AND NOT COALESCE(pc.IsEmailOpened, 0) AND pc.PanelistId IN (', mainqry, ') ORDER BY pc.PanelistId');
     PREPARE reminderStmt FROM @reminderSql;
     EXECUTE reminderStmt USING SendOutID, CampaignID, CampaignID;
