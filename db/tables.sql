@@ -1,394 +1,2061 @@
 -- The PMS database on MariaDB: one table per entity or per table a procedure needs.
 -- Columns are named as the entity's properties; BaseEntity gives ID and the audit columns.
 
-CREATE TABLE IF NOT EXISTS Country (
+CREATE TABLE Country (
     ID INT AUTO_INCREMENT PRIMARY KEY,
-    CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CountryName VARCHAR(100)
 );
-ALTER TABLE Country ADD COLUMN IF NOT EXISTS CountryName VARCHAR(100);
 
--- issue 9: incentives, sweepstakes, rewards catalogue
-CREATE TABLE IF NOT EXISTS Market (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Market ADD COLUMN IF NOT EXISTS MarketName VARCHAR(100), ADD COLUMN IF NOT EXISTS ThresholdPoints INT;
-CREATE TABLE IF NOT EXISTS Panelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Panelist ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS FirstName VARCHAR(100), ADD COLUMN IF NOT EXISTS LastName VARCHAR(100), ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS MobileNo VARCHAR(50), ADD COLUMN IF NOT EXISTS LanguagePreference INT, ADD COLUMN IF NOT EXISTS IsMobileVerified BOOLEAN;
-CREATE TABLE IF NOT EXISTS PSCatalog (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PSCatalog ADD COLUMN IF NOT EXISTS ItemName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS PanelistIncentive (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistIncentive ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS TransactionDate DATETIME, ADD COLUMN IF NOT EXISTS CampaignID INT, ADD COLUMN IF NOT EXISTS PSCatalogueId INT, ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS SampleID INT;
-CREATE TABLE IF NOT EXISTS PanelistVoucherCode (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistVoucherCode ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS MobileNo VARCHAR(50), ADD COLUMN IF NOT EXISTS VoucherCode VARCHAR(100), ADD COLUMN IF NOT EXISTS Pin VARCHAR(50), ADD COLUMN IF NOT EXISTS Amount DECIMAL(18,2), ADD COLUMN IF NOT EXISTS ExpiryDate DATETIME, ADD COLUMN IF NOT EXISTS PSCatalogueID INT;
-CREATE TABLE IF NOT EXISTS PanelistOfflineIncentives (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistOfflineIncentives ADD COLUMN IF NOT EXISTS PanelistID INT, ADD COLUMN IF NOT EXISTS Points INT;
-CREATE TABLE IF NOT EXISTS SweepStakes (DrawID SMALLINT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SweepStakes ADD COLUMN IF NOT EXISTS ParentDrawID SMALLINT, ADD COLUMN IF NOT EXISTS DrawName VARCHAR(200), ADD COLUMN IF NOT EXISTS DrawType VARCHAR(50), ADD COLUMN IF NOT EXISTS DrawFrequencyId SMALLINT, ADD COLUMN IF NOT EXISTS Prizes SMALLINT, ADD COLUMN IF NOT EXISTS ThresholdCount INT, ADD COLUMN IF NOT EXISTS DrawStatusId SMALLINT, ADD COLUMN IF NOT EXISTS StepID INT, ADD COLUMN IF NOT EXISTS DrawDate DATETIME, ADD COLUMN IF NOT EXISTS DrawImage VARCHAR(500);
-CREATE TABLE IF NOT EXISTS DrawFrequency (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE DrawFrequency ADD COLUMN IF NOT EXISTS Frequency VARCHAR(50);
+CREATE TABLE Market (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketName VARCHAR(100),
+    ThresholdPoints INT,
+    LanguageId INT
+);
+
+CREATE TABLE Panelist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketID INT,
+    FirstName VARCHAR(100),
+    LastName VARCHAR(100),
+    Email VARCHAR(200),
+    MobileNo VARCHAR(50),
+    LanguagePreference INT,
+    IsMobileVerified BOOLEAN,
+    Password VARCHAR(200),
+    ReasonForUnsubscription VARCHAR(500),
+    TwitterId VARCHAR(100),
+    FacebookId VARCHAR(100),
+    Otp VARCHAR(10),
+    CountryId INT,
+    IsDOI BOOLEAN,
+    Status VARCHAR(50),
+    DateOfLastParticipation DATETIME,
+    LastLoginDate DATETIME,
+    Gender VARCHAR(20),
+    DateOfBirth DATETIME,
+    City VARCHAR(100),
+    Zip VARCHAR(20),
+    IsHaveCar BOOLEAN,
+    SubId INT,
+    ResponseRate DECIMAL(18,2),
+    BucketId INT
+);
+
+CREATE TABLE PSCatalog (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ItemName VARCHAR(200)
+);
+
+CREATE TABLE PanelistIncentive (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    Points INT,
+    TransactionDate DATETIME,
+    CampaignID INT,
+    PSCatalogueId INT,
+    ProjectID INT,
+    SampleID INT
+);
+
+CREATE TABLE PanelistVoucherCode (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Email VARCHAR(200),
+    MobileNo VARCHAR(50),
+    VoucherCode VARCHAR(100),
+    Pin VARCHAR(50),
+    Amount DECIMAL(18,2),
+    ExpiryDate DATETIME,
+    PSCatalogueID INT
+);
+
+CREATE TABLE PanelistOfflineIncentives (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistID INT,
+    Points INT
+);
+
+CREATE TABLE SweepStakes (
+    DrawID SMALLINT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ParentDrawID SMALLINT,
+    DrawName VARCHAR(200),
+    DrawType VARCHAR(50),
+    DrawFrequencyId SMALLINT,
+    Prizes SMALLINT,
+    ThresholdCount INT,
+    DrawStatusId SMALLINT,
+    StepID INT,
+    DrawDate DATETIME,
+    DrawImage VARCHAR(500)
+);
+
+CREATE TABLE DrawFrequency (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Frequency VARCHAR(50)
+);
+
+CREATE TABLE Prize (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PrizeName VARCHAR(200)
+);
+
+CREATE TABLE DrawMarketGroup (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    DrawID SMALLINT,
+    MarketID INT
+);
+
+CREATE TABLE DrawPrizeGroup (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    DrawID SMALLINT,
+    PrizeID INT,
+    PrizeTypeID INT
+);
+
+CREATE TABLE SweepStakesMarkets (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketId INT,
+    IsEnabled INT,
+    Points INT
+);
+
+CREATE TABLE SweepStakesTickets (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Ticket VARCHAR(50),
+    DrawMarketGroupID INT,
+    PanellistIncentiveID INT,
+    TicketStatusID INT
+);
+
+CREATE TABLE Role (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE Module (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ModuleName VARCHAR(100)
+);
+
+CREATE TABLE RoleModule (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    RoleId INT,
+    ModuleId INT
+);
+
+CREATE TABLE UserGroups (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    GroupName VARCHAR(100),
+    IsRfp BOOLEAN
+);
+
+CREATE TABLE RolePermission (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE RolesandResponsibilities (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    RolesAndResponsibilities VARCHAR(250),
+    IsBArole BOOLEAN
+);
+
+CREATE TABLE Bid (
+    BidID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    OppurtunityName VARCHAR(250),
+    ClientName VARCHAR(250),
+    BidExecutiveName VARCHAR(250),
+    RfpDescription TEXT,
+    GroupID INT,
+    CountryName VARCHAR(100),
+    AudienceName VARCHAR(100),
+    UniqueId VARCHAR(36),
+    TypeOfStudyID INT,
+    AccountEntityID INT,
+    BidExecutiveID INT,
+    MethodologyID VARCHAR(100),
+    CurrencyID INT,
+    CostingTemplateID INT,
+    RateCardID INT,
+    TermsandConditionsID INT,
+    BidStatusID INT,
+    Comments TEXT,
+    AllowAccessTo TEXT,
+    ShowGrandTotal BOOLEAN,
+    ShowCompositeCPI BOOLEAN,
+    OfficeLocation INT,
+    ShowDataCollectionCosts BOOLEAN,
+    ClientFileName VARCHAR(500),
+    OtherActivitiesComments TEXT,
+    CurrencyConversioRate DECIMAL(18,2),
+    RatecardGenpop INT,
+    RatecardB2B INT,
+    SalesOwner INT,
+    StudyForm INT,
+    TargetList BOOLEAN,
+    ProfitMargin INT,
+    RevisionId INT,
+    HsBidID INT,
+    BidUniqueId VARCHAR(100),
+    EmailId VARCHAR(200),
+    HsCreatedBy VARCHAR(200),
+    FollowupStatus INT,
+    Remarks TEXT
+);
+
+CREATE TABLE BidRevision (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    RevisionNo INT,
+    Comments TEXT
+);
+
+CREATE TABLE Vendor (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    VendorName VARCHAR(250),
+    VenderAdress VARCHAR(500),
+    Tier INT,
+    Vendorstatus VARCHAR(50),
+    Country VARCHAR(100),
+    Audience VARCHAR(250),
+    Methodolgy VARCHAR(250),
+    Remarks TEXT,
+    E28Path VARCHAR(250),
+    PanelBookPath VARCHAR(250),
+    RateCardPath VARCHAR(250),
+    VendorKey VARCHAR(36)
+);
+
+CREATE TABLE Campaign (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CampaignName VARCHAR(250),
+    MarketId INT,
+    CampaignTypeId INT,
+    VendorId INT,
+    RecruitmentType VARCHAR(100),
+    LeadsRequired INT,
+    Cpa DECIMAL(18,2),
+    Loi SMALLINT,
+    Status VARCHAR(50),
+    TotalBudget DECIMAL(18,2),
+    PreScreener VARCHAR(250),
+    CampaignDescription TEXT,
+    UTMSource VARCHAR(250),
+    UTMMedium VARCHAR(250),
+    CampaignXML TEXT,
+    CampaignURL VARCHAR(500),
+    CountryId INT,
+    LanguageId INT,
+    IsQualityFollowUp BOOLEAN,
+    CampaignStartDate DATETIME,
+    CampaignEndDate DATETIME,
+    QualityFollowUp BOOLEAN,
+    PreScreenerUrl VARCHAR(500),
+    SurveyLinkUrl VARCHAR(500),
+    ClientLink VARCHAR(500),
+    PixelCode TEXT,
+    Points INT,
+    StatusId TINYINT,
+    IsPopProfilerEnable BOOLEAN,
+    CampaignThemeId INT
+);
+
+CREATE TABLE PanelistCampaign (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CampaignId INT,
+    PanelistId INT,
+    Status VARCHAR(50),
+    HistoryId INT,
+    SendOutID INT,
+    IsEmailOpened BOOLEAN,
+    EmailOpenedDate DATETIME,
+    SendOutPEId INT,
+    EncryptedID VARCHAR(500),
+    IsEmailSent BOOLEAN,
+    EmailScheduleID INT,
+    BrowserNameVersion VARCHAR(200),
+    BrowserExtraInfo VARCHAR(1000)
+);
+
+CREATE TABLE Project (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketId INT,
+    UniqueId VARCHAR(50),
+    StepID INT,
+    UsersAllowAccess VARCHAR(1000),
+    ProjectName VARCHAR(200),
+    ProjectGroupID INT,
+    StatusId INT,
+    RequiredCompletes INT,
+    ClientSurveyURL VARCHAR(1000),
+    DeDupeProjects VARCHAR(1000)
+);
+
+CREATE TABLE AccountEntity (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    AccountEntityName VARCHAR(250),
+    OriginParentName VARCHAR(250),
+    AccountManagerName VARCHAR(250),
+    AccountLeadName VARCHAR(250),
+    AccountRegionName VARCHAR(250),
+    ClientCategoryName VARCHAR(250),
+    ClientName VARCHAR(250),
+    SalesLead VARCHAR(250),
+    AccountFocus VARCHAR(250),
+    AccountRegionID INT,
+    AccountManagerID INT,
+    OriginParentID INT,
+    AccountLeadID INT,
+    SalesID INT,
+    ClientCategoryID INT,
+    ClientID INT,
+    Isapproved INT
+);
+
+CREATE TABLE OfficeLocation (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    AccountEntityID INT,
+    Location VARCHAR(250),
+    City VARCHAR(100),
+    EmailId VARCHAR(250),
+    ClientName VARCHAR(250),
+    SalesOwner VARCHAR(250),
+    PhoneNumber VARCHAR(50),
+    Designation VARCHAR(100)
+);
+
+CREATE TABLE BidExecutive (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidExecutiveName VARCHAR(250)
+);
+
+CREATE TABLE Client (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ClientName VARCHAR(250),
+    MarketId TINYINT UNSIGNED
+);
+
+CREATE TABLE VendorStatus (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    StatusName VARCHAR(50)
+);
+
+CREATE TABLE VendorRating (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ProjectId INT,
+    VendorId INT,
+    Feasibility DECIMAL(18,2),
+    PriceCompetiveness DECIMAL(18,2),
+    QualityOfSamples DECIMAL(18,2),
+    Delivery DECIMAL(18,2),
+    PositiveComments TEXT,
+    NegativeComments TEXT,
+    Rating DECIMAL(18,2)
+);
+
+CREATE TABLE ProjectVendor (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ProjectId INT,
+    VendorId INT
+);
+
+CREATE TABLE Integration_InputInfo (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    InputZipFileName VARCHAR(250),
+    ExtractFilePath VARCHAR(500),
+    IsProceed BIGINT,
+    IsDiscarded BIGINT
+);
+
+CREATE TABLE Integration_Apilist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleID INT,
+    ApiName VARCHAR(250),
+    ApiUrl VARCHAR(500)
+);
+
+CREATE TABLE Question (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionName VARCHAR(255),
+    QuestionCategoryId TINYINT,
+    QuestionTypeId TINYINT,
+    QuestionText TEXT,
+    Instructions TEXT,
+    OldFeatureID INT,
+    IsRandom BOOLEAN,
+    IsHtmlType BOOLEAN,
+    IsGridType BOOLEAN,
+    GroupId INT,
+    GridTypeSchema TEXT,
+    TextBeforeAnswer TEXT,
+    TextAfterAnswer TEXT
+);
+
+CREATE TABLE AnswerChoice (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionId INT,
+    AnswerChoiceSequence SMALLINT,
+    AnswerChoiceText TEXT,
+    IsThisDefaultAnswer BOOLEAN,
+    IsNoneoftheAbove BOOLEAN,
+    ParentAnswerChoice INT,
+    KeepPosition BOOLEAN,
+    BeforeAnswerText TEXT
+);
+
+CREATE TABLE QuestionCategory (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CategoryName VARCHAR(100)
+);
+
+CREATE TABLE QuestionType (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Name VARCHAR(100)
+);
+
+CREATE TABLE QuestionTranslation (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionId INT,
+    QuestionText TEXT,
+    Instructions TEXT,
+    LanguageId TINYINT,
+    TextBeforeAnswer TEXT,
+    TextAfterAnswer TEXT
+);
+
+CREATE TABLE AnswerChoiceTranslation (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionTranslationId INT,
+    AnswerChoiceId INT,
+    AnswerChoiceText TEXT,
+    LanguageId TINYINT,
+    BeforeAnswerText TEXT
+);
+
+CREATE TABLE CampaignQuestionnaire (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CampaignId INT,
+    QuestionId INT,
+    PageNumber TINYINT,
+    Sequence TINYINT,
+    DisplayExpression TEXT
+);
+
+CREATE TABLE PanelistProfilingData (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    QuestionId SMALLINT,
+    Answer TEXT,
+    Comments TEXT
+);
+
+CREATE TABLE PollingQuestion (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionId INT,
+    MarketId INT
+);
+
+CREATE TABLE PreScreener (
+    PreScreenerID INT AUTO_INCREMENT PRIMARY KEY,
+    PreScreenerName VARCHAR(255),
+    ProjectID INT,
+    IsCloned BOOLEAN,
+    ClonedPreScreenerID INT,
+    PreScreenerTestLink VARCHAR(1000),
+    PreScreenerLiveLink VARCHAR(1000),
+    PrescreenerXML TEXT,
+    MarketID INT,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE PreScreenerPanelistData (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PreScreenerId INT,
+    PanelistUniqueId VARCHAR(100),
+    PanelistId INT,
+    ProjectId INT,
+    QuestionId INT,
+    Answer TEXT
+);
+
+CREATE TABLE PanelistSurvey (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    UniqueId VARCHAR(100),
+    ProjectId INT,
+    PanelistSurveyStatus INT,
+    PanelistId INT,
+    SampleId INT,
+    SurveyUrl VARCHAR(1000),
+    StartTime DATETIME,
+    EndTime DATETIME,
+    ClientUrl VARCHAR(1000),
+    Mode VARCHAR(20),
+    BrowserNameVersion VARCHAR(200),
+    BrowserExtraInfo VARCHAR(1000),
+    IsMobilebrowser BOOLEAN,
+    IPAddress VARCHAR(50),
+    Previouspage VARCHAR(1000),
+    Ishttps BOOLEAN,
+    IsTestLink BOOLEAN,
+    MobiledeviceManufac VARCHAR(100),
+    MobiledeviceModel VARCHAR(100),
+    UA_string VARCHAR(1000),
+    IsMobAppClick BOOLEAN,
+    SurveyLink VARCHAR(500),
+    PanelStationUrl VARCHAR(1000),
+    IsEmailOpened BOOLEAN,
+    EmailOpenedDate DATETIME,
+    RoutedFromUniqueID VARCHAR(100)
+);
+
+CREATE TABLE ExternalSample (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PartnerUrl VARCHAR(1000),
+    UniqueidStatic VARCHAR(100),
+    ExternalVendorId INT,
+    SampleName VARCHAR(200),
+    ProjectId INT,
+    ProjectSampleId INT,
+    StatusId TINYINT,
+    ExternalVendorCompletesLink VARCHAR(1000),
+    ExternalVendorTerminatesLink VARCHAR(1000),
+    ExternalVendorQuotaFullLink VARCHAR(1000),
+    clientqualityfail VARCHAR(1000),
+    panelduplicatelink VARCHAR(1000),
+    ResponseNeeded VARCHAR(50),
+    IsReverseSampling BOOLEAN,
+    IsRedirectToPartner BOOLEAN,
+    CostPerInterview DECIMAL(18,2)
+);
+
+CREATE TABLE EmailTemplate (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Content TEXT,
+    Sender VARCHAR(200),
+    Subject VARCHAR(500),
+    TemplateName VARCHAR(200),
+    TextContent TEXT,
+    Category VARCHAR(100),
+    Market INT,
+    CampaignId INT
+);
+
+CREATE TABLE EmailTemplateCategory (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Category VARCHAR(100)
+);
+
+CREATE TABLE EmailTemplateEvent (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EventName VARCHAR(200),
+    TemplateId INT
+);
+
+CREATE TABLE SampleEmailTemplate (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleId INT,
+    TemplateId INT
+);
+
+CREATE TABLE Portal (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PortalName VARCHAR(200)
+);
+
+CREATE TABLE EmailSender (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    UserName VARCHAR(200),
+    SenderName VARCHAR(200),
+    SenderEmail VARCHAR(200),
+    Password VARCHAR(200),
+    Host VARCHAR(200),
+    Port INT,
+    EnableSSL BOOLEAN,
+    UseDefaultCredentials BOOLEAN
+);
+
+CREATE TABLE Emails (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CampaignId INT,
+    Category VARCHAR(100),
+    Content TEXT,
+    EmailCommuniqueID INT,
+    IncentiveBatchID INT,
+    IsScheduled BOOLEAN,
+    Name VARCHAR(200),
+    ProjectID INT,
+    SampleId INT,
+    SampleReminderID INT,
+    Sender VARCHAR(200),
+    SendOutPEId INT,
+    SendOutReminderID INT,
+    Subject VARCHAR(500),
+    TemplateId INT,
+    TextContent TEXT,
+    EmailType INT,
+    IsSent BOOLEAN,
+    CriteriaOthersID INT
+);
+
+CREATE TABLE EmailSchedule (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EmailRowId INT,
+    EmailPerBatch SMALLINT,
+    FrequencyInMinutes DECIMAL(18,2),
+    SendOnMonday BOOLEAN,
+    SendOnTuesday BOOLEAN,
+    SendOnWednesday BOOLEAN,
+    SendOnThursday BOOLEAN,
+    SendOnFriday BOOLEAN,
+    SendOnSaturday BOOLEAN,
+    SendOnSunday BOOLEAN,
+    TimeFrame VARCHAR(50),
+    FromTime DATETIME,
+    ToTime DATETIME,
+    BatchStartTime DATETIME,
+    ReminderDate DATETIME,
+    ReminderCount INT,
+    SamplePageType VARCHAR(50),
+    CombinedFinalExpression TEXT,
+    ProjectID INT,
+    IsEmailScheduled BOOLEAN,
+    IsSent BOOLEAN
+);
+
+CREATE TABLE EmailSchedule_SYMELOR (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EmailRowId INT,
+    EmailPerBatch SMALLINT,
+    FrequencyInMinutes DECIMAL(18,2),
+    SendOnMonday BOOLEAN,
+    SendOnTuesday BOOLEAN,
+    SendOnWednesday BOOLEAN,
+    SendOnThursday BOOLEAN,
+    SendOnFriday BOOLEAN,
+    SendOnSaturday BOOLEAN,
+    SendOnSunday BOOLEAN,
+    TimeFrame VARCHAR(50),
+    FromTime DATETIME,
+    ToTime DATETIME,
+    BatchStartTime DATETIME,
+    ReminderDate DATETIME,
+    ReminderCount INT,
+    SamplePageType VARCHAR(50),
+    CombinedFinalExpression TEXT,
+    ProjectID INT,
+    IsEmailScheduled BOOLEAN,
+    IsSent BOOLEAN
+);
+
+CREATE TABLE EmailScheduleLog (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EmailScheduleID INT,
+    EmailRowId INT,
+    EmailPerBatch SMALLINT,
+    FrequencyInMinutes DECIMAL(18,2),
+    SendOnMonday BOOLEAN,
+    SendOnTuesday BOOLEAN,
+    SendOnWednesday BOOLEAN,
+    SendOnThursday BOOLEAN,
+    SendOnFriday BOOLEAN,
+    SendOnSaturday BOOLEAN,
+    SendOnSunday BOOLEAN,
+    TimeFrame VARCHAR(50),
+    FromTime DATETIME,
+    ToTime DATETIME,
+    BatchStartTime DATETIME,
+    IsEmailScheduled BOOLEAN,
+    ReminderDate DATETIME,
+    ReminderCount INT,
+    SamplePageType VARCHAR(50),
+    CombinedFinalExpression TEXT,
+    ProjectID INT
+);
+
+CREATE TABLE EmailRecipient (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EmailRowId INT,
+    PanelistId INT,
+    Email VARCHAR(200),
+    FirstName VARCHAR(100),
+    ClientId INT,
+    IsSent BOOLEAN,
+    SentDate DATETIME,
+    EmailScheduleID INT
+);
+
+CREATE TABLE PointsExpiry (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    MarketId INT,
+    Points INT,
+    ExpiryDate DATETIME,
+    IsExpired BOOLEAN
+);
+
+CREATE TABLE ProjectSample (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ProjectId INT,
+    SampleName VARCHAR(200),
+    SurveyUrl VARCHAR(1000),
+    IsExternal BOOLEAN,
+    Quota INT,
+    IncludeSampleIds VARCHAR(1000),
+    PreScreenerId INT,
+    Points INT,
+    IsCustomSample BOOLEAN,
+    IncludedSamples VARCHAR(1000)
+);
+
+CREATE TABLE PanelistSurveyData (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    UniqueId VARCHAR(50),
+    StatusId INT,
+    ProjectId INT,
+    QId VARCHAR(50),
+    Ansid VARCHAR(50),
+    SampleType VARCHAR(50)
+);
+
+CREATE TABLE ProjectRedirectLink (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ProjectId INT,
+    StatusId INT,
+    RedirectUrl VARCHAR(1000)
+);
+
+CREATE TABLE ProjectQuotaDetails (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleId INT,
+    AnswerChoiceId VARCHAR(200),
+    QuestionID VARCHAR(200),
+    Criteria VARCHAR(1000),
+    Options VARCHAR(1000),
+    AchievedCount INT,
+    TotalPanelist INT,
+    OperatorText VARCHAR(50),
+    Quota INT,
+    QlevelCount INT,
+    QuestionCategoryId INT,
+    CategoryName VARCHAR(200),
+    TotalAchievedcount INT,
+    ProjectId INT,
+    QuotaId INT,
+    QuotaType BOOLEAN
+);
+
+CREATE TABLE SurveyTopic (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SurveyTopicName VARCHAR(200)
+);
+
+CREATE TABLE FinishingPageTemplate (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    TemplateContent TEXT,
+    TemplateType INT,
+    MarketID INT,
+    LanguageID INT
+);
+
+CREATE TABLE RateCard (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    IR INT,
+    LOI INT,
+    Speciality INT,
+    Rate INT,
+    RateCardName VARCHAR(200)
+);
+
+CREATE TABLE User (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Email VARCHAR(200)
+);
+
+CREATE TABLE SelectionCriteria (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleId INT,
+    ProjectID INT,
+    CombinedFinalExpression TEXT,
+    SendOutPEId INT
+);
+
+CREATE TABLE SelectionCriteriaOthers (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleId INT,
+    ProjectId INT,
+    CriteriaType INT,
+    CombinedFinalExpression TEXT,
+    ReminderID INT,
+    ProjectQuotaName VARCHAR(200)
+);
+
+CREATE TABLE Currency (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CurrencyName VARCHAR(100)
+);
+
+CREATE TABLE Complexity (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ComplexityName VARCHAR(100)
+);
+
+CREATE TABLE AgeGroup (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    StartNumber TINYINT,
+    EndNumber TINYINT,
+    Text VARCHAR(100)
+);
+
+CREATE TABLE Status (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE ModuleGroup (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE Audience (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    AudienceName VARCHAR(200),
+    GroupID INT
+);
+
+CREATE TABLE Settings (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    `Key` VARCHAR(200),
+    Value TEXT
+);
+
+CREATE TABLE Errorlog (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Logger VARCHAR(255),
+    Message TEXT
+);
+
+CREATE TABLE ProjectDynamicLink (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ProjectId INT,
+    DynamicLink VARCHAR(1000),
+    IDsLinkByClient VARCHAR(255),
+    IsUsed BOOLEAN
+);
+
+CREATE TABLE PSStaticContent (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE StaticPages (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketID INT,
+    LanguageId TINYINT,
+    MenuLocation INT,
+    ParentID INT,
+    PageName VARCHAR(200),
+    PageContent TEXT,
+    SupportingFiles TEXT,
+    SequenceOrder VARCHAR(20),
+    IsLandingPage BOOLEAN,
+    IsMarketFooter BOOLEAN
+);
+
+CREATE TABLE PSStyle (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketID INT,
+    HeaderFilePath VARCHAR(500),
+    FooterFilePath VARCHAR(500)
+);
+
+CREATE TABLE TermsandConditions (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE FAQ (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    FAQCategoryId SMALLINT,
+    MarketId SMALLINT,
+    LanguageId SMALLINT,
+    Question TEXT,
+    Answer TEXT
+);
+
+CREATE TABLE FAQCategory (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Category VARCHAR(200),
+    LanguageId SMALLINT
+);
+
+CREATE TABLE PlaceHolder (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE DocumentsLibrary (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    DocumentsLink VARCHAR(1000)
+);
+
+CREATE TABLE BidAudience (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    AudienceID INT
+);
+
+CREATE TABLE BidStandardTemplate (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    MarketID INT,
+    AudienceId INT,
+    AudienceSegment VARCHAR(200),
+    IR VARCHAR(50),
+    CompletesRequired VARCHAR(50),
+    Feasibility VARCHAR(50),
+    LOIinminutes VARCHAR(50),
+    CPI VARCHAR(50),
+    RC VARCHAR(50),
+    IC VARCHAR(50),
+    PMfee VARCHAR(50),
+    IsOtherPhysician BOOLEAN,
+    TotalCosts VARCHAR(50),
+    FieldTime VARCHAR(50),
+    TableName VARCHAR(200),
+    TableID INT,
+    IsIncluded BOOLEAN
+);
+
+CREATE TABLE BidVendorCost (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    MarketID INT,
+    VendorID INT,
+    CompletesRequired VARCHAR(50),
+    CompletesFeasible VARCHAR(50),
+    CurrencyID INT,
+    CPI VARCHAR(50),
+    TotalCost DECIMAL(18,2),
+    LOI VARCHAR(50),
+    CPI_BA VARCHAR(50),
+    MethodologyId INT,
+    Ir VARCHAR(50),
+    AudienceId INT,
+    Margin TINYINT,
+    TotalCostVendor DECIMAL(18,2),
+    VendorCompletesFeasible VARCHAR(50),
+    AudienceSegment VARCHAR(200)
+);
+
+CREATE TABLE BidOtherCost (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    CostID INT,
+    NumberOfMarkets INT,
+    NumberOfWords INT,
+    CostPerMarket DECIMAL(18,2),
+    ToolID INT,
+    ComplexityID INT,
+    CostTypeID INT,
+    TranslationText TEXT,
+    NoOfCompletes INT,
+    PerCompleteCost DECIMAL(18,2),
+    NoOfOpenEnds INT,
+    CostPerCodeOrOpenEnd DECIMAL(18,2),
+    NoOfBanners INT,
+    CostPerBanner DECIMAL(18,2),
+    TotalCost DECIMAL(18,2),
+    FieldTime VARCHAR(50)
+);
+
+CREATE TABLE BidDocumentLibrary (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    DocumentsLinkID INT
+);
+
+CREATE TABLE BidRolesAndResponsibilities (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BidID INT,
+    RolesAndResponsibilitiesID INT,
+    IsBArole BOOLEAN
+);
+
+CREATE TABLE RateCardCPI (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    RateCardID INT,
+    MarketName VARCHAR(200),
+    AudienceId INT,
+    IRFrom INT,
+    IRTo INT,
+    CompletesFrom INT,
+    CompletesTo INT,
+    LoiFrom INT,
+    LoiTo INT,
+    CPI DECIMAL(18,2)
+);
+
+CREATE TABLE RateCardImage (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Image LONGTEXT
+);
+
+CREATE TABLE ProjectClosure (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Pid INT,
+    Invnum VARCHAR(100),
+    InvDate DATETIME,
+    Invamt DOUBLE,
+    InvCurr VARCHAR(20),
+    Completes INT,
+    LOI DOUBLE,
+    Notes TEXT,
+    Tcost DOUBLE,
+    TCurr VARCHAR(20),
+    Pcost DOUBLE,
+    PCurr VARCHAR(20),
+    Hcost DOUBLE,
+    HCurr VARCHAR(20),
+    Dcost DOUBLE,
+    DCurr VARCHAR(20),
+    Ocost DOUBLE,
+    OCurr VARCHAR(20)
+);
+
+CREATE TABLE ProjectVendorCost (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PCid INT,
+    Pid INT,
+    Vid INT,
+    CPI DOUBLE,
+    CPIcurr VARCHAR(20),
+    Completes INT,
+    Cost DOUBLE
+);
+
+CREATE TABLE Emails_SYMELOR (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE EmailFailed (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    ReferenceID INT,
+    MailSubject VARCHAR(500),
+    Content LONGTEXT,
+    TextContent LONGTEXT,
+    ToMail VARCHAR(500),
+    Sender VARCHAR(200),
+    EmailTypeId TINYINT,
+    SendOccurrence SMALLINT,
+    StatusId TINYINT
+);
+
+CREATE TABLE EmailCommunique (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MarketId INT
+);
+
+CREATE TABLE EmailCommuniquePanelist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    EmailCommuniqueID INT,
+    PanelistID INT
+);
+
+CREATE TABLE RecruitmentEmail (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Email VARCHAR(200),
+    PanelistCampaignID INT,
+    Issent BOOLEAN,
+    Errormessage TEXT
+);
+
+CREATE TABLE Emailslog (
+    Id INT AUTO_INCREMENT PRIMARY KEY,
+    Createddate DATETIME,
+    Panelistid INT,
+    Templateid INT,
+    Templatetype INT
+);
+
+CREATE TABLE Emailstatus (
+    Id INT AUTO_INCREMENT PRIMARY KEY,
+    Updatedtime DATETIME,
+    Sourceid INT,
+    Uniqueid VARCHAR(100),
+    Status INT
+);
+
+CREATE TABLE EmailDecode (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Email VARCHAR(200),
+    EncodedMail LONGTEXT,
+    ThirtyDaysRetention BOOLEAN,
+    SixtyDaysRetention BOOLEAN,
+    NinetyDaysRetention BOOLEAN
+);
+
+CREATE TABLE SQS (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Name VARCHAR(200),
+    URL VARCHAR(500),
+    ARN VARCHAR(500),
+    Region VARCHAR(100)
+);
+
+CREATE TABLE EmailBounce (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    MessageId VARCHAR(200)
+);
+
+CREATE TABLE PanelistSession (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    PSessionId VARCHAR(100),
+    DeviceId VARCHAR(200),
+    IP VARCHAR(50),
+    SessionStart DATETIME,
+    SessionEnd DATETIME,
+    LogoutMessage VARCHAR(200)
+);
+
+CREATE TABLE PanelistTPSAppDeviceIds (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    AppDeviceTypeID INT,
+    AppDeviceID VARCHAR(300)
+);
+
+CREATE TABLE PanelistMapping (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN
+);
+
+CREATE TABLE PanelistSuspect (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    Remark VARCHAR(500),
+    SuspectedBy VARCHAR(200),
+    IsMailSent BOOLEAN
+);
+
+CREATE TABLE PanelistSurveyReminder (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    ProjectId INT
+);
+
+CREATE TABLE ReminderPanelist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    ProjectId INT,
+    SampleId INT
+);
+
+CREATE TABLE PanelistEmailCommunique (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    ProjectId INT
+);
+
+CREATE TABLE MobileAppSettings (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CountryId INT,
+    ISDCode VARCHAR(10),
+    CountryCode VARCHAR(10),
+    TandCLink VARCHAR(500),
+    PPLink VARCHAR(500),
+    FBLink VARCHAR(500),
+    MobileNumberMaxLength INT,
+    HelpDeskEmailId VARCHAR(200)
+);
+
+CREATE TABLE RewardPartner (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CountryId INT,
+    PartnerName VARCHAR(200)
+);
+
+CREATE TABLE PanelistUnsubscribeReason (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    ReasonId INT,
+    Reason VARCHAR(500)
+);
+
+CREATE TABLE PanelistStatusLog (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    Status VARCHAR(50)
+);
+
+CREATE TABLE MobileVerificationTracking (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    CodeGenerated INT,
+    Verified INT
+);
+
+CREATE TABLE Specialty (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SpecialtyName VARCHAR(200)
+);
+
+CREATE TABLE SubSpecialty (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SpecialtyId INT,
+    SubSpecialtyName VARCHAR(200)
+);
+
+CREATE TABLE City (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    CountryId INT,
+    CityName VARCHAR(100)
+);
+
+CREATE TABLE Operator (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    OperatorText VARCHAR(100),
+    QuestionTypeID INT
+);
+
+CREATE TABLE InternalFields (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionTypeId TINYINT,
+    FieldName VARCHAR(100),
+    ColumnName VARCHAR(100)
+);
+
+CREATE TABLE Buckets (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    BucketName VARCHAR(200),
+    Priority SMALLINT,
+    IsIncluded BOOLEAN,
+    Criteria TEXT,
+    BucketGroupID INT
+);
+
+CREATE TABLE HybrideQuestion (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    QuestionText TEXT,
+    ExpressionIdText TEXT
+);
+
+CREATE TABLE HybrideCriteriaExpressionElements (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    HybrideQuestionId INT,
+    SelectedCriteriaExpression TEXT,
+    Category INT,
+    AnswerChoiceId INT,
+    QuestionId INT,
+    OperatorText VARCHAR(50)
+);
+
+CREATE TABLE SelectionCriteriaExpressionElement (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SelectionCriteriaId INT,
+    SelectedCriteriaExpression TEXT,
+    Category INT,
+    AnswerChoiceId INT,
+    QuestionId INT,
+    OperatorText VARCHAR(50)
+);
+
+CREATE TABLE SelectionCriteriaOthersExpressionElements (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SelectionCriteriaOthersID INT,
+    SelectedCriteriaOthersExpression TEXT,
+    Category INT,
+    AnswerChoiceId INT,
+    QuestionId INT,
+    OperatorText VARCHAR(50)
+);
+
+CREATE TABLE SelectionCriteriaExternalSample (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleID INT,
+    AnswerChoiceText TEXT,
+    AnswerChoiceId INT,
+    QuestionId INT,
+    OperatorText VARCHAR(50),
+    QuotaPercentage DECIMAL(18,2)
+);
+
+CREATE TABLE BucketGroup (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    GroupName VARCHAR(200)
+);
+
+CREATE TABLE SelectionCriteriaQuotaDistribution (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleID INT,
+    QuestionID INT,
+    AnswerChoiceID INT,
+    AnswerChoiceText VARCHAR(500),
+    Quota DECIMAL(18,2),
+    Counts INT
+);
+
+CREATE TABLE SelectionCriteriaNestedQuotaDistribution (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    SampleID INT,
+    QuestionID VARCHAR(500),
+    Criteria TEXT,
+    AnswerChoiceID VARCHAR(500),
+    Options TEXT,
+    Quota DECIMAL(18,2),
+    AnswerChoiceText TEXT,
+    QlevelCount INT,
+    IsOpenEnded BOOLEAN
+);
+
+CREATE TABLE SendOutReminderPanelist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    CampaignId INT,
+    SendOutId INT
+);
+
+CREATE TABLE RoutingPanelist (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    SampleId INT
+);
+
+CREATE TABLE PanelistNotifications (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PanelistId INT,
+    DeviceToken VARCHAR(300),
+    Message TEXT,
+    SampleId INT
+);
+
+CREATE TABLE SurveyStatus (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    StatusName VARCHAR(50)
+);
+
+CREATE TABLE SurveyPageLoadHistory (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Mode TINYINT,
+    CampaignId INT,
+    PanelistCampaignId INT,
+    IPAddress VARCHAR(50)
+);
+
+CREATE TABLE Language (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    LanguageName VARCHAR(100)
+);
+
+CREATE TABLE CampaignTheme (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    Type TINYINT,
+    LanguageId INT,
+    ThemeURL VARCHAR(500),
+    ThemeName VARCHAR(200),
+    IsDefault BOOLEAN,
+    HeaderHTML TEXT,
+    RightbarHTML TEXT,
+    LefttbarHTML TEXT,
+    FooterHTML TEXT
+);
+
+CREATE TABLE SendOutPECampaign (
+    ID INT AUTO_INCREMENT PRIMARY KEY,
+    CreatedDate DATETIME,
+    ModifiedDate DATETIME,
+    CreatedBy INT,
+    ModifiedBy INT,
+    IsActive BOOLEAN,
+    PECampaignID INT,
+    PanelistWhoFilledCampaign BOOLEAN,
+    DateOfJoiningStart DATETIME,
+    DateOfJoiningEnd DATETIME,
+    MaxNumberOfRemindersSent INT
+);
+
 INSERT IGNORE INTO DrawFrequency (ID, Frequency, IsActive) VALUES (1, 'Weekly', 1), (2, 'Monthly', 1), (3, 'Quarterly', 1);
-CREATE TABLE IF NOT EXISTS Prize (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Prize ADD COLUMN IF NOT EXISTS PrizeName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS DrawMarketGroup (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE DrawMarketGroup ADD COLUMN IF NOT EXISTS DrawID SMALLINT, ADD COLUMN IF NOT EXISTS MarketID INT;
-CREATE TABLE IF NOT EXISTS DrawPrizeGroup (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE DrawPrizeGroup ADD COLUMN IF NOT EXISTS DrawID SMALLINT, ADD COLUMN IF NOT EXISTS PrizeID INT, ADD COLUMN IF NOT EXISTS PrizeTypeID INT;
-CREATE TABLE IF NOT EXISTS SweepStakesMarkets (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SweepStakesMarkets ADD COLUMN IF NOT EXISTS MarketId INT, ADD COLUMN IF NOT EXISTS IsEnabled INT, ADD COLUMN IF NOT EXISTS Points INT;
-CREATE TABLE IF NOT EXISTS SweepStakesTickets (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SweepStakesTickets ADD COLUMN IF NOT EXISTS Ticket VARCHAR(50), ADD COLUMN IF NOT EXISTS DrawMarketGroupID INT, ADD COLUMN IF NOT EXISTS PanellistIncentiveID INT, ADD COLUMN IF NOT EXISTS TicketStatusID INT;
--- issue 5: roles, clients, dashboards and reports
-CREATE TABLE IF NOT EXISTS Role (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS Module (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Module ADD COLUMN IF NOT EXISTS ModuleName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS RoleModule (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RoleModule ADD COLUMN IF NOT EXISTS RoleId INT, ADD COLUMN IF NOT EXISTS ModuleId INT;
-CREATE TABLE IF NOT EXISTS UserGroups (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE UserGroups ADD COLUMN IF NOT EXISTS GroupName VARCHAR(100), ADD COLUMN IF NOT EXISTS IsRfp BOOLEAN;
-CREATE TABLE IF NOT EXISTS RolePermission (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS RolesandResponsibilities (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RolesandResponsibilities ADD COLUMN IF NOT EXISTS RolesAndResponsibilities VARCHAR(250), ADD COLUMN IF NOT EXISTS IsBArole BOOLEAN;
-CREATE TABLE IF NOT EXISTS Bid (BidID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Bid ADD COLUMN IF NOT EXISTS OppurtunityName VARCHAR(250), ADD COLUMN IF NOT EXISTS ClientName VARCHAR(250), ADD COLUMN IF NOT EXISTS BidExecutiveName VARCHAR(250), ADD COLUMN IF NOT EXISTS RfpDescription TEXT, ADD COLUMN IF NOT EXISTS GroupID INT, ADD COLUMN IF NOT EXISTS CountryName VARCHAR(100), ADD COLUMN IF NOT EXISTS AudienceName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS BidRevision (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidRevision ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS RevisionNo INT, ADD COLUMN IF NOT EXISTS Comments TEXT;
-CREATE TABLE IF NOT EXISTS Market (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Market ADD COLUMN IF NOT EXISTS MarketName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS Vendor (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Vendor ADD COLUMN IF NOT EXISTS VendorName VARCHAR(250);
-CREATE TABLE IF NOT EXISTS Campaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Campaign ADD COLUMN IF NOT EXISTS CampaignName VARCHAR(250), ADD COLUMN IF NOT EXISTS MarketId INT, ADD COLUMN IF NOT EXISTS CampaignTypeId INT, ADD COLUMN IF NOT EXISTS VendorId INT, ADD COLUMN IF NOT EXISTS RecruitmentType VARCHAR(100), ADD COLUMN IF NOT EXISTS LeadsRequired INT, ADD COLUMN IF NOT EXISTS Cpa DECIMAL(18,2), ADD COLUMN IF NOT EXISTS Loi SMALLINT, ADD COLUMN IF NOT EXISTS Status VARCHAR(50), ADD COLUMN IF NOT EXISTS TotalBudget DECIMAL(18,2), ADD COLUMN IF NOT EXISTS PreScreener VARCHAR(250), ADD COLUMN IF NOT EXISTS CampaignDescription TEXT, ADD COLUMN IF NOT EXISTS UTMSource VARCHAR(250), ADD COLUMN IF NOT EXISTS UTMMedium VARCHAR(250);
-CREATE TABLE IF NOT EXISTS PanelistCampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Status VARCHAR(50);
-CREATE TABLE IF NOT EXISTS Panelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Panelist ADD COLUMN IF NOT EXISTS Email VARCHAR(250), ADD COLUMN IF NOT EXISTS MarketId INT;
-CREATE TABLE IF NOT EXISTS Project (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Project ADD COLUMN IF NOT EXISTS MarketId INT, ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(50);
-CREATE TABLE IF NOT EXISTS PanelistIncentive (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistIncentive ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS PSCatalogueId INT, ADD COLUMN IF NOT EXISTS TransactionDate DATETIME;
-CREATE TABLE IF NOT EXISTS AccountEntity (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE AccountEntity ADD COLUMN IF NOT EXISTS AccountEntityName VARCHAR(250), ADD COLUMN IF NOT EXISTS OriginParentName VARCHAR(250), ADD COLUMN IF NOT EXISTS AccountManagerName VARCHAR(250), ADD COLUMN IF NOT EXISTS AccountLeadName VARCHAR(250), ADD COLUMN IF NOT EXISTS AccountRegionName VARCHAR(250), ADD COLUMN IF NOT EXISTS ClientCategoryName VARCHAR(250), ADD COLUMN IF NOT EXISTS ClientName VARCHAR(250), ADD COLUMN IF NOT EXISTS SalesLead VARCHAR(250), ADD COLUMN IF NOT EXISTS AccountFocus VARCHAR(250), ADD COLUMN IF NOT EXISTS AccountRegionID INT, ADD COLUMN IF NOT EXISTS AccountManagerID INT, ADD COLUMN IF NOT EXISTS OriginParentID INT, ADD COLUMN IF NOT EXISTS AccountLeadID INT, ADD COLUMN IF NOT EXISTS SalesID INT, ADD COLUMN IF NOT EXISTS ClientCategoryID INT, ADD COLUMN IF NOT EXISTS ClientID INT, ADD COLUMN IF NOT EXISTS Isapproved INT;
-CREATE TABLE IF NOT EXISTS OfficeLocation (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE OfficeLocation ADD COLUMN IF NOT EXISTS AccountEntityID INT, ADD COLUMN IF NOT EXISTS Location VARCHAR(250), ADD COLUMN IF NOT EXISTS City VARCHAR(100), ADD COLUMN IF NOT EXISTS EmailId VARCHAR(250), ADD COLUMN IF NOT EXISTS ClientName VARCHAR(250), ADD COLUMN IF NOT EXISTS SalesOwner VARCHAR(250), ADD COLUMN IF NOT EXISTS PhoneNumber VARCHAR(50), ADD COLUMN IF NOT EXISTS Designation VARCHAR(100);
-CREATE TABLE IF NOT EXISTS BidExecutive (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidExecutive ADD COLUMN IF NOT EXISTS BidExecutiveName VARCHAR(250);
-CREATE TABLE IF NOT EXISTS Client (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Client ADD COLUMN IF NOT EXISTS ClientName VARCHAR(250), ADD COLUMN IF NOT EXISTS MarketId TINYINT UNSIGNED;
-
--- issue 7: vendor management and integration
-ALTER TABLE Vendor ADD COLUMN IF NOT EXISTS VenderAdress VARCHAR(500), ADD COLUMN IF NOT EXISTS Tier INT, ADD COLUMN IF NOT EXISTS Vendorstatus VARCHAR(50), ADD COLUMN IF NOT EXISTS Country VARCHAR(100), ADD COLUMN IF NOT EXISTS Audience VARCHAR(250), ADD COLUMN IF NOT EXISTS Methodolgy VARCHAR(250), ADD COLUMN IF NOT EXISTS Remarks TEXT, ADD COLUMN IF NOT EXISTS E28Path VARCHAR(250), ADD COLUMN IF NOT EXISTS PanelBookPath VARCHAR(250), ADD COLUMN IF NOT EXISTS RateCardPath VARCHAR(250);
-CREATE TABLE IF NOT EXISTS VendorStatus (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE VendorStatus ADD COLUMN IF NOT EXISTS StatusName VARCHAR(50);
-CREATE TABLE IF NOT EXISTS VendorRating (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE VendorRating ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS VendorId INT, ADD COLUMN IF NOT EXISTS Feasibility DECIMAL(18,2), ADD COLUMN IF NOT EXISTS PriceCompetiveness DECIMAL(18,2), ADD COLUMN IF NOT EXISTS QualityOfSamples DECIMAL(18,2), ADD COLUMN IF NOT EXISTS Delivery DECIMAL(18,2), ADD COLUMN IF NOT EXISTS PositiveComments TEXT, ADD COLUMN IF NOT EXISTS NegativeComments TEXT, ADD COLUMN IF NOT EXISTS Rating DECIMAL(18,2);
-CREATE TABLE IF NOT EXISTS ProjectVendor (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectVendor ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS VendorId INT;
-CREATE TABLE IF NOT EXISTS Integration_InputInfo (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Integration_InputInfo ADD COLUMN IF NOT EXISTS InputZipFileName VARCHAR(250), ADD COLUMN IF NOT EXISTS ExtractFilePath VARCHAR(500), ADD COLUMN IF NOT EXISTS IsProceed BIGINT, ADD COLUMN IF NOT EXISTS IsDiscarded BIGINT;
-CREATE TABLE IF NOT EXISTS Integration_Apilist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Integration_Apilist ADD COLUMN IF NOT EXISTS SampleID INT, ADD COLUMN IF NOT EXISTS ApiName VARCHAR(250), ADD COLUMN IF NOT EXISTS ApiUrl VARCHAR(500);
--- issue 10: questions, answer choices, translations, pre-screeners and their panelist answers
-CREATE TABLE IF NOT EXISTS Question (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Question ADD COLUMN IF NOT EXISTS QuestionName VARCHAR(255), ADD COLUMN IF NOT EXISTS QuestionCategoryId TINYINT, ADD COLUMN IF NOT EXISTS QuestionTypeId TINYINT, ADD COLUMN IF NOT EXISTS QuestionText TEXT, ADD COLUMN IF NOT EXISTS Instructions TEXT, ADD COLUMN IF NOT EXISTS OldFeatureID INT, ADD COLUMN IF NOT EXISTS IsRandom BOOLEAN, ADD COLUMN IF NOT EXISTS IsHtmlType BOOLEAN, ADD COLUMN IF NOT EXISTS IsGridType BOOLEAN, ADD COLUMN IF NOT EXISTS GroupId INT, ADD COLUMN IF NOT EXISTS GridTypeSchema TEXT, ADD COLUMN IF NOT EXISTS TextBeforeAnswer TEXT, ADD COLUMN IF NOT EXISTS TextAfterAnswer TEXT;
-CREATE TABLE IF NOT EXISTS AnswerChoice (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE AnswerChoice ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS AnswerChoiceSequence SMALLINT, ADD COLUMN IF NOT EXISTS AnswerChoiceText TEXT, ADD COLUMN IF NOT EXISTS IsThisDefaultAnswer BOOLEAN, ADD COLUMN IF NOT EXISTS IsNoneoftheAbove BOOLEAN, ADD COLUMN IF NOT EXISTS ParentAnswerChoice INT, ADD COLUMN IF NOT EXISTS KeepPosition BOOLEAN, ADD COLUMN IF NOT EXISTS BeforeAnswerText TEXT;
-CREATE TABLE IF NOT EXISTS QuestionCategory (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE QuestionCategory ADD COLUMN IF NOT EXISTS CategoryName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS QuestionType (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE QuestionType ADD COLUMN IF NOT EXISTS Name VARCHAR(100);
-CREATE TABLE IF NOT EXISTS QuestionTranslation (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE QuestionTranslation ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS QuestionText TEXT, ADD COLUMN IF NOT EXISTS Instructions TEXT, ADD COLUMN IF NOT EXISTS LanguageId TINYINT, ADD COLUMN IF NOT EXISTS TextBeforeAnswer TEXT, ADD COLUMN IF NOT EXISTS TextAfterAnswer TEXT;
-CREATE TABLE IF NOT EXISTS AnswerChoiceTranslation (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE AnswerChoiceTranslation ADD COLUMN IF NOT EXISTS QuestionTranslationId INT, ADD COLUMN IF NOT EXISTS AnswerChoiceId INT, ADD COLUMN IF NOT EXISTS AnswerChoiceText TEXT, ADD COLUMN IF NOT EXISTS LanguageId TINYINT, ADD COLUMN IF NOT EXISTS BeforeAnswerText TEXT;
-CREATE TABLE IF NOT EXISTS CampaignQuestionnaire (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE CampaignQuestionnaire ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS PageNumber TINYINT, ADD COLUMN IF NOT EXISTS Sequence TINYINT, ADD COLUMN IF NOT EXISTS DisplayExpression TEXT;
-CREATE TABLE IF NOT EXISTS Campaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Campaign ADD COLUMN IF NOT EXISTS CampaignXML TEXT;
-CREATE TABLE IF NOT EXISTS PanelistCampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CampaignId INT;
-CREATE TABLE IF NOT EXISTS PanelistProfilingData (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistProfilingData ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS QuestionId SMALLINT, ADD COLUMN IF NOT EXISTS Answer TEXT, ADD COLUMN IF NOT EXISTS Comments TEXT;
-CREATE TABLE IF NOT EXISTS PollingQuestion (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PollingQuestion ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS MarketId INT;
-CREATE TABLE IF NOT EXISTS PreScreener (PreScreenerID INT AUTO_INCREMENT PRIMARY KEY);
-ALTER TABLE PreScreener ADD COLUMN IF NOT EXISTS PreScreenerName VARCHAR(255), ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS IsCloned BOOLEAN, ADD COLUMN IF NOT EXISTS ClonedPreScreenerID INT, ADD COLUMN IF NOT EXISTS PreScreenerTestLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS PreScreenerLiveLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS PrescreenerXML TEXT, ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS CreatedDate DATETIME, ADD COLUMN IF NOT EXISTS ModifiedDate DATETIME, ADD COLUMN IF NOT EXISTS CreatedBy INT, ADD COLUMN IF NOT EXISTS ModifiedBy INT, ADD COLUMN IF NOT EXISTS IsActive BOOLEAN;
-CREATE TABLE IF NOT EXISTS PreScreenerPanelistData (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PreScreenerPanelistData ADD COLUMN IF NOT EXISTS PreScreenerId INT, ADD COLUMN IF NOT EXISTS PanelistUniqueId VARCHAR(100), ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS Answer TEXT;
-CREATE TABLE IF NOT EXISTS PanelistSurvey (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurvey ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(100), ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS PanelistSurveyStatus INT, ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS SurveyUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS StartTime DATETIME, ADD COLUMN IF NOT EXISTS EndTime DATETIME;
-CREATE TABLE IF NOT EXISTS ExternalSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ExternalSample ADD COLUMN IF NOT EXISTS PartnerUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS UniqueidStatic VARCHAR(100);
--- issue 18: e-mail templates, template events, schedules with their batches, senders
-CREATE TABLE IF NOT EXISTS EmailTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailTemplate ADD COLUMN IF NOT EXISTS Content TEXT, ADD COLUMN IF NOT EXISTS Sender VARCHAR(200), ADD COLUMN IF NOT EXISTS Subject VARCHAR(500), ADD COLUMN IF NOT EXISTS TemplateName VARCHAR(200), ADD COLUMN IF NOT EXISTS TextContent TEXT, ADD COLUMN IF NOT EXISTS Category VARCHAR(100), ADD COLUMN IF NOT EXISTS Market INT, ADD COLUMN IF NOT EXISTS CampaignId INT;
-CREATE TABLE IF NOT EXISTS EmailTemplateCategory (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailTemplateCategory ADD COLUMN IF NOT EXISTS Category VARCHAR(100);
-CREATE TABLE IF NOT EXISTS EmailTemplateEvent (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailTemplateEvent ADD COLUMN IF NOT EXISTS EventName VARCHAR(200), ADD COLUMN IF NOT EXISTS TemplateId INT;
-CREATE TABLE IF NOT EXISTS SampleEmailTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SampleEmailTemplate ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS TemplateId INT;
-CREATE TABLE IF NOT EXISTS Portal (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Portal ADD COLUMN IF NOT EXISTS PortalName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS EmailSender (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailSender ADD COLUMN IF NOT EXISTS UserName VARCHAR(200), ADD COLUMN IF NOT EXISTS SenderName VARCHAR(200), ADD COLUMN IF NOT EXISTS SenderEmail VARCHAR(200), ADD COLUMN IF NOT EXISTS Password VARCHAR(200), ADD COLUMN IF NOT EXISTS Host VARCHAR(200), ADD COLUMN IF NOT EXISTS Port INT, ADD COLUMN IF NOT EXISTS EnableSSL BOOLEAN, ADD COLUMN IF NOT EXISTS UseDefaultCredentials BOOLEAN;
-CREATE TABLE IF NOT EXISTS Emails (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Emails ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS Category VARCHAR(100), ADD COLUMN IF NOT EXISTS Content TEXT, ADD COLUMN IF NOT EXISTS EmailCommuniqueID INT, ADD COLUMN IF NOT EXISTS IncentiveBatchID INT, ADD COLUMN IF NOT EXISTS IsScheduled BOOLEAN, ADD COLUMN IF NOT EXISTS Name VARCHAR(200), ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS SampleReminderID INT, ADD COLUMN IF NOT EXISTS Sender VARCHAR(200), ADD COLUMN IF NOT EXISTS SendOutPEId INT, ADD COLUMN IF NOT EXISTS SendOutReminderID INT, ADD COLUMN IF NOT EXISTS Subject VARCHAR(500), ADD COLUMN IF NOT EXISTS TemplateId INT, ADD COLUMN IF NOT EXISTS TextContent TEXT, ADD COLUMN IF NOT EXISTS EmailType INT, ADD COLUMN IF NOT EXISTS IsSent BOOLEAN;
-CREATE TABLE IF NOT EXISTS EmailSchedule (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailSchedule ADD COLUMN IF NOT EXISTS EmailRowId INT, ADD COLUMN IF NOT EXISTS EmailPerBatch SMALLINT, ADD COLUMN IF NOT EXISTS FrequencyInMinutes DECIMAL(18,2), ADD COLUMN IF NOT EXISTS SendOnMonday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnTuesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnWednesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnThursday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnFriday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSaturday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSunday BOOLEAN, ADD COLUMN IF NOT EXISTS TimeFrame VARCHAR(50), ADD COLUMN IF NOT EXISTS FromTime DATETIME, ADD COLUMN IF NOT EXISTS ToTime DATETIME, ADD COLUMN IF NOT EXISTS BatchStartTime DATETIME, ADD COLUMN IF NOT EXISTS ReminderDate DATETIME, ADD COLUMN IF NOT EXISTS ReminderCount INT, ADD COLUMN IF NOT EXISTS SamplePageType VARCHAR(50), ADD COLUMN IF NOT EXISTS CombinedFinalExpression TEXT, ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS IsEmailScheduled BOOLEAN, ADD COLUMN IF NOT EXISTS IsSent BOOLEAN;
-CREATE TABLE IF NOT EXISTS EmailSchedule_SYMELOR (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailSchedule_SYMELOR ADD COLUMN IF NOT EXISTS EmailRowId INT, ADD COLUMN IF NOT EXISTS EmailPerBatch SMALLINT, ADD COLUMN IF NOT EXISTS FrequencyInMinutes DECIMAL(18,2), ADD COLUMN IF NOT EXISTS SendOnMonday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnTuesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnWednesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnThursday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnFriday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSaturday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSunday BOOLEAN, ADD COLUMN IF NOT EXISTS TimeFrame VARCHAR(50), ADD COLUMN IF NOT EXISTS FromTime DATETIME, ADD COLUMN IF NOT EXISTS ToTime DATETIME, ADD COLUMN IF NOT EXISTS BatchStartTime DATETIME, ADD COLUMN IF NOT EXISTS ReminderDate DATETIME, ADD COLUMN IF NOT EXISTS ReminderCount INT, ADD COLUMN IF NOT EXISTS SamplePageType VARCHAR(50), ADD COLUMN IF NOT EXISTS CombinedFinalExpression TEXT, ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS IsEmailScheduled BOOLEAN, ADD COLUMN IF NOT EXISTS IsSent BOOLEAN;
-CREATE TABLE IF NOT EXISTS EmailScheduleLog (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailScheduleLog ADD COLUMN IF NOT EXISTS EmailScheduleID INT, ADD COLUMN IF NOT EXISTS EmailRowId INT, ADD COLUMN IF NOT EXISTS EmailPerBatch SMALLINT, ADD COLUMN IF NOT EXISTS FrequencyInMinutes DECIMAL(18,2), ADD COLUMN IF NOT EXISTS SendOnMonday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnTuesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnWednesday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnThursday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnFriday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSaturday BOOLEAN, ADD COLUMN IF NOT EXISTS SendOnSunday BOOLEAN, ADD COLUMN IF NOT EXISTS TimeFrame VARCHAR(50), ADD COLUMN IF NOT EXISTS FromTime DATETIME, ADD COLUMN IF NOT EXISTS ToTime DATETIME, ADD COLUMN IF NOT EXISTS BatchStartTime DATETIME, ADD COLUMN IF NOT EXISTS IsEmailScheduled BOOLEAN, ADD COLUMN IF NOT EXISTS ReminderDate DATETIME, ADD COLUMN IF NOT EXISTS ReminderCount INT, ADD COLUMN IF NOT EXISTS SamplePageType VARCHAR(50), ADD COLUMN IF NOT EXISTS CombinedFinalExpression TEXT, ADD COLUMN IF NOT EXISTS ProjectID INT;
-CREATE TABLE IF NOT EXISTS EmailRecipient (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailRecipient ADD COLUMN IF NOT EXISTS EmailRowId INT, ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS FirstName VARCHAR(100), ADD COLUMN IF NOT EXISTS ClientId INT, ADD COLUMN IF NOT EXISTS IsSent BOOLEAN, ADD COLUMN IF NOT EXISTS SentDate DATETIME, ADD COLUMN IF NOT EXISTS EmailScheduleID INT;
-CREATE TABLE IF NOT EXISTS Panelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS PanelistSurvey (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurvey ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS PanelistSurveyStatus INT;
-CREATE TABLE IF NOT EXISTS PointsExpiry (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PointsExpiry ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS MarketId INT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS ExpiryDate DATETIME, ADD COLUMN IF NOT EXISTS IsExpired BOOLEAN;
--- issue 14: projects, their samples, survey entries and outcomes, quota monitor, redirect links
-CREATE TABLE IF NOT EXISTS Project (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Project ADD COLUMN IF NOT EXISTS StepID INT, ADD COLUMN IF NOT EXISTS UsersAllowAccess VARCHAR(1000), ADD COLUMN IF NOT EXISTS ProjectName VARCHAR(200), ADD COLUMN IF NOT EXISTS MarketId INT, ADD COLUMN IF NOT EXISTS ProjectGroupID INT, ADD COLUMN IF NOT EXISTS StatusId INT, ADD COLUMN IF NOT EXISTS RequiredCompletes INT, ADD COLUMN IF NOT EXISTS ClientSurveyURL VARCHAR(1000), ADD COLUMN IF NOT EXISTS DeDupeProjects VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS ProjectSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectSample ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SampleName VARCHAR(200), ADD COLUMN IF NOT EXISTS SurveyUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS IsExternal BOOLEAN, ADD COLUMN IF NOT EXISTS Quota INT;
-CREATE TABLE IF NOT EXISTS PanelistSurvey (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurvey ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(50), ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS PanelistSurveyStatus INT, ADD COLUMN IF NOT EXISTS SurveyUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS ClientUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS Mode VARCHAR(20), ADD COLUMN IF NOT EXISTS BrowserNameVersion VARCHAR(200), ADD COLUMN IF NOT EXISTS BrowserExtraInfo VARCHAR(1000), ADD COLUMN IF NOT EXISTS IsMobilebrowser BOOLEAN, ADD COLUMN IF NOT EXISTS IPAddress VARCHAR(50), ADD COLUMN IF NOT EXISTS Previouspage VARCHAR(1000), ADD COLUMN IF NOT EXISTS Ishttps BOOLEAN, ADD COLUMN IF NOT EXISTS IsTestLink BOOLEAN, ADD COLUMN IF NOT EXISTS MobiledeviceManufac VARCHAR(100), ADD COLUMN IF NOT EXISTS MobiledeviceModel VARCHAR(100), ADD COLUMN IF NOT EXISTS UA_string VARCHAR(1000), ADD COLUMN IF NOT EXISTS IsMobAppClick BOOLEAN;
-CREATE TABLE IF NOT EXISTS PanelistSurveyData (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurveyData ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(50), ADD COLUMN IF NOT EXISTS StatusId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS QId VARCHAR(50), ADD COLUMN IF NOT EXISTS Ansid VARCHAR(50), ADD COLUMN IF NOT EXISTS SampleType VARCHAR(50);
-CREATE TABLE IF NOT EXISTS ProjectRedirectLink (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectRedirectLink ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS StatusId INT, ADD COLUMN IF NOT EXISTS RedirectUrl VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS ProjectQuotaDetails (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectQuotaDetails ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS AnswerChoiceId VARCHAR(200), ADD COLUMN IF NOT EXISTS QuestionID VARCHAR(200), ADD COLUMN IF NOT EXISTS Criteria VARCHAR(1000), ADD COLUMN IF NOT EXISTS Options VARCHAR(1000), ADD COLUMN IF NOT EXISTS AchievedCount INT, ADD COLUMN IF NOT EXISTS TotalPanelist INT, ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50), ADD COLUMN IF NOT EXISTS Quota INT, ADD COLUMN IF NOT EXISTS QlevelCount INT, ADD COLUMN IF NOT EXISTS QuestionCategoryId INT, ADD COLUMN IF NOT EXISTS CategoryName VARCHAR(200), ADD COLUMN IF NOT EXISTS TotalAchievedcount INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS QuotaId INT, ADD COLUMN IF NOT EXISTS QuotaType BOOLEAN;
-CREATE TABLE IF NOT EXISTS SurveyTopic (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SurveyTopic ADD COLUMN IF NOT EXISTS SurveyTopicName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS Vendor (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Vendor ADD COLUMN IF NOT EXISTS VendorKey VARCHAR(36);
-CREATE TABLE IF NOT EXISTS ExternalSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ExternalSample ADD COLUMN IF NOT EXISTS ExternalVendorId INT, ADD COLUMN IF NOT EXISTS SampleName VARCHAR(200), ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS ProjectSampleId INT, ADD COLUMN IF NOT EXISTS StatusId TINYINT, ADD COLUMN IF NOT EXISTS ExternalVendorCompletesLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS ExternalVendorTerminatesLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS ExternalVendorQuotaFullLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS clientqualityfail VARCHAR(1000), ADD COLUMN IF NOT EXISTS panelduplicatelink VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS FinishingPageTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE FinishingPageTemplate ADD COLUMN IF NOT EXISTS TemplateContent TEXT, ADD COLUMN IF NOT EXISTS TemplateType INT, ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS LanguageID INT;
-CREATE TABLE IF NOT EXISTS RateCard (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RateCard ADD COLUMN IF NOT EXISTS IR INT, ADD COLUMN IF NOT EXISTS LOI INT, ADD COLUMN IF NOT EXISTS Speciality INT, ADD COLUMN IF NOT EXISTS Rate INT;
-CREATE TABLE IF NOT EXISTS User (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE User ADD COLUMN IF NOT EXISTS Email VARCHAR(200);
-CREATE TABLE IF NOT EXISTS EmailSchedule (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailSchedule ADD COLUMN IF NOT EXISTS ProjectID INT;
-CREATE TABLE IF NOT EXISTS SelectionCriteria (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteria ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS CombinedFinalExpression TEXT;
-CREATE TABLE IF NOT EXISTS SelectionCriteriaOthers (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaOthers ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS CriteriaType INT, ADD COLUMN IF NOT EXISTS CombinedFinalExpression TEXT, ADD COLUMN IF NOT EXISTS ReminderID INT;
-CREATE TABLE IF NOT EXISTS EmailTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailTemplate ADD COLUMN IF NOT EXISTS Content TEXT, ADD COLUMN IF NOT EXISTS Sender VARCHAR(200), ADD COLUMN IF NOT EXISTS Subject VARCHAR(500), ADD COLUMN IF NOT EXISTS TemplateName VARCHAR(200), ADD COLUMN IF NOT EXISTS TextContent TEXT;
--- issue 3: reference lists
-CREATE TABLE IF NOT EXISTS Currency (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Currency ADD COLUMN IF NOT EXISTS CurrencyName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS Complexity (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Complexity ADD COLUMN IF NOT EXISTS ComplexityName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS AgeGroup (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE AgeGroup ADD COLUMN IF NOT EXISTS StartNumber TINYINT, ADD COLUMN IF NOT EXISTS EndNumber TINYINT, ADD COLUMN IF NOT EXISTS Text VARCHAR(100);
-CREATE TABLE IF NOT EXISTS Status (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS QuestionType (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS QuestionCategory (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE QuestionCategory ADD COLUMN IF NOT EXISTS CategoryName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS ModuleGroup (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS Audience (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Audience ADD COLUMN IF NOT EXISTS AudienceName VARCHAR(200), ADD COLUMN IF NOT EXISTS GroupID INT;
-CREATE TABLE IF NOT EXISTS Bid (BidID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Bid ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(36), ADD COLUMN IF NOT EXISTS TypeOfStudyID INT, ADD COLUMN IF NOT EXISTS RfpDescription TEXT;
-
--- issue 4: settings and site content
-CREATE TABLE IF NOT EXISTS Settings (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Settings ADD COLUMN IF NOT EXISTS `Key` VARCHAR(200), ADD COLUMN IF NOT EXISTS Value TEXT;
-CREATE TABLE IF NOT EXISTS Errorlog (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Errorlog ADD COLUMN IF NOT EXISTS Logger VARCHAR(255), ADD COLUMN IF NOT EXISTS Message TEXT;
-CREATE TABLE IF NOT EXISTS ProjectSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectSample ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SurveyUrl VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS ProjectDynamicLink (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectDynamicLink ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS DynamicLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS IDsLinkByClient VARCHAR(255), ADD COLUMN IF NOT EXISTS IsUsed BOOLEAN;
-CREATE TABLE IF NOT EXISTS PSStaticContent (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS Market (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS StaticPages (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE StaticPages ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS LanguageId TINYINT, ADD COLUMN IF NOT EXISTS MenuLocation INT, ADD COLUMN IF NOT EXISTS ParentID INT, ADD COLUMN IF NOT EXISTS PageName VARCHAR(200), ADD COLUMN IF NOT EXISTS PageContent TEXT, ADD COLUMN IF NOT EXISTS SupportingFiles TEXT, ADD COLUMN IF NOT EXISTS SequenceOrder VARCHAR(20), ADD COLUMN IF NOT EXISTS IsLandingPage BOOLEAN, ADD COLUMN IF NOT EXISTS IsMarketFooter BOOLEAN;
-CREATE TABLE IF NOT EXISTS PSStyle (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PSStyle ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS HeaderFilePath VARCHAR(500), ADD COLUMN IF NOT EXISTS FooterFilePath VARCHAR(500);
-CREATE TABLE IF NOT EXISTS TermsandConditions (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS FAQ (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE FAQ ADD COLUMN IF NOT EXISTS FAQCategoryId SMALLINT, ADD COLUMN IF NOT EXISTS MarketId SMALLINT, ADD COLUMN IF NOT EXISTS LanguageId SMALLINT, ADD COLUMN IF NOT EXISTS Question TEXT, ADD COLUMN IF NOT EXISTS Answer TEXT;
-CREATE TABLE IF NOT EXISTS FAQCategory (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE FAQCategory ADD COLUMN IF NOT EXISTS Category VARCHAR(200), ADD COLUMN IF NOT EXISTS LanguageId SMALLINT;
-CREATE TABLE IF NOT EXISTS PlaceHolder (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS DocumentsLibrary (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE DocumentsLibrary ADD COLUMN IF NOT EXISTS DocumentsLink VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS FinishingPageTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE FinishingPageTemplate ADD COLUMN IF NOT EXISTS TemplateContent TEXT, ADD COLUMN IF NOT EXISTS TemplateType INT, ADD COLUMN IF NOT EXISTS LanguageID INT, ADD COLUMN IF NOT EXISTS MarketID INT;
--- issue 6: bids, rate cards, project closures and vendor costs
-CREATE TABLE IF NOT EXISTS Bid (BidID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Bid ADD COLUMN IF NOT EXISTS AccountEntityID INT, ADD COLUMN IF NOT EXISTS BidExecutiveID INT, ADD COLUMN IF NOT EXISTS OppurtunityName VARCHAR(500), ADD COLUMN IF NOT EXISTS MethodologyID VARCHAR(100), ADD COLUMN IF NOT EXISTS TypeOfStudyID INT, ADD COLUMN IF NOT EXISTS RFPDescription TEXT, ADD COLUMN IF NOT EXISTS CurrencyID INT, ADD COLUMN IF NOT EXISTS CostingTemplateID INT, ADD COLUMN IF NOT EXISTS RateCardID INT, ADD COLUMN IF NOT EXISTS TermsandConditionsID INT, ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(50), ADD COLUMN IF NOT EXISTS BidStatusID INT, ADD COLUMN IF NOT EXISTS Comments TEXT, ADD COLUMN IF NOT EXISTS AllowAccessTo TEXT, ADD COLUMN IF NOT EXISTS ShowGrandTotal BOOLEAN, ADD COLUMN IF NOT EXISTS ShowCompositeCPI BOOLEAN, ADD COLUMN IF NOT EXISTS OfficeLocation INT, ADD COLUMN IF NOT EXISTS ClientName VARCHAR(500), ADD COLUMN IF NOT EXISTS ShowDataCollectionCosts BOOLEAN, ADD COLUMN IF NOT EXISTS ClientFileName VARCHAR(500), ADD COLUMN IF NOT EXISTS OtherActivitiesComments TEXT, ADD COLUMN IF NOT EXISTS CurrencyConversioRate DECIMAL(18,2), ADD COLUMN IF NOT EXISTS RatecardGenpop INT, ADD COLUMN IF NOT EXISTS RatecardB2B INT, ADD COLUMN IF NOT EXISTS SalesOwner INT, ADD COLUMN IF NOT EXISTS StudyForm INT, ADD COLUMN IF NOT EXISTS TargetList BOOLEAN, ADD COLUMN IF NOT EXISTS ProfitMargin INT, ADD COLUMN IF NOT EXISTS RevisionId INT, ADD COLUMN IF NOT EXISTS HsBidID INT, ADD COLUMN IF NOT EXISTS BidUniqueId VARCHAR(100), ADD COLUMN IF NOT EXISTS EmailId VARCHAR(200), ADD COLUMN IF NOT EXISTS HsCreatedBy VARCHAR(200), ADD COLUMN IF NOT EXISTS FollowupStatus INT, ADD COLUMN IF NOT EXISTS Remarks TEXT;
-CREATE TABLE IF NOT EXISTS BidAudience (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidAudience ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS AudienceID INT;
-CREATE TABLE IF NOT EXISTS BidStandardTemplate (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidStandardTemplate ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS AudienceId INT, ADD COLUMN IF NOT EXISTS AudienceSegment VARCHAR(200), ADD COLUMN IF NOT EXISTS IR VARCHAR(50), ADD COLUMN IF NOT EXISTS CompletesRequired VARCHAR(50), ADD COLUMN IF NOT EXISTS Feasibility VARCHAR(50), ADD COLUMN IF NOT EXISTS LOIinminutes VARCHAR(50), ADD COLUMN IF NOT EXISTS CPI VARCHAR(50), ADD COLUMN IF NOT EXISTS RC VARCHAR(50), ADD COLUMN IF NOT EXISTS IC VARCHAR(50), ADD COLUMN IF NOT EXISTS PMfee VARCHAR(50), ADD COLUMN IF NOT EXISTS IsOtherPhysician BOOLEAN, ADD COLUMN IF NOT EXISTS TotalCosts VARCHAR(50), ADD COLUMN IF NOT EXISTS FieldTime VARCHAR(50), ADD COLUMN IF NOT EXISTS TableName VARCHAR(200), ADD COLUMN IF NOT EXISTS TableID INT, ADD COLUMN IF NOT EXISTS IsIncluded BOOLEAN;
-CREATE TABLE IF NOT EXISTS BidVendorCost (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidVendorCost ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS MarketID INT, ADD COLUMN IF NOT EXISTS VendorID INT, ADD COLUMN IF NOT EXISTS CompletesRequired VARCHAR(50), ADD COLUMN IF NOT EXISTS CompletesFeasible VARCHAR(50), ADD COLUMN IF NOT EXISTS CurrencyID INT, ADD COLUMN IF NOT EXISTS CPI VARCHAR(50), ADD COLUMN IF NOT EXISTS TotalCost DECIMAL(18,2), ADD COLUMN IF NOT EXISTS LOI VARCHAR(50), ADD COLUMN IF NOT EXISTS CPI_BA VARCHAR(50), ADD COLUMN IF NOT EXISTS MethodologyId INT, ADD COLUMN IF NOT EXISTS Ir VARCHAR(50), ADD COLUMN IF NOT EXISTS AudienceId INT, ADD COLUMN IF NOT EXISTS Margin TINYINT, ADD COLUMN IF NOT EXISTS TotalCostVendor DECIMAL(18,2), ADD COLUMN IF NOT EXISTS VendorCompletesFeasible VARCHAR(50), ADD COLUMN IF NOT EXISTS AudienceSegment VARCHAR(200);
-CREATE TABLE IF NOT EXISTS BidOtherCost (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidOtherCost ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS CostID INT, ADD COLUMN IF NOT EXISTS NumberOfMarkets INT, ADD COLUMN IF NOT EXISTS NumberOfWords INT, ADD COLUMN IF NOT EXISTS CostPerMarket DECIMAL(18,2), ADD COLUMN IF NOT EXISTS ToolID INT, ADD COLUMN IF NOT EXISTS ComplexityID INT, ADD COLUMN IF NOT EXISTS CostTypeID INT, ADD COLUMN IF NOT EXISTS TranslationText TEXT, ADD COLUMN IF NOT EXISTS NoOfCompletes INT, ADD COLUMN IF NOT EXISTS PerCompleteCost DECIMAL(18,2), ADD COLUMN IF NOT EXISTS NoOfOpenEnds INT, ADD COLUMN IF NOT EXISTS CostPerCodeOrOpenEnd DECIMAL(18,2), ADD COLUMN IF NOT EXISTS NoOfBanners INT, ADD COLUMN IF NOT EXISTS CostPerBanner DECIMAL(18,2), ADD COLUMN IF NOT EXISTS TotalCost DECIMAL(18,2), ADD COLUMN IF NOT EXISTS FieldTime VARCHAR(50);
-CREATE TABLE IF NOT EXISTS BidDocumentLibrary (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidDocumentLibrary ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS DocumentsLinkID INT;
-CREATE TABLE IF NOT EXISTS BidRolesAndResponsibilities (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidRolesAndResponsibilities ADD COLUMN IF NOT EXISTS BidID INT, ADD COLUMN IF NOT EXISTS RolesAndResponsibilitiesID INT, ADD COLUMN IF NOT EXISTS IsBArole BOOLEAN;
-CREATE TABLE IF NOT EXISTS BidExecutive (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BidExecutive ADD COLUMN IF NOT EXISTS BidExecutiveName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS RateCard (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RateCard ADD COLUMN IF NOT EXISTS RateCardName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS RateCardCPI (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RateCardCPI ADD COLUMN IF NOT EXISTS RateCardID INT, ADD COLUMN IF NOT EXISTS MarketName VARCHAR(200), ADD COLUMN IF NOT EXISTS AudienceId INT, ADD COLUMN IF NOT EXISTS IRFrom INT, ADD COLUMN IF NOT EXISTS IRTo INT, ADD COLUMN IF NOT EXISTS CompletesFrom INT, ADD COLUMN IF NOT EXISTS CompletesTo INT, ADD COLUMN IF NOT EXISTS LoiFrom INT, ADD COLUMN IF NOT EXISTS LoiTo INT, ADD COLUMN IF NOT EXISTS CPI DECIMAL(18,2);
-CREATE TABLE IF NOT EXISTS RateCardImage (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RateCardImage ADD COLUMN IF NOT EXISTS Image LONGTEXT;
-CREATE TABLE IF NOT EXISTS ProjectClosure (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectClosure ADD COLUMN IF NOT EXISTS Pid INT, ADD COLUMN IF NOT EXISTS Invnum VARCHAR(100), ADD COLUMN IF NOT EXISTS InvDate DATETIME, ADD COLUMN IF NOT EXISTS Invamt DOUBLE, ADD COLUMN IF NOT EXISTS InvCurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Completes INT, ADD COLUMN IF NOT EXISTS LOI DOUBLE, ADD COLUMN IF NOT EXISTS Notes TEXT, ADD COLUMN IF NOT EXISTS Tcost DOUBLE, ADD COLUMN IF NOT EXISTS TCurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Pcost DOUBLE, ADD COLUMN IF NOT EXISTS PCurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Hcost DOUBLE, ADD COLUMN IF NOT EXISTS HCurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Dcost DOUBLE, ADD COLUMN IF NOT EXISTS DCurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Ocost DOUBLE, ADD COLUMN IF NOT EXISTS OCurr VARCHAR(20);
-CREATE TABLE IF NOT EXISTS ProjectVendorCost (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectVendorCost ADD COLUMN IF NOT EXISTS PCid INT, ADD COLUMN IF NOT EXISTS Pid INT, ADD COLUMN IF NOT EXISTS Vid INT, ADD COLUMN IF NOT EXISTS CPI DOUBLE, ADD COLUMN IF NOT EXISTS CPIcurr VARCHAR(20), ADD COLUMN IF NOT EXISTS Completes INT, ADD COLUMN IF NOT EXISTS Cost DOUBLE;
-
--- issue 19: mails, failed mails, mail logs and tracking, decoded mails, SQS
-CREATE TABLE IF NOT EXISTS Emails (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Emails ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS Category VARCHAR(100), ADD COLUMN IF NOT EXISTS Content LONGTEXT, ADD COLUMN IF NOT EXISTS EmailCommuniqueID INT, ADD COLUMN IF NOT EXISTS IncentiveBatchID INT, ADD COLUMN IF NOT EXISTS IsScheduled BOOLEAN, ADD COLUMN IF NOT EXISTS Name VARCHAR(200), ADD COLUMN IF NOT EXISTS ProjectID INT, ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS SampleReminderID INT, ADD COLUMN IF NOT EXISTS Sender VARCHAR(200), ADD COLUMN IF NOT EXISTS SendOutPEId INT, ADD COLUMN IF NOT EXISTS SendOutReminderID INT, ADD COLUMN IF NOT EXISTS Subject VARCHAR(500), ADD COLUMN IF NOT EXISTS TemplateId INT, ADD COLUMN IF NOT EXISTS TextContent LONGTEXT;
-CREATE TABLE IF NOT EXISTS Emails_SYMELOR (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS EmailSender (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailSender ADD COLUMN IF NOT EXISTS UserName VARCHAR(200), ADD COLUMN IF NOT EXISTS SenderName VARCHAR(200), ADD COLUMN IF NOT EXISTS SenderEmail VARCHAR(200), ADD COLUMN IF NOT EXISTS Password VARCHAR(200), ADD COLUMN IF NOT EXISTS Host VARCHAR(200), ADD COLUMN IF NOT EXISTS Port INT, ADD COLUMN IF NOT EXISTS EnableSSL BOOLEAN, ADD COLUMN IF NOT EXISTS UseDefaultCredentials BOOLEAN;
-CREATE TABLE IF NOT EXISTS EmailFailed (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailFailed ADD COLUMN IF NOT EXISTS ReferenceID INT, ADD COLUMN IF NOT EXISTS MailSubject VARCHAR(500), ADD COLUMN IF NOT EXISTS Content LONGTEXT, ADD COLUMN IF NOT EXISTS TextContent LONGTEXT, ADD COLUMN IF NOT EXISTS ToMail VARCHAR(500), ADD COLUMN IF NOT EXISTS Sender VARCHAR(200), ADD COLUMN IF NOT EXISTS EmailTypeId TINYINT, ADD COLUMN IF NOT EXISTS SendOccurrence SMALLINT, ADD COLUMN IF NOT EXISTS StatusId TINYINT;
-CREATE TABLE IF NOT EXISTS EmailCommunique (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailCommunique ADD COLUMN IF NOT EXISTS MarketId INT;
-CREATE TABLE IF NOT EXISTS EmailCommuniquePanelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailCommuniquePanelist ADD COLUMN IF NOT EXISTS EmailCommuniqueID INT, ADD COLUMN IF NOT EXISTS PanelistID INT;
-CREATE TABLE IF NOT EXISTS RecruitmentEmail (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RecruitmentEmail ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS PanelistCampaignID INT, ADD COLUMN IF NOT EXISTS Issent BOOLEAN, ADD COLUMN IF NOT EXISTS Errormessage TEXT;
-CREATE TABLE IF NOT EXISTS Emailslog (Id INT AUTO_INCREMENT PRIMARY KEY, Createddate DATETIME);
-ALTER TABLE Emailslog ADD COLUMN IF NOT EXISTS Panelistid INT, ADD COLUMN IF NOT EXISTS Templateid INT, ADD COLUMN IF NOT EXISTS Templatetype INT;
-CREATE TABLE IF NOT EXISTS Emailstatus (Id INT AUTO_INCREMENT PRIMARY KEY, Updatedtime DATETIME);
-ALTER TABLE Emailstatus ADD COLUMN IF NOT EXISTS Sourceid INT, ADD COLUMN IF NOT EXISTS Uniqueid VARCHAR(100), ADD COLUMN IF NOT EXISTS Status INT;
-CREATE TABLE IF NOT EXISTS EmailDecode (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailDecode ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS EncodedMail LONGTEXT, ADD COLUMN IF NOT EXISTS ThirtyDaysRetention BOOLEAN, ADD COLUMN IF NOT EXISTS SixtyDaysRetention BOOLEAN, ADD COLUMN IF NOT EXISTS NinetyDaysRetention BOOLEAN;
-CREATE TABLE IF NOT EXISTS SQS (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SQS ADD COLUMN IF NOT EXISTS Name VARCHAR(200), ADD COLUMN IF NOT EXISTS URL VARCHAR(500), ADD COLUMN IF NOT EXISTS ARN VARCHAR(500), ADD COLUMN IF NOT EXISTS Region VARCHAR(100);
-CREATE TABLE IF NOT EXISTS EmailBounce (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE EmailBounce ADD COLUMN IF NOT EXISTS MessageId VARCHAR(200);
--- issue 8: panelists, their sessions, mappings, suspects, app devices and the Cint link
-CREATE TABLE IF NOT EXISTS Panelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Panelist ADD COLUMN IF NOT EXISTS Email VARCHAR(200), ADD COLUMN IF NOT EXISTS Password VARCHAR(200), ADD COLUMN IF NOT EXISTS ReasonForUnsubscription VARCHAR(500), ADD COLUMN IF NOT EXISTS TwitterId VARCHAR(100), ADD COLUMN IF NOT EXISTS FacebookId VARCHAR(100), ADD COLUMN IF NOT EXISTS MobileNo VARCHAR(20), ADD COLUMN IF NOT EXISTS IsMobileVerified BOOLEAN, ADD COLUMN IF NOT EXISTS Otp VARCHAR(10), ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS IsDOI BOOLEAN, ADD COLUMN IF NOT EXISTS Status VARCHAR(50), ADD COLUMN IF NOT EXISTS DateOfLastParticipation DATETIME, ADD COLUMN IF NOT EXISTS LastLoginDate DATETIME;
-CREATE TABLE IF NOT EXISTS PanelistProfilingData (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistProfilingData ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS QuestionId SMALLINT, ADD COLUMN IF NOT EXISTS Answer TEXT, ADD COLUMN IF NOT EXISTS Comments TEXT;
-CREATE TABLE IF NOT EXISTS PanelistSession (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSession ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS PSessionId VARCHAR(100), ADD COLUMN IF NOT EXISTS DeviceId VARCHAR(200), ADD COLUMN IF NOT EXISTS IP VARCHAR(50), ADD COLUMN IF NOT EXISTS SessionStart DATETIME, ADD COLUMN IF NOT EXISTS SessionEnd DATETIME, ADD COLUMN IF NOT EXISTS LogoutMessage VARCHAR(200);
-CREATE TABLE IF NOT EXISTS PanelistTPSAppDeviceIds (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistTPSAppDeviceIds ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS AppDeviceTypeID INT, ADD COLUMN IF NOT EXISTS AppDeviceID VARCHAR(300);
-CREATE TABLE IF NOT EXISTS PanelistMapping (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-CREATE TABLE IF NOT EXISTS PanelistSuspect (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSuspect ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Remark VARCHAR(500), ADD COLUMN IF NOT EXISTS SuspectedBy VARCHAR(200), ADD COLUMN IF NOT EXISTS IsMailSent BOOLEAN;
-CREATE TABLE IF NOT EXISTS PanelistSurvey (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurvey ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(100), ADD COLUMN IF NOT EXISTS PanelistSurveyStatus INT, ADD COLUMN IF NOT EXISTS SurveyLink VARCHAR(500);
-CREATE TABLE IF NOT EXISTS PanelistSurveyReminder (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurveyReminder ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT;
-CREATE TABLE IF NOT EXISTS ReminderPanelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ReminderPanelist ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT;
-CREATE TABLE IF NOT EXISTS PanelistEmailCommunique (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistEmailCommunique ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT;
-CREATE TABLE IF NOT EXISTS PanelistCampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CampaignId INT;
-CREATE TABLE IF NOT EXISTS PanelistIncentive (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistIncentive ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CampaignID INT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS TransactionDate DATETIME;
-CREATE TABLE IF NOT EXISTS Campaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Campaign ADD COLUMN IF NOT EXISTS CampaignName VARCHAR(200), ADD COLUMN IF NOT EXISTS CampaignURL VARCHAR(500), ADD COLUMN IF NOT EXISTS CampaignXML TEXT, ADD COLUMN IF NOT EXISTS CountryId INT;
-CREATE TABLE IF NOT EXISTS CampaignQuestionnaire (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE CampaignQuestionnaire ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS QuestionId INT;
-CREATE TABLE IF NOT EXISTS MobileAppSettings (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE MobileAppSettings ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS ISDCode VARCHAR(10), ADD COLUMN IF NOT EXISTS CountryCode VARCHAR(10), ADD COLUMN IF NOT EXISTS TandCLink VARCHAR(500), ADD COLUMN IF NOT EXISTS PPLink VARCHAR(500), ADD COLUMN IF NOT EXISTS FBLink VARCHAR(500), ADD COLUMN IF NOT EXISTS MobileNumberMaxLength INT, ADD COLUMN IF NOT EXISTS HelpDeskEmailId VARCHAR(200);
-CREATE TABLE IF NOT EXISTS RewardPartner (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RewardPartner ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS PartnerName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS PanelistUnsubscribeReason (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistUnsubscribeReason ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ReasonId INT, ADD COLUMN IF NOT EXISTS Reason VARCHAR(500);
-CREATE TABLE IF NOT EXISTS PanelistStatusLog (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistStatusLog ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS Status VARCHAR(50);
-CREATE TABLE IF NOT EXISTS MobileVerificationTracking (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE MobileVerificationTracking ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CodeGenerated INT, ADD COLUMN IF NOT EXISTS Verified INT;
-CREATE TABLE IF NOT EXISTS Specialty (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Specialty ADD COLUMN IF NOT EXISTS SpecialtyName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS SubSpecialty (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SubSpecialty ADD COLUMN IF NOT EXISTS SpecialtyId INT, ADD COLUMN IF NOT EXISTS SubSpecialtyName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS City (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE City ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS CityName VARCHAR(100);
--- issue 11: panelist profiles (criteria lookups, web/co-registration)
-CREATE TABLE IF NOT EXISTS Operator (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Operator ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(100), ADD COLUMN IF NOT EXISTS QuestionTypeID INT;
-CREATE TABLE IF NOT EXISTS InternalFields (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE InternalFields ADD COLUMN IF NOT EXISTS QuestionTypeId TINYINT, ADD COLUMN IF NOT EXISTS FieldName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS Buckets (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Buckets ADD COLUMN IF NOT EXISTS BucketName VARCHAR(200), ADD COLUMN IF NOT EXISTS Priority SMALLINT, ADD COLUMN IF NOT EXISTS IsIncluded BOOLEAN;
-ALTER TABLE Panelist ADD COLUMN IF NOT EXISTS FirstName VARCHAR(100), ADD COLUMN IF NOT EXISTS LastName VARCHAR(100), ADD COLUMN IF NOT EXISTS MobileNo VARCHAR(20), ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS LanguagePreference INT, ADD COLUMN IF NOT EXISTS Gender VARCHAR(20), ADD COLUMN IF NOT EXISTS DateOfBirth DATETIME, ADD COLUMN IF NOT EXISTS City VARCHAR(100), ADD COLUMN IF NOT EXISTS Zip VARCHAR(20), ADD COLUMN IF NOT EXISTS IsHaveCar BOOLEAN, ADD COLUMN IF NOT EXISTS SubId INT, ADD COLUMN IF NOT EXISTS ResponseRate DECIMAL(18,2), ADD COLUMN IF NOT EXISTS BucketId INT;
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS HistoryId INT;
-ALTER TABLE Campaign ADD COLUMN IF NOT EXISTS CountryId INT, ADD COLUMN IF NOT EXISTS LanguageId INT, ADD COLUMN IF NOT EXISTS IsQualityFollowUp BOOLEAN;
--- issue 12: selection criteria (operators, internal fields, hybrid questions, criteria elements, buckets)
-CREATE TABLE IF NOT EXISTS Operator (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Operator ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50), ADD COLUMN IF NOT EXISTS QuestionTypeID INT;
 INSERT IGNORE INTO Operator (ID, OperatorText, QuestionTypeID) VALUES (1,'=',1),(2,'=',2),(3,'=',3),(4,'=',4),(5,'=',5),(6,'=',6),(7,'=',7),(8,'=',8);
-CREATE TABLE IF NOT EXISTS InternalFields (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE InternalFields ADD COLUMN IF NOT EXISTS FieldName VARCHAR(100), ADD COLUMN IF NOT EXISTS ColumnName VARCHAR(100), ADD COLUMN IF NOT EXISTS QuestionTypeId TINYINT;
-CREATE TABLE IF NOT EXISTS HybrideQuestion (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE HybrideQuestion ADD COLUMN IF NOT EXISTS QuestionText TEXT, ADD COLUMN IF NOT EXISTS ExpressionIdText TEXT;
-CREATE TABLE IF NOT EXISTS HybrideCriteriaExpressionElements (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE HybrideCriteriaExpressionElements ADD COLUMN IF NOT EXISTS HybrideQuestionId INT, ADD COLUMN IF NOT EXISTS SelectedCriteriaExpression TEXT, ADD COLUMN IF NOT EXISTS Category INT, ADD COLUMN IF NOT EXISTS AnswerChoiceId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50);
-CREATE TABLE IF NOT EXISTS SelectionCriteriaExpressionElement (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaExpressionElement ADD COLUMN IF NOT EXISTS SelectionCriteriaId INT, ADD COLUMN IF NOT EXISTS SelectedCriteriaExpression TEXT, ADD COLUMN IF NOT EXISTS Category INT, ADD COLUMN IF NOT EXISTS AnswerChoiceId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50);
-CREATE TABLE IF NOT EXISTS SelectionCriteriaOthersExpressionElements (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaOthersExpressionElements ADD COLUMN IF NOT EXISTS SelectionCriteriaOthersID INT, ADD COLUMN IF NOT EXISTS SelectedCriteriaOthersExpression TEXT, ADD COLUMN IF NOT EXISTS Category INT, ADD COLUMN IF NOT EXISTS AnswerChoiceId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50);
-CREATE TABLE IF NOT EXISTS SelectionCriteriaExternalSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaExternalSample ADD COLUMN IF NOT EXISTS SampleID INT, ADD COLUMN IF NOT EXISTS AnswerChoiceText TEXT, ADD COLUMN IF NOT EXISTS AnswerChoiceId INT, ADD COLUMN IF NOT EXISTS QuestionId INT, ADD COLUMN IF NOT EXISTS OperatorText VARCHAR(50), ADD COLUMN IF NOT EXISTS QuotaPercentage DECIMAL(18,2);
-ALTER TABLE SelectionCriteria ADD COLUMN IF NOT EXISTS SendOutPEId INT;
-ALTER TABLE SelectionCriteriaOthers ADD COLUMN IF NOT EXISTS ProjectQuotaName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS BucketGroup (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE BucketGroup ADD COLUMN IF NOT EXISTS GroupName VARCHAR(200);
-CREATE TABLE IF NOT EXISTS Buckets (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Buckets ADD COLUMN IF NOT EXISTS BucketName VARCHAR(200), ADD COLUMN IF NOT EXISTS Criteria TEXT, ADD COLUMN IF NOT EXISTS IsIncluded BOOLEAN, ADD COLUMN IF NOT EXISTS Priority SMALLINT, ADD COLUMN IF NOT EXISTS BucketGroupID INT;
 INSERT IGNORE INTO QuestionCategory (ID, CategoryName) VALUES (1,'Geography'),(2,'Geo'),(3,'Secondary'),(4,'Internal Fields'),(5,'Child'),(6,'External');
--- issue 13: quota distributions (flat and nested), included samples, external samples
-CREATE TABLE IF NOT EXISTS SelectionCriteriaQuotaDistribution (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaQuotaDistribution ADD COLUMN IF NOT EXISTS SampleID INT, ADD COLUMN IF NOT EXISTS QuestionID INT, ADD COLUMN IF NOT EXISTS AnswerChoiceID INT, ADD COLUMN IF NOT EXISTS AnswerChoiceText VARCHAR(500), ADD COLUMN IF NOT EXISTS Quota DECIMAL(18,2), ADD COLUMN IF NOT EXISTS Counts INT;
-CREATE TABLE IF NOT EXISTS SelectionCriteriaNestedQuotaDistribution (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SelectionCriteriaNestedQuotaDistribution ADD COLUMN IF NOT EXISTS SampleID INT, ADD COLUMN IF NOT EXISTS QuestionID VARCHAR(500), ADD COLUMN IF NOT EXISTS Criteria TEXT, ADD COLUMN IF NOT EXISTS AnswerChoiceID VARCHAR(500), ADD COLUMN IF NOT EXISTS Options TEXT, ADD COLUMN IF NOT EXISTS Quota DECIMAL(18,2), ADD COLUMN IF NOT EXISTS AnswerChoiceText TEXT, ADD COLUMN IF NOT EXISTS QlevelCount INT, ADD COLUMN IF NOT EXISTS IsOpenEnded BOOLEAN;
-ALTER TABLE ProjectSample ADD COLUMN IF NOT EXISTS IncludeSampleIds VARCHAR(1000);
-ALTER TABLE ExternalSample ADD COLUMN IF NOT EXISTS ResponseNeeded VARCHAR(50), ADD COLUMN IF NOT EXISTS IsReverseSampling BOOLEAN, ADD COLUMN IF NOT EXISTS IsRedirectToPartner BOOLEAN, ADD COLUMN IF NOT EXISTS CostPerInterview DECIMAL(18,2);
--- issue 15: samples, panelist draws into surveys with their links, reminders, routing, dynamic links, e-mail-open tracking
-CREATE TABLE IF NOT EXISTS ProjectSample (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectSample ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SampleName VARCHAR(200), ADD COLUMN IF NOT EXISTS PreScreenerId INT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS IsCustomSample BOOLEAN, ADD COLUMN IF NOT EXISTS IncludedSamples VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS PanelistSurvey (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistSurvey ADD COLUMN IF NOT EXISTS UniqueId VARCHAR(100), ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SampleId INT, ADD COLUMN IF NOT EXISTS PanelistSurveyStatus INT, ADD COLUMN IF NOT EXISTS SurveyUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS PanelStationUrl VARCHAR(1000), ADD COLUMN IF NOT EXISTS IsEmailOpened BOOLEAN, ADD COLUMN IF NOT EXISTS EmailOpenedDate DATETIME, ADD COLUMN IF NOT EXISTS RoutedFromUniqueID VARCHAR(100);
-CREATE TABLE IF NOT EXISTS PanelistCampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS SendOutID INT, ADD COLUMN IF NOT EXISTS IsEmailOpened BOOLEAN, ADD COLUMN IF NOT EXISTS EmailOpenedDate DATETIME;
-CREATE TABLE IF NOT EXISTS ReminderPanelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ReminderPanelist ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS SampleId INT;
-CREATE TABLE IF NOT EXISTS SendOutReminderPanelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SendOutReminderPanelist ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS SendOutId INT;
-CREATE TABLE IF NOT EXISTS RoutingPanelist (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE RoutingPanelist ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS SampleId INT;
-CREATE TABLE IF NOT EXISTS PanelistNotifications (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistNotifications ADD COLUMN IF NOT EXISTS PanelistId INT, ADD COLUMN IF NOT EXISTS DeviceToken VARCHAR(300), ADD COLUMN IF NOT EXISTS Message TEXT, ADD COLUMN IF NOT EXISTS SampleId INT;
-CREATE TABLE IF NOT EXISTS ProjectDynamicLink (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE ProjectDynamicLink ADD COLUMN IF NOT EXISTS ProjectId INT, ADD COLUMN IF NOT EXISTS DynamicLink VARCHAR(1000), ADD COLUMN IF NOT EXISTS IDsLinkByClient VARCHAR(255), ADD COLUMN IF NOT EXISTS IsUsed BOOLEAN;
-CREATE TABLE IF NOT EXISTS Emails (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Emails ADD COLUMN IF NOT EXISTS CriteriaOthersID INT;
-CREATE TABLE IF NOT EXISTS SurveyStatus (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SurveyStatus ADD COLUMN IF NOT EXISTS StatusName VARCHAR(50);
 INSERT IGNORE INTO SurveyStatus (ID, StatusName, IsActive) VALUES (1, 'Complete', 1), (2, 'Terminate', 1), (3, 'Quota full', 1), (4, 'Quality fail', 1), (5, 'Duplicate', 1);
--- issues 16 and 17: campaigns, panelist campaigns, campaign themes, PE send-outs
-CREATE TABLE IF NOT EXISTS Campaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Campaign ADD COLUMN IF NOT EXISTS CampaignStartDate DATETIME, ADD COLUMN IF NOT EXISTS CampaignEndDate DATETIME, ADD COLUMN IF NOT EXISTS QualityFollowUp BOOLEAN, ADD COLUMN IF NOT EXISTS PreScreenerUrl VARCHAR(500), ADD COLUMN IF NOT EXISTS SurveyLinkUrl VARCHAR(500), ADD COLUMN IF NOT EXISTS ClientLink VARCHAR(500), ADD COLUMN IF NOT EXISTS PixelCode TEXT, ADD COLUMN IF NOT EXISTS Points INT, ADD COLUMN IF NOT EXISTS StatusId TINYINT, ADD COLUMN IF NOT EXISTS IsPopProfilerEnable BOOLEAN, ADD COLUMN IF NOT EXISTS CampaignThemeId INT;
-CREATE TABLE IF NOT EXISTS PanelistCampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE PanelistCampaign ADD COLUMN IF NOT EXISTS SendOutPEId INT, ADD COLUMN IF NOT EXISTS EncryptedID VARCHAR(500), ADD COLUMN IF NOT EXISTS IsEmailSent BOOLEAN, ADD COLUMN IF NOT EXISTS EmailScheduleID INT, ADD COLUMN IF NOT EXISTS IsEmailOpened BOOLEAN, ADD COLUMN IF NOT EXISTS BrowserNameVersion VARCHAR(200), ADD COLUMN IF NOT EXISTS BrowserExtraInfo VARCHAR(1000);
-CREATE TABLE IF NOT EXISTS SurveyPageLoadHistory (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SurveyPageLoadHistory ADD COLUMN IF NOT EXISTS Mode TINYINT, ADD COLUMN IF NOT EXISTS CampaignId INT, ADD COLUMN IF NOT EXISTS PanelistCampaignId INT, ADD COLUMN IF NOT EXISTS IPAddress VARCHAR(50);
-CREATE TABLE IF NOT EXISTS Market (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Market ADD COLUMN IF NOT EXISTS LanguageId INT;
-CREATE TABLE IF NOT EXISTS Language (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE Language ADD COLUMN IF NOT EXISTS LanguageName VARCHAR(100);
-CREATE TABLE IF NOT EXISTS CampaignTheme (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE CampaignTheme ADD COLUMN IF NOT EXISTS Type TINYINT, ADD COLUMN IF NOT EXISTS LanguageId INT, ADD COLUMN IF NOT EXISTS ThemeURL VARCHAR(500), ADD COLUMN IF NOT EXISTS ThemeName VARCHAR(200), ADD COLUMN IF NOT EXISTS IsDefault BOOLEAN, ADD COLUMN IF NOT EXISTS HeaderHTML TEXT, ADD COLUMN IF NOT EXISTS RightbarHTML TEXT, ADD COLUMN IF NOT EXISTS LefttbarHTML TEXT, ADD COLUMN IF NOT EXISTS FooterHTML TEXT;
-CREATE TABLE IF NOT EXISTS SendOutPECampaign (ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN);
-ALTER TABLE SendOutPECampaign ADD COLUMN IF NOT EXISTS PECampaignID INT, ADD COLUMN IF NOT EXISTS PanelistWhoFilledCampaign BOOLEAN, ADD COLUMN IF NOT EXISTS DateOfJoiningStart DATETIME, ADD COLUMN IF NOT EXISTS DateOfJoiningEnd DATETIME, ADD COLUMN IF NOT EXISTS MaxNumberOfRemindersSent INT;
