@@ -10,7 +10,7 @@ bash db/start.sh
 # The mail host: a local SMTP server keeping each message as a file in $PMS_MAILDIR.
 export PMS_MAILDIR="${PMS_MAILDIR:-/tmp/pms-mail}"
 if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
-    mkdir -p "$PMS_MAILDIR"
+    mkdir -p "$PMS_MAILDIR"/cur "$PMS_MAILDIR"/new "$PMS_MAILDIR"/tmp
     (/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$PMS_MAILDIR" >/dev/null 2>&1 &)
     for _ in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null && break; sleep 0.5; done
 fi

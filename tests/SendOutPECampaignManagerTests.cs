@@ -102,7 +102,9 @@ namespace PMSBL.Tests
         [Fact]
         public void PanelistForScheduleGetListsTheSamplesPanelists()
         {
-            int sample = Db.Insert("INSERT INTO ProjectSample (ProjectId) VALUES (1)");
+            // A sample id apart from the small fixed ones other classes give their survey entries.
+            int sample = new System.Random().Next(100000000, 1000000000);
+            Db.Query("INSERT INTO ProjectSample (ID, ProjectId) VALUES (@p0, 1)", sample);
             int panelist = Db.Insert("INSERT INTO Panelist (Email) VALUES (@p0)", Db.Unique("p") + "@x.org");
             Db.Insert("INSERT INTO PanelistSurvey (PanelistId, SampleId) VALUES (@p0, @p1)", panelist, sample);
 
