@@ -15,7 +15,7 @@ namespace PMSBL.Tests
             string name = Db.Unique("Campaign");
             int campaign = Db.Insert("INSERT INTO Campaign (CampaignName, MarketId, VendorId, LeadsRequired, Cpa, TotalBudget, UTMSource) VALUES (@p0, 1, @p1, 50, 2.5, 100, 'news')", name, vendor);
             Db.Query("UPDATE Campaign SET MarketId = @p0 WHERE ID = @p1", market % 256, campaign);
-            Db.Insert("INSERT INTO PanelistCampaign (CampaignId, PanelistId, Status, CreatedDate) VALUES (@p0, 1, 'Completed', '2020-05-02'), (@p0, 2, 'Completed', '2020-05-03'), (@p0, 3, 'Terminated', '2020-05-04'), (@p0, 4, 'Completed', '2020-07-01')", campaign);
+            Db.Insert("INSERT INTO PanelistCampaign (CampaignId, PanelistId, Status, CreatedDate) VALUES (@p0, 900000001, 'Completed', '2020-05-02'), (@p0, 900000002, 'Completed', '2020-05-03'), (@p0, 900000003, 'Terminated', '2020-05-04'), (@p0, 900000004, 'Completed', '2020-07-01')", campaign);
 
             CampaignDashboard d = new CampaignDashboardManager().Get(campaign, new DateTime(2020, 5, 1), new DateTime(2020, 5, 31));
             Assert.Equal(campaign, d.CampaignId);

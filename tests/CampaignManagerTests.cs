@@ -127,7 +127,9 @@ namespace PMSBL.Tests
         public void CampaignDetailsAreFoundByUtmOrIdAndMarketCheckIsTrueWithoutCampaigns()
         {
             string name = Db.Unique("Utm");
-            int market = Db.Insert("INSERT INTO Market (MarketName) VALUES (@p0)", name);
+            // A market id apart from the ones other classes give their campaigns.
+            int market = new Random().Next(100000000, 1000000000);
+            Db.Query("INSERT INTO Market (ID, MarketName) VALUES (@p0, @p1)", market, name);
             int id = Db.Insert("INSERT INTO Campaign (CampaignName, UTMSource, UTMMedium) VALUES (@p0, 'src', 'mail')", name);
             CampaignManager manager = new CampaignManager();
 
@@ -156,7 +158,7 @@ namespace PMSBL.Tests
         {
             int id = Db.Insert("INSERT INTO Campaign (CampaignName, Cpa, TotalBudget, StatusId) VALUES (@p0, 2, 100, 3)", Db.Unique("Dash"));
             int other = Db.Insert("INSERT INTO Campaign (CampaignName, StatusId) VALUES (@p0, 4)", Db.Unique("Dash"));
-            Db.Insert("INSERT INTO PanelistCampaign (CampaignId, PanelistId, Status, CreatedDate) VALUES (@p0, 1, 'Completed', '2020-05-02'), (@p0, 2, 'Completed', '2020-06-03'), (@p0, 3, 'Completed', '2020-07-04')", id);
+            Db.Insert("INSERT INTO PanelistCampaign (CampaignId, PanelistId, Status, CreatedDate) VALUES (@p0, 900000001, 'Completed', '2020-05-02'), (@p0, 900000002, 'Completed', '2020-06-03'), (@p0, 900000003, 'Completed', '2020-07-04')", id);
             CampaignManager manager = new CampaignManager();
 
             Assert.Equal(3, Convert.ToInt32(manager.PECampaignMetricsGet(id, DateTime.MinValue, DateTime.MinValue).Rows[0]["NoOfClicks"]));
@@ -243,7 +245,7 @@ namespace PMSBL.Tests
         [Fact]
         public void ProfilerClickMobileBrowserInfoIsStoredOnThePanelistCampaign()
         {
-            int pc = Db.Insert("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (1, 1)");
+            int pc = Db.Insert("INSERT INTO PanelistCampaign () VALUES ()");
 
             new CampaignManager().ProfilerClickMobileBrowserInfo(pc, "Safari 17", "iPhone");
 

@@ -20,7 +20,7 @@ namespace PMSBL.Tests
             saved.CampaignId = 13;
             Assert.Equal(saved.ID, manager.PanelistCampaignSave(saved).ID);
 
-            PanelistCampaign read = manager.PanelistCampaignGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@PanelistId", panelist) }).Single();
+            PanelistCampaign read = manager.PanelistCampaignGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@PanelistId", panelist) }).Single(p => p.ID == saved.ID);
             Assert.Equal(saved.ID, read.ID);
             Assert.Equal(13, read.CampaignId);
             Assert.Contains(manager.PanelistCampaignGet(), p => p.ID == saved.ID);

@@ -365,5 +365,14 @@ namespace PMSBL.Tests
             Assert.Equal(1, Convert.ToInt32(Col("SELECT COUNT(*) FROM Panelist WHERE Email = @p0", known)));
             Assert.Equal(2, manager.GetSpecialtyandSubSpecialty().Tables.Count);
         }
+
+        [Fact]
+        public void ProjectStatusCountOnProjectListCountsTheProjectsOfEachStatus()
+        {
+            int live = new Random().Next(1000000, 9000000);
+            Db.Insert("INSERT INTO Project (ProjectName, StatusId) VALUES ('x', @p0), ('y', @p1)", live, live + 1);
+            DataRow counts = new PanelistManager().ProjectStatusCountOnProjectList(live.ToString(), (live + 1).ToString()).Rows[0];
+            Assert.Equal(new[] { 1, 1 }, new[] { Convert.ToInt32(counts["LiveCount"]), Convert.ToInt32(counts["CompletedCount"]) });
+        }
     }
 }

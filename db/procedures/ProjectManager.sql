@@ -93,7 +93,7 @@ BEGIN
 END //
 
 -- Status counts
-CREATE PROCEDURE IF NOT EXISTS ProjectStatusCountOnList(IN ProjectStatusLive INT, IN ProjectStatusCompleted INT)
+CREATE PROCEDURE ProjectStatusCountOnList(IN ProjectStatusLive INT, IN ProjectStatusCompleted INT)
 BEGIN
     SELECT COALESCE(SUM(p.StatusId = ProjectStatusLive), 0) AS LiveCount, COALESCE(SUM(p.StatusId = ProjectStatusCompleted), 0) AS CompletedCount, COUNT(*) AS TotalCount
     FROM Project p;

@@ -39,8 +39,8 @@ CREATE PROCEDURE StaticPagesDelete(IN ID INT)
 BEGIN
     DELETE p FROM StaticPages p WHERE p.ID = ID;
 END //
--- The Market child of a page; other files may need the same procedure, hence IF NOT EXISTS.
-CREATE PROCEDURE IF NOT EXISTS MarketGet(IN ID INT)
+-- The Market child of a page.
+CREATE PROCEDURE MarketGet(IN ID INT)
 BEGIN
     SELECT m.* FROM Market m WHERE ID IS NULL OR m.ID = ID ORDER BY m.ID;
 END //

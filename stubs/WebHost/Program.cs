@@ -1,3 +1,5 @@
+// Stand-in for Debian's xsp4 (mono-xsp4 4.2), which fails to start on Mono 6.8 (TypeLoadException for
+// Mono.Security.Protocol.Tls types): a small host that serves web/ so TrackRequest runs in ASP.NET's pipeline.
 using System;
 using System.IO;
 using System.Net;
