@@ -176,6 +176,23 @@ namespace PMSBL.Tests
         }
 
         [Fact]
+        public void SesSendTakesItsCredentialsFromTheSettings()
+        {
+            string sender = Db.Unique("d") + "@sender.example", bounce = Db.Unique("r") + "@sender.example";
+            int first = Db.Insert("INSERT INTO Settings (`Key`, Value) VALUES ('AWSReturnEmail', @p0), ('AWSDefaultEmailSender', @p1), ('AWSSecretKey', 's'), ('AWSAccessKey', 'k')", bounce, sender);
+            try
+            {
+                var data = new EmailScheduleData { Subject = Db.Unique("SesSettings") };
+                string messageId;
+                Assert.True(new EmailManager().SendMails("x@a.example", "<p>from settings</p>", data, null, null, Root, "x", out messageId));
+                var mail = Assert.Single(Mailbox.Find(data.Subject));
+                Assert.Contains("From: " + sender, mail);
+                Assert.Contains("Sender: " + bounce, mail);
+            }
+            finally { Db.Query("DELETE FROM Settings WHERE ID BETWEEN @p0 AND @p0 + 3", first); }
+        }
+
+        [Fact]
         public void FailedMailsAreReadWithTheirSenderResentAndMarked()
         {
             var em = new EmailManager();

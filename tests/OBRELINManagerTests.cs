@@ -48,6 +48,16 @@ namespace PMSBL.Tests
         }
 
         [Fact]
+        public void GetPanelStationUrlGivesTheFirstOfTheKeysAsked()
+        {
+            string url = "http://127.0.0.1/" + Db.Unique("survey");
+            int portal = Db.Insert("INSERT INTO Settings (`Key`, Value) VALUES ('PortalURL', 'http://127.0.0.1/portal')");
+            int survey = Db.Insert("INSERT INTO Settings (`Key`, Value) VALUES ('InternalSurveyUrl', @p0)", url);
+            try { Assert.Equal(url, OBRELINManager.GetPanelStationUrl()); }
+            finally { Db.Query("DELETE FROM Settings WHERE ID IN (@p0, @p1)", portal, survey); }
+        }
+
+        [Fact]
         public void SaveIntegrationInputInfoLogsTheZipAsNotYetProceeded()
         {
             string zip = Db.Unique("Input") + ".zip";
