@@ -48,6 +48,28 @@ namespace PMSBL.Tests
             Assert.Equal(1, total);
         }
 
+        [Fact]
+        public void NewBucketCountsEveryMarketAndCampaignScopeKeepsTheCampaignsPanelists()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes");
+            CriteriaRows.Panelist(text, "No");
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID = @p1", 500000 + a, a);
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes") }, hybrid);
+            var list = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", hybrid) };
+
+            Assert.Equal(new[] { a, b }, new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsForReportGetForNewBucket(list).Single().PanelistIds);
+
+            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName) VALUES (@p0)", Db.Unique("C"));
+            Db.Query("INSERT INTO PanelistCampaign (CampaignId, PanelistId) VALUES (@p0, @p1)", campaign, b);
+            var m = new HybrideCriteriaExpressionElementsManager();
+            Assert.Equal(new[] { b }, m.HybrideCriteriaExpressionElementsGet(list, 0, campaign, 0).Single().PanelistIds);
+            // A sample id wins over the campaign: the sample lookup does not narrow to the campaign.
+            Assert.Equal(new[] { a, b }, m.HybrideCriteriaExpressionElementsGet(list, 900000 + a, campaign, 0).Single().PanelistIds);
+        }
+
         // Under Mono an HttpContext switches the domain's configuration to the web one, so it lives in a domain of its own.
         private static int[] Resolve(int hybrid, int project, string key, string value)
         {

@@ -114,6 +114,35 @@ namespace PMSBL.Tests
         }
 
         [Fact]
+        public void QuotaMonitorAudienceIsTheSamplesMatchingPanelists()
+        {
+            int cat = CriteriaRows.Category(), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes"), c = CriteriaRows.Panelist(text, "No");
+            int project = ProjectSampleManagerTests.NewProject(), sample = ProjectSampleManagerTests.NewSample(project), other = ProjectSampleManagerTests.NewSample(project);
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, @p2), (@p3, @p1, @p2), (@p4, @p1, @p5)", a, project, sample, c, b, other);
+
+            Assert.Equal(new[] { a }, new PanelistProfilingDataManager().QuotaMonitorPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", sample, 0, 0, null, project, 0));
+        }
+
+        [Fact]
+        public void QuotaTablesFlagTypedAnswersAndKeepOnlyOptionsWithAStoredQuota()
+        {
+            Func<QueryOutput, int, int, QueryOutput> ids = (o, n, q) => { o.PanelistIds = Enumerable.Range(1, n).ToList(); o.PanelistQuotaIds = Enumerable.Range(1, q).ToList(); o.QuotaPersent = 10 * n; return o; };
+            var items = new List<QueryOutput> { ids(CriteriaRows.Output(7, 1, "General", "=", "Red", 15), 3, 2), ids(CriteriaRows.Output(7, 1, "General", "=", "Blue", 16), 4, 1), ids(CriteriaRows.Output(8, 1, "General", "=", "Yes"), 5, 5) };
+            var m = new PanelistProfilingDataManager();
+
+            var all = m.GenerateDatatable(items, 99).Rows.Cast<DataRow>().ToList();
+            Assert.Equal(new[] { false, false, true }, all.Select(r => (bool)r["IsOpenEnded"]));
+            Assert.Equal(new object[] { 1, "Red", "30", 3, 2m, 99m }, new[] { "ID", "Options", "Quota", "Count", "QlevelCount", "OverallCount" }.Select(c => all[0][c]));
+
+            var stored = new List<SelectionCriteriaQuotaDistribution> { new SelectionCriteriaQuotaDistribution { QuestionID = 7, AnswerChoiceID = 15, Quota = 40, Counts = 8 }, new SelectionCriteriaQuotaDistribution { QuestionID = 8, AnswerChoiceText = "Yes", Quota = 60, Counts = 9 } };
+            var kept = m.GenerateDatatable(items, 99, stored).Rows.Cast<DataRow>();
+            Assert.Equal(new[] { "Red:40:8", "Yes:60:9" }, kept.Select(r => r["Options"] + ":" + r["Quota"] + ":" + r["QlevelCount"]));
+            var nested = new List<SelectionCriteriaNestedQuotaDistribution> { new SelectionCriteriaNestedQuotaDistribution { QuestionID = "7", AnswerChoiceID = "16", Quota = 25, QlevelCount = 4 } };
+            Assert.Equal(new[] { "Blue:25:4" }, m.GenerateDatatableNested(items, 99, nested).Rows.Cast<DataRow>().Select(r => r["Options"] + ":" + r["Quota"] + ":" + r["QlevelCount"]));
+        }
+
+        [Fact]
         public void ExpressionGridsGroupAdjacentItemsAndTheFinalExpressionCombinesThem()
         {
             int cat = CriteriaRows.Category();

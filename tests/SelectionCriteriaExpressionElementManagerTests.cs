@@ -35,6 +35,18 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { b }, resolved[1].PanelistIds);
         }
 
+        [Fact]
+        public void RoutingResolvesASamplesElementsWithinTheMarket()
+        {
+            int to;
+            int[] r = RoutingRows(out to);
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID = @p1", 500000 + to, r[0]);
+            var list = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("SampleId", to) };
+            var m = new SelectionCriteriaExpressionElementManager();
+            Assert.Equal(new[] { r[0] }, m.RoutingSelectionCriteriaExpressionElementGet(list, 500000 + to).Single().PanelistIds);
+            Assert.Empty(m.RoutingSelectionCriteriaExpressionElementGet(list, 500001 + to).Single().PanelistIds);
+        }
+
         // A panelist's entry (in sample "from") and a live sample "to" of the same project whose one criterion is Q = Yes.
         static int[] RoutingRows(out int to)
         {

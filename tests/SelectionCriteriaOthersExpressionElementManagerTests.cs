@@ -42,5 +42,22 @@ namespace PMSBL.Tests
             Assert.Equal("Q" + choice + " = A$15", row[0]);
             Assert.Equal(40m, row[1]);
         }
+
+        [Fact]
+        public void RoutingResolvesOtherCriteriaWithinTheMarket()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), text = CriteriaRows.Question(1, cat);
+            int a = CriteriaRows.Panelist(text, "Yes");
+            CriteriaRows.Panelist(text, "Yes");
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID = @p1", 500000 + a, a);
+            var saved = new SelectionCriteriaOthersManager().SelectionCriteriaOthersSave(new SelectionCriteriaOthers { SampleId = 700000 + a, CombinedFinalExpression = "e" });
+            var yes = CriteriaRows.Output(text, cat, general, "=", "Yes");
+            yes.QuestionTypeID = 1;
+            var m = new SelectionCriteriaOthersExpressionElementManager();
+            Assert.True(m.SelectionCriteriaOthersExpressionElementSave(new List<QueryOutput> { yes }, saved.ID));
+            var list = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("SelectionCriteriaOthersID", saved.ID) };
+            Assert.Equal(new[] { a }, m.RoutingSelectionCriteriaExpressionElementGet(list, 500000 + a).Single().PanelistIds);
+        }
     }
 }
