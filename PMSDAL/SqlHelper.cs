@@ -90,7 +90,7 @@ namespace PMSDAL
         /// </summary>
         public bool ExecuteQuery(SqlCommand command)
         {
-            Run(command, connectionString, c => c.ExecuteNonQuery());
+            ExecuteNonQuery(command);
             return true;
         }
 

@@ -27,9 +27,14 @@ namespace PMSBL.Tests
             return new SqlHelper().GetDataTable(command);
         }
 
+        public static object Scalar(string sql, params object[] values)
+        {
+            return Query(sql, values).Rows[0][0];
+        }
+
         public static int Insert(string sql, params object[] values)
         {
-            return Convert.ToInt32(Query(sql + "; SELECT LAST_INSERT_ID()", values).Rows[0][0]);
+            return Convert.ToInt32(Scalar(sql + "; SELECT LAST_INSERT_ID()", values));
         }
     }
 }

@@ -39,11 +39,6 @@ namespace PMSBL.Tests
             return table;
         }
 
-        private static object Cell(string sql, params object[] values)
-        {
-            return Db.Query(sql, values).Rows[0][0];
-        }
-
         [Fact]
         public void SavesAndReadsASchedule()
         {
@@ -82,7 +77,7 @@ namespace PMSBL.Tests
             var manager = new EmailScheduleManager();
 
             Assert.True(manager.EmailScheduleForIntegrationSave(schedule, "EmailScheduleSave"));
-            Assert.Equal(2, Cell("SELECT ReminderCount FROM EmailSchedule WHERE EmailRowId = @p0", emailRow));
+            Assert.Equal(2, Db.Scalar("SELECT ReminderCount FROM EmailSchedule WHERE EmailRowId = @p0", emailRow));
             // A procedure that fails gives false, not an exception.
             Assert.False(manager.EmailScheduleForIntegrationSave(schedule, "NoSuchScheduleProcedure"));
         }
@@ -95,7 +90,7 @@ namespace PMSBL.Tests
 
             Assert.True(new EmailScheduleManager().EmailScheduleLogSave(schedule));
 
-            Assert.Equal("1 AND 2", Cell("SELECT CombinedFinalExpression FROM EmailScheduleLog WHERE EmailScheduleID = @p0", scheduleId));
+            Assert.Equal("1 AND 2", Db.Scalar("SELECT CombinedFinalExpression FROM EmailScheduleLog WHERE EmailScheduleID = @p0", scheduleId));
         }
 
         [Fact]
@@ -202,7 +197,7 @@ namespace PMSBL.Tests
 
             Assert.True(manager.PlaceHolderDataStatusUpdate(IdTable(first), senderType, schedule));
             Assert.Equal(new[] { second }, manager.PlaceHolderDataGet(emailRow, senderType).Rows.Cast<DataRow>().Select(r => (int)r["ID"]));
-            Assert.Equal(schedule, Cell("SELECT EmailScheduleID FROM EmailRecipient WHERE ID = @p0", first));
+            Assert.Equal(schedule, Db.Scalar("SELECT EmailScheduleID FROM EmailRecipient WHERE ID = @p0", first));
             Assert.True(manager.PlaceHolderDataStatusUpdate_SYMELOR(IdTable(second), senderType, schedule, emailRow));
             Assert.Empty(manager.PlaceHolderDataGet(emailRow, senderType).Rows);
             Assert.True(manager.CommuniqueEmailSentResultSave(schedule, IdTable(first, second), false));
@@ -225,13 +220,13 @@ namespace PMSBL.Tests
             // A batch not sent makes no call and reports false.
             Assert.False(manager.EmailSchedulerStatusUpdate(false, schedule, "NoSuchProcedure"));
             Assert.True(manager.EmailSchedulerStatusUpdate(true, schedule));
-            Assert.Equal(true, Cell("SELECT IsSent FROM EmailSchedule WHERE ID = @p0", schedule));
+            Assert.Equal(true, Db.Scalar("SELECT IsSent FROM EmailSchedule WHERE ID = @p0", schedule));
             Assert.Empty(manager.EmailScheduleDataGet(DateTime.Now, (EmailType)type));
             Assert.True(manager.EmailSchedulerStatusUpdate_SYMELOR(true, symelor));
-            Assert.Equal(true, Cell("SELECT IsSent FROM EmailSchedule_SYMELOR WHERE ID = @p0", symelor));
+            Assert.Equal(true, Db.Scalar("SELECT IsSent FROM EmailSchedule_SYMELOR WHERE ID = @p0", symelor));
 
             Assert.True(manager.SampleStatusUpdate((EmailType)type, emailRow));
-            Assert.Equal(true, Cell("SELECT IsSent FROM Emails WHERE ID = @p0", emailRow));
+            Assert.Equal(true, Db.Scalar("SELECT IsSent FROM Emails WHERE ID = @p0", emailRow));
         }
 
         [Fact]

@@ -17,11 +17,6 @@ namespace PMSBL.Tests
             return Db.Insert("INSERT INTO Panelist (Email, Password, IsActive, MobileNo, CountryId, CreatedDate) VALUES (@p0, 'pw', @p1, @p2, @p3, " + createdSql + ")", email, active, mobile, countryId);
         }
 
-        static object Col(string sql, params object[] values)
-        {
-            return Db.Query(sql, values).Rows[0][0];
-        }
-
         static int NewSettings(string isd)
         {
             int country = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", Db.Unique("C"));
@@ -59,7 +54,7 @@ namespace PMSBL.Tests
 
             Panelist ok = manager.PanelistValidate(email, "pw", new PanelistSession { PSessionId = session, IP = "10.1.1.1" });
             Assert.Equal(id, ok.ID);
-            Assert.Equal("10.1.1.1", Col("SELECT IP FROM PanelistSession WHERE PSessionId = @p0", session));
+            Assert.Equal("10.1.1.1", Db.Scalar("SELECT IP FROM PanelistSession WHERE PSessionId = @p0", session));
             Assert.Equal(1, manager.CheckPanelistSessionID(id.ToString(), session));
             Assert.Equal(0, manager.CheckPanelistSessionID(id.ToString(), "other"));
 
@@ -69,7 +64,7 @@ namespace PMSBL.Tests
             Assert.Equal(id, manager.PanelistValidateXmlString(email, "pw", "dev").Rows[0]["ID"]);
 
             int inactive = NewPanelist(Db.Unique("off") + "@example.org", false);
-            Panelist refused = manager.PanelistValidate(Col("SELECT Email FROM Panelist WHERE ID = @p0", inactive).ToString(), "pw", new PanelistSession(), null, null);
+            Panelist refused = manager.PanelistValidate(Db.Scalar("SELECT Email FROM Panelist WHERE ID = @p0", inactive).ToString(), "pw", new PanelistSession(), null, null);
             Assert.Equal(0, refused.ID);
             Assert.False(string.IsNullOrEmpty(refused.ErrorMessage));
         }
@@ -77,7 +72,7 @@ namespace PMSBL.Tests
         [Fact]
         public void PanelistValidateRussiaReadsTheSecondDatabase()
         {
-            string russia = Col("SELECT DATABASE()") + "_russia";
+            string russia = Db.Scalar("SELECT DATABASE()") + "_russia";
             string email = Db.Unique("ru") + "@example.org";
             Db.Query("INSERT INTO " + russia + ".Panelist (Email, Password, IsActive) VALUES (@p0, 'pw', 1)", email);
             var manager = new PanelistManager();
@@ -96,7 +91,7 @@ namespace PMSBL.Tests
             string device = Db.Unique("D");
 
             Assert.Equal(id, new PanelistManager().PanelistValidateforMobileandDeskTopAPP(email, "pw", new PanelistSession { PSessionId = "s" }, 2, device).ID);
-            Assert.Equal(2, Convert.ToInt32(Col("SELECT AppDeviceTypeID FROM PanelistTPSAppDeviceIds WHERE AppDeviceID = @p0", device)));
+            Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT AppDeviceTypeID FROM PanelistTPSAppDeviceIds WHERE AppDeviceID = @p0", device)));
 
             var login = new WS.WebAPIPanelistLogin();
             Assert.Equal(id, new PanelistManager().PanelistValidateforWebAPI(email, "pw", new PanelistSession { PSessionId = "s", DeviceId = "d" }, 1, "x", ref login).ID);
@@ -124,7 +119,7 @@ namespace PMSBL.Tests
             var pair = new PanelistManager().PanelistActivate(link.ToString(), "1", "1").Single();
             Assert.Equal(id, pair.Key.ID);
             Assert.Equal(50, pair.Value.Points);
-            Assert.True(Convert.ToBoolean(Col("SELECT IsActive FROM Panelist WHERE ID = @p0", id)));
+            Assert.True(Convert.ToBoolean(Db.Scalar("SELECT IsActive FROM Panelist WHERE ID = @p0", id)));
 
             var followup = new PanelistManager().CheckQualityFollowup(link).Single();
             Assert.Equal(id, followup.Key.ID);
@@ -138,20 +133,20 @@ namespace PMSBL.Tests
             var manager = new PanelistManager();
             int first = NewPanelist(Db.Unique("u") + "@example.org");
             Assert.Equal(first, manager.PanelistUnsubscribeSave(new Panelist { ID = first, ReasonForUnsubscription = "too many mails" }));
-            Assert.Equal("too many mails", Col("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", first));
+            Assert.Equal("too many mails", Db.Scalar("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", first));
             Assert.Equal(0, manager.PanelistUnsubscribeSave(new Panelist { ID = -1 }));
 
             int second = NewPanelist(Db.Unique("u") + "@example.org");
             string unique = Db.Unique("UID");
             Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, UniqueId) VALUES (@p0, 1, @p1)", second, unique);
             Assert.True(manager.PanelistUnsubscribe(0, "by link", unique));
-            Assert.Equal("by link", Col("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", second));
+            Assert.Equal("by link", Db.Scalar("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", second));
 
             int third = NewPanelist(Db.Unique("u") + "@example.org");
             Assert.True(manager.PanelistUnsubscribenew(third, "new"));
             Assert.True(manager.Panelistunsubscribereasonssave(third, 4, "other"));
-            Assert.Equal("new", Col("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", third));
-            Assert.Equal(4, Convert.ToInt32(Col("SELECT ReasonId FROM PanelistUnsubscribeReason WHERE PanelistId = @p0", third)));
+            Assert.Equal("new", Db.Scalar("SELECT ReasonForUnsubscription FROM Panelist WHERE ID = @p0 AND IsActive = 0", third));
+            Assert.Equal(4, Convert.ToInt32(Db.Scalar("SELECT ReasonId FROM PanelistUnsubscribeReason WHERE PanelistId = @p0", third)));
         }
 
         [Fact]
@@ -177,13 +172,13 @@ namespace PMSBL.Tests
             Assert.True(manager.ReminderPanelistarchive());
             Assert.True(manager.Panelistemailcommuniquearchive());
 
-            Assert.Equal(new DateTime(2024, 2, 3, 4, 5, 6), Col("SELECT LastLoginDate FROM Panelist WHERE ID = @p0", id));
-            Assert.Equal(new DateTime(2001, 1, 1), Col("SELECT DateOfLastParticipation FROM Panelist WHERE ID = @p0", id));
+            Assert.Equal(new DateTime(2024, 2, 3, 4, 5, 6), Db.Scalar("SELECT LastLoginDate FROM Panelist WHERE ID = @p0", id));
+            Assert.Equal(new DateTime(2001, 1, 1), Db.Scalar("SELECT DateOfLastParticipation FROM Panelist WHERE ID = @p0", id));
             var surveys = Db.Query("SELECT ID FROM PanelistSurvey WHERE PanelistId = @p0", id).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToList();
             Assert.Equal(new[] { oldDone, newOpen }, surveys);
             foreach (var table in kept)
             {
-                Assert.Equal(table.Value, Convert.ToInt32(Col("SELECT ID FROM " + table.Key + " WHERE PanelistId = @p0", id)));
+                Assert.Equal(table.Value, Convert.ToInt32(Db.Scalar("SELECT ID FROM " + table.Key + " WHERE PanelistId = @p0", id)));
             }
         }
 
@@ -247,9 +242,9 @@ namespace PMSBL.Tests
             table.Rows.Add(id, "Blocked");
 
             Assert.Equal(1, new PanelistManager().PanelistStatusupdate(table).Rows.Count);
-            Assert.Equal("Blocked", Col("SELECT Status FROM Panelist WHERE ID = @p0", id));
+            Assert.Equal("Blocked", Db.Scalar("SELECT Status FROM Panelist WHERE ID = @p0", id));
             new PanelistManager().PanelistStatusupdateLog(table);
-            Assert.Equal("Blocked", Col("SELECT Status FROM PanelistStatusLog WHERE PanelistId = @p0", id));
+            Assert.Equal("Blocked", Db.Scalar("SELECT Status FROM PanelistStatusLog WHERE PanelistId = @p0", id));
         }
 
         [Fact]
@@ -282,7 +277,7 @@ namespace PMSBL.Tests
             Assert.Equal(mobile, manager.GetIdForMobile(id, out verified));
             Assert.True(verified);
             Assert.True(manager.savetrackingmobileverification(id.ToString(), 1, 0));
-            Assert.Equal(1, Convert.ToInt32(Col("SELECT CodeGenerated FROM MobileVerificationTracking WHERE PanelistId = @p0", id)));
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("SELECT CodeGenerated FROM MobileVerificationTracking WHERE PanelistId = @p0", id)));
 
             string error = null;
             string code = manager.MobileVerification(id, mobile, ref error);
@@ -294,7 +289,7 @@ namespace PMSBL.Tests
 
             Assert.True(manager.SaveMobileforMobileApp(id, taken, true, ref error));
             Assert.NotEqual("", error);
-            Assert.Equal(mobile, Col("SELECT MobileNo FROM Panelist WHERE ID = @p0", id));
+            Assert.Equal(mobile, Db.Scalar("SELECT MobileNo FROM Panelist WHERE ID = @p0", id));
         }
 
         [Fact]
@@ -361,8 +356,8 @@ namespace PMSBL.Tests
 
             Assert.Equal(id, manager.ComparePanelist(upload, selected).Rows.Cast<DataRow>().Single()["PanelistId"]);
             Assert.True(manager.SaveExternalPanelist(upload));
-            Assert.Equal("123", Col("SELECT MobileNo FROM Panelist WHERE Email = @p0", fresh));
-            Assert.Equal(1, Convert.ToInt32(Col("SELECT COUNT(*) FROM Panelist WHERE Email = @p0", known)));
+            Assert.Equal("123", Db.Scalar("SELECT MobileNo FROM Panelist WHERE Email = @p0", fresh));
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM Panelist WHERE Email = @p0", known)));
             Assert.Equal(2, manager.GetSpecialtyandSubSpecialty().Tables.Count);
         }
 

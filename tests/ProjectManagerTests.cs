@@ -29,11 +29,6 @@ namespace PMSBL.Tests
             return uid;
         }
 
-        static object Cell(string sql, params object[] values)
-        {
-            return Db.Query(sql, values).Rows[0][0];
-        }
-
         static Dictionary<int, int> Counts(DataTable t)
         {
             return t.Rows.Cast<DataRow>().ToDictionary(r => Convert.ToInt32(r["StatusId"]), r => Convert.ToInt32(r["Total"]));
@@ -289,7 +284,7 @@ namespace PMSBL.Tests
             string maildir = Path.Combine(Environment.GetEnvironmentVariable("PMS_MAILDIR") ?? "/tmp/pms-mail", "new");
             Directory.CreateDirectory("/tmp/pms-files/htmlfile");
             System.PMSLIBCommon.InterlAppMailSetting = "Host:127.0.0.1;Port:2525;Username:u;Password:p;EnableSsl:false";
-            if (Convert.ToInt32(Cell("SELECT COUNT(*) FROM EmailTemplate WHERE TemplateName = 'Project Completed Successfully'")) == 0)
+            if (Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM EmailTemplate WHERE TemplateName = 'Project Completed Successfully'")) == 0)
                 Db.Insert("INSERT INTO EmailTemplate (TemplateName, Subject, Sender, Content, TextContent) VALUES ('Project Completed Successfully', 'Project completed', 'pms@sender.test', '<p>Hello #ToName#, #ProjectName# (#ProjectID#) is complete.</p>', 'complete')");
             string mail = Db.Unique("sm") + "@team.test";
             int user = Db.Insert("INSERT INTO User (Email) VALUES (@p0)", mail);
@@ -344,7 +339,7 @@ namespace PMSBL.Tests
             table.Rows.Add(b, 3);
             DataTable updated = pm.PanelistSurveyStatusupdate(table);
             Assert.Equal(2, updated.Rows.Count);
-            Assert.Equal(3, Convert.ToInt32(Cell("SELECT PanelistSurveyStatus FROM PanelistSurvey WHERE UniqueId = @p0", b)));
+            Assert.Equal(3, Convert.ToInt32(Db.Scalar("SELECT PanelistSurveyStatus FROM PanelistSurvey WHERE UniqueId = @p0", b)));
         }
 
         [Fact]
@@ -363,7 +358,7 @@ namespace PMSBL.Tests
             Assert.Equal(project, Convert.ToInt32(pm.GetSurveySatus(uid).Rows[0]["ProjectId"]));
             Assert.Equal(1, pm.GetSurveySatusIsMobile(uid, "Acme", "A1", "UA").Rows.Count);
             Assert.Equal(1, pm.GetSurveySatusIsMobile(uid, "Acme", "A2", "UA", true).Rows.Count);
-            Assert.Equal("A2", Cell("SELECT MobiledeviceModel FROM PanelistSurvey WHERE UniqueId = @p0", uid));
+            Assert.Equal("A2", Db.Scalar("SELECT MobiledeviceModel FROM PanelistSurvey WHERE UniqueId = @p0", uid));
             Assert.Equal(1, pm.PanelistsurveytestingGet(uid, project));
             Assert.Equal(1, pm.PanelistsurveytestingGet(uid));
             Assert.Equal(0, pm.PanelistsurveytestingGet(other));
@@ -372,7 +367,7 @@ namespace PMSBL.Tests
             pm.UpdatePanelistSurveyIPAddress(other, "10.1.1.1");
             Assert.Equal(1, Convert.ToInt32(pm.UserValidtionstatus(uid).Rows[0]["SameIPCount"]));
             Assert.True(pm.UserValidationterminate(uid));
-            Assert.Equal(2, Convert.ToInt32(Cell("SELECT PanelistSurveyStatus FROM PanelistSurvey WHERE UniqueId = @p0", uid)));
+            Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT PanelistSurveyStatus FROM PanelistSurvey WHERE UniqueId = @p0", uid)));
         }
 
         [Fact]

@@ -55,83 +55,83 @@ BEGIN
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryIndia(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryArgentina(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryBrazil(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryChina(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryIndonesia(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryMexico(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryPH(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryPL(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryRussia(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpirySK(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpirySA(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryTA(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryTR(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryCO(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryCL(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryTH(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryNG(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpirySG(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryAU(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE GetEmailTemplateForPoints_ExpiryNZ(IN `Key` VARCHAR(200))
 BEGIN
-    SELECT t.* FROM EmailTemplate t WHERE t.TemplateName = `Key` ORDER BY t.ID;
+    CALL GetEmailTemplateForPoints_Expiry(`Key`);
 END //
 CREATE PROCEDURE EmailTemplateCategoryGet()
 BEGIN
