@@ -221,7 +221,7 @@ namespace PMSBL.Tests
             int id = Db.Insert("INSERT INTO RateCard (RateCardName, IsActive) VALUES (@p0, 1)", card);
             Db.Insert("INSERT INTO RateCardCPI (RateCardID, MarketName, AudienceId, IRFrom, IRTo, CompletesFrom, CompletesTo, LoiFrom, LoiTo, CPI) VALUES (@p0, 'India', 2, 1, 50, 1, 500, 1, 15, 6.75)", id);
             var rm = new RateCardManager();
-            Assert.Contains(rm.LoadRateCarddropdown(), r => r.ID == id);
+            Assert.Equal(card, rm.LoadRateCarddropdown().Single(r => r.ID == id).RateCardName);
             Assert.Equal("6.75", rm.GetCpi("India", 2, card, 30, 200, 10));
             Assert.Null(rm.GetCpi("India", 2, card, 80, 200, 10));
 

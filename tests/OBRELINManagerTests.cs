@@ -30,10 +30,11 @@ namespace PMSBL.Tests
         public void ProcedureHelpersRunTheNamedProcedure()
         {
             int sample = new Random().Next(100000, int.MaxValue);
-            Db.Insert("INSERT INTO Integration_Apilist (SampleID, ApiName) VALUES (@p0, 'a'), (@p0, 'b')", sample);
+            int a = Db.Insert("INSERT INTO Integration_Apilist (SampleID, ApiName, ApiUrl) VALUES (@p0, 'a', 'http://a'), (@p0, 'b', 'http://b')", sample);
 
-            Assert.Equal(2, OBRELINManager.FetchIntegration_APIListDB(sample).Count);
-            Assert.Equal(2, OBRELINManager.GetListFromProcedure<Integration_Apilist>("dbo.API_ApilistGet", Params("@SampleID", sample)).Count);
+            var apis = OBRELINManager.FetchIntegration_APIListDB(sample);
+            Assert.Equal(new[] { a + ":" + sample + ":a:http://a", (a + 1) + ":" + sample + ":b:http://b" }, apis.Select(x => x.ID + ":" + x.SampleID + ":" + x.ApiName + ":" + x.ApiUrl));
+            Assert.Equal("http://b", OBRELINManager.GetListFromProcedure<Integration_Apilist>("dbo.API_ApilistGet", Params("@SampleID", sample))[1].ApiUrl);
             Assert.NotNull(OBRELINManager.GetEntityFromProcedure<Integration_Apilist>("dbo.API_ApilistGet", Params("@SampleID", sample)));
             Assert.Null(OBRELINManager.GetEntityFromProcedure<Settings>("dbo.API_ApilistGet", Params("@SampleID", -1)));
             Assert.Equal("b", OBRELINManager.GetDataTableFromProcedure("dbo.API_ApilistGet", Params("@SampleID", sample)).Rows[1]["ApiName"]);

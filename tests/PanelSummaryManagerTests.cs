@@ -22,7 +22,10 @@ namespace PMSBL.Tests
             Assert.Equal(2, survey.PanelistCount);
             Assert.Equal(2, survey.NumberOfProject);
             Assert.Equal(1, survey.NumberOfLiveProject);
-            Assert.NotEmpty(new PanelSummaryManager().PEPanelSummaryGet());
+            var pe = new PanelSummaryManager().PEPanelSummaryGet().Single(s => s.MarketId == id);
+            Assert.Equal(market, pe.Market);
+            Assert.Equal(2, pe.PanelistCount);
+            Assert.Equal(1, pe.NoOfResponse);
         }
     }
 }

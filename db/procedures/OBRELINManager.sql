@@ -6,7 +6,7 @@ BEGIN
 END //
 CREATE PROCEDURE API_ApilistGet(IN SampleID VARCHAR(20))
 BEGIN
-    SELECT a.* FROM Integration_Apilist a WHERE a.SampleID = SampleID AND IFNULL(a.IsActive, 1) = 1 ORDER BY a.ID;
+    SELECT a.ID, a.SampleID, a.ApiName, a.ApiUrl FROM Integration_Apilist a WHERE a.SampleID = SampleID AND IFNULL(a.IsActive, 1) = 1 ORDER BY a.ID;
 END //
 -- API_GetProjectIdByUniqueId (also called here) is in CintManager.sql: the survey entry's unique id gives its project.
 DELIMITER ;

@@ -8,5 +8,9 @@ namespace PMSBL.Entity
     [Serializable]
     public class Integration_Apilist
     {
+        public int ID { get; set; }
+        public int SampleID { get; set; }
+        public string ApiName { get; set; }
+        public string ApiUrl { get; set; }
     }
 }

@@ -8,5 +8,9 @@ namespace PMSBL.Entity
     [Serializable]
     public class PEPanelSummary
     {
+        public int MarketId { get; set; }
+        public string Market { get; set; }
+        public int PanelistCount { get; set; }
+        public int NoOfResponse { get; set; }
     }
 }

@@ -9,6 +9,9 @@ namespace PMSBL.Entity
     [Serializable]
     public class PanelistSummaryReport : BaseEntity
     {
+        public string Email { get; set; }
+        public int PointsEarned { get; set; }
+        public int PointsRedeemed { get; set; }
         public List<Transactiondetails> EarnedHistory { get; set; }
         public List<Transactiondetails> RedemptionHistory { get; set; }
     }

@@ -5,5 +5,6 @@ namespace PMSBL.Entity
     /// </summary>
     public class RateCard : BaseEntity
     {
+        public string RateCardName { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace PMSBL.Entity
     /// </summary>
     public class RfpReport : BaseEntity
     {
+        public string OppurtunityName { get; set; }
+        public string ClientName { get; set; }
     }
 }

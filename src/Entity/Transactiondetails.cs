@@ -8,5 +8,9 @@ namespace PMSBL.Entity
     [Serializable]
     public class Transactiondetails
     {
+        public int ID { get; set; }
+        public int Points { get; set; }
+        public int PSCatalogueId { get; set; }
+        public DateTime TransactionDate { get; set; }
     }
 }
