@@ -13,7 +13,7 @@ namespace Example
             Console.WriteLine("{0} countries", countries == null ? 0 : countries.Count);
             foreach (Country country in countries ?? new System.Collections.Generic.List<Country>())
             {
-                Console.WriteLine("Country {0}", country.ID);
+                Console.WriteLine("{0} {1}", country.ID, country.CountryName);
             }
         }
     }

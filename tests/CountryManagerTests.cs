@@ -9,13 +9,14 @@ namespace PMSBL.Tests
         [Fact]
         public void GetCountryReturnsTheStoredCountries()
         {
-            int first = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", Db.Unique("Country"));
-            int second = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", Db.Unique("Country"));
+            string firstName = Db.Unique("Country"), secondName = Db.Unique("Country");
+            int first = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", firstName);
+            int second = Db.Insert("INSERT INTO Country (CountryName) VALUES (@p0)", secondName);
 
-            var ids = new CountryManager().GetCountry().Select(c => c.ID).ToList();
+            var names = new CountryManager().GetCountry().ToDictionary(c => c.ID, c => c.CountryName);
 
-            Assert.Contains(first, ids);
-            Assert.Contains(second, ids);
+            Assert.Equal(firstName, names[first]);
+            Assert.Equal(secondName, names[second]);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace PMSBL.Tests
         {
             var pm = new ProjectManager();
             int user = new Random().Next(100000, 900000);
-            int id = pm.ProjectsAdd(new Project { StepID = 3, UsersAllowAccess = "5,6", CreatedBy = user, ProjectSample = new List<ProjectSample> { new ProjectSample(), new ProjectSample() } });
+            int id = pm.ProjectsAdd(new Project { StepID = 3, UsersAllowAccess = "5,6", CreatedBy = user, ProjectSample = new List<ProjectSample> { new ProjectSample { SampleName = "A", SurveyUrl = "http://s.test/a", IsExternal = true, Points = 10 }, new ProjectSample { SampleName = "B", IsCustomSample = true } } });
             Assert.True(id > 0);
             Assert.True(pm.AppendGetSetAfterProcName);
 
@@ -47,6 +47,8 @@ namespace PMSBL.Tests
             Assert.Equal(3, read.StepID);
             Assert.Equal("5,6", read.UsersAllowAccess);
             Assert.Equal(new[] { id, id }, read.ProjectSample.Select(s => s.ProjectId));
+            Assert.Equal(new object[] { "A", "http://s.test/a", true, 10, "B", true }, new object[] { read.ProjectSample[0].SampleName, read.ProjectSample[0].SurveyUrl,
+                read.ProjectSample[0].IsExternal, read.ProjectSample[0].Points, read.ProjectSample[1].SampleName, read.ProjectSample[1].IsCustomSample });
 
             read.StepID = 4;
             Assert.Equal(id, pm.ProjectsAdd(read));

@@ -56,11 +56,23 @@ namespace PMSBL.Tests
             string name = Db.Unique("Prj");
             int project = NewProject(name);
             var sm = new ProjectSampleManager();
-            int id = sm.ProjectSampleSave(new ProjectSample { ProjectId = project });
+            var sample = new ProjectSample { ProjectId = project, SampleName = "Adults", SurveyUrl = "http://s.test/a", Points = 40, Quota = 200, IsCustomSample = false, IncludeSampleIds = "3,4" };
+            int id = sm.ProjectSampleSave(sample);
             int custom = NewSample(project, custom: true);
 
             Assert.True(id > 0);
             Assert.Equal(new[] { id, custom }, sm.ProjectSampleGetAll(ByProject(project)).Select(s => s.ID));
+            ProjectSample read = sm.ProjectSampleGetAll(ByProject(project))[0];
+            Assert.Equal(new object[] { "Adults", "http://s.test/a", 40, 200, false, "3,4" }, new object[] { read.SampleName, read.SurveyUrl, read.Points, read.Quota, read.IsCustomSample, read.IncludeSampleIds });
+            Assert.Equal(25, sm.ProjectSampleGetAll(ByProject(project))[1].Points);
+
+            // An update changes what it is sent and keeps the columns ProjectSampleSave leaves out (set by other jobs).
+            Db.Query("UPDATE ProjectSample SET PreScreenerId = 9, IsExternal = 1 WHERE ID = @p0", id);
+            sample.ID = id;
+            sample.SampleName = "Teens";
+            Assert.Equal(id, sm.ProjectSampleSave(sample));
+            read = sm.ProjectSampleGetAll(ByProject(project))[0];
+            Assert.Equal(new object[] { "Teens", 9, true }, new object[] { read.SampleName, read.PreScreenerId, read.IsExternal });
             var pairs = new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("ProjectId", project.ToString()) };
             Assert.Equal(new[] { id }, sm.ProjectSampleGetAll_WithoutCustomSample(pairs).Select(s => s.ID));
 

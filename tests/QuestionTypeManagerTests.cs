@@ -10,9 +10,12 @@ namespace PMSBL.Tests
         public void SaveGetAndSoftDeleteAQuestionType()
         {
             var manager = new QuestionTypeManager();
-            QuestionType saved = manager.Save(new QuestionType { CreatedBy = 5, IsActive = true });
+            QuestionType saved = manager.Save(new QuestionType { CreatedBy = 5, IsActive = true, Name = "Grid" });
             Assert.NotEqual(0, saved.ID);
             Assert.Equal(5, manager.Get(saved.ID).CreatedBy);
+            Assert.Equal("Grid", manager.Get(saved.ID).Name);
+            saved.Name = "Slider";
+            Assert.Equal("Slider", manager.Save(saved).Name);
 
             manager.Delete(saved);
 

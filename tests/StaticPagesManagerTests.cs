@@ -16,7 +16,7 @@ namespace PMSBL.Tests
         [Fact]
         public void SaveStaticPagesStoresThePageWithItsMarket()
         {
-            int market = Db.Insert("INSERT INTO Market (IsActive) VALUES (1)");
+            int market = Db.Insert("INSERT INTO Market (IsActive, MarketName, ThresholdPoints) VALUES (1, 'UK', 300)");
             string name = Db.Unique("Page");
             var manager = new StaticPagesManager();
 
@@ -25,6 +25,8 @@ namespace PMSBL.Tests
             StaticPages page = manager.GetStaticPages(Filter("PageName", name)).Single();
             Assert.Equal("<p>hi</p>", page.PageContent);
             Assert.Equal(market, page.Market.ID);
+            Assert.Equal("UK", page.Market.MarketName);
+            Assert.Equal(300, page.Market.ThresholdPoints);
         }
 
         [Fact]

@@ -37,9 +37,13 @@ namespace PMSBL.Tests
         [Fact]
         public void MarketThemeGetListsTheMarkets()
         {
-            int market = Db.Insert("INSERT INTO Market (IsActive) VALUES (1)");
+            string name = Db.Unique("M");
+            int market = Db.Insert("INSERT INTO Market (IsActive, MarketName, ThresholdPoints, LanguageId) VALUES (1, @p0, 500, 6)", name);
 
-            Assert.Contains(new StyleManager().MarketThemeGet(), m => m.ID == market);
+            Market read = new StyleManager().MarketThemeGet().Single(m => m.ID == market);
+            Assert.Equal(name, read.MarketName);
+            Assert.Equal(500, read.ThresholdPoints);
+            Assert.Equal(6, read.LanguageId);
         }
     }
 }

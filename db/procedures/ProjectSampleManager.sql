@@ -4,16 +4,23 @@
 -- arrive as JSON arrays of row objects.
 DELIMITER //
 
-CREATE PROCEDURE ProjectSampleSave(IN ID INT, IN ProjectId INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN)
+CREATE PROCEDURE ProjectSampleSave(IN ID INT, IN ProjectId INT, IN SampleName VARCHAR(200), IN SurveyUrl VARCHAR(1000), IN IsExternal BOOLEAN,
+    IN Quota INT, IN IncludeSampleIds VARCHAR(1000), IN PreScreenerId INT, IN Points INT, IN IsCustomSample BOOLEAN, IN IncludedSamples VARCHAR(1000),
+    IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN)
 BEGIN
     DECLARE vId INT DEFAULT ID;
     IF vId IS NULL OR vId = 0 THEN
-        INSERT INTO ProjectSample (ProjectId, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
-        VALUES (ProjectId, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
+        INSERT INTO ProjectSample (ProjectId, SampleName, SurveyUrl, IsExternal, Quota, IncludeSampleIds, PreScreenerId, Points, IsCustomSample,
+            IncludedSamples, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
+        VALUES (ProjectId, SampleName, SurveyUrl, IsExternal, Quota, IncludeSampleIds, PreScreenerId, Points, IsCustomSample,
+            IncludedSamples, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
         SET vId = LAST_INSERT_ID();
     ELSE
-        UPDATE ProjectSample s SET s.ProjectId = ProjectId, s.ModifiedDate = COALESCE(ModifiedDate, NOW()), s.ModifiedBy = ModifiedBy,
-            s.IsActive = COALESCE(IsActive, s.IsActive) WHERE s.ID = vId;
+        -- ProjectSampleManager.ProjectSampleSave leaves IsExternal, PreScreenerId and IncludedSamples out (other jobs set them): kept when not sent.
+        UPDATE ProjectSample s SET s.ProjectId = ProjectId, s.SampleName = SampleName, s.SurveyUrl = SurveyUrl, s.IsExternal = COALESCE(IsExternal, s.IsExternal),
+            s.Quota = Quota, s.IncludeSampleIds = IncludeSampleIds, s.PreScreenerId = COALESCE(PreScreenerId, s.PreScreenerId), s.Points = Points,
+            s.IsCustomSample = IsCustomSample, s.IncludedSamples = COALESCE(IncludedSamples, s.IncludedSamples),
+            s.ModifiedDate = COALESCE(ModifiedDate, NOW()), s.ModifiedBy = ModifiedBy, s.IsActive = COALESCE(IsActive, s.IsActive) WHERE s.ID = vId;
     END IF;
     SELECT s.* FROM ProjectSample s WHERE s.ID = vId;
 END //

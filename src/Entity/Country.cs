@@ -8,5 +8,6 @@ namespace PMSBL.Entity
     [Serializable]
     public class Country : BaseEntity
     {
+        public string CountryName { get; set; }
     }
 }

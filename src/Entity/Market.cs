@@ -8,5 +8,8 @@ namespace PMSBL.Entity
     [Serializable]
     public class Market : BaseEntity
     {
+        public string MarketName { get; set; }
+        public int? ThresholdPoints { get; set; }
+        public int? LanguageId { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace PMSBL.Entity
     [Serializable]
     public class QuestionType : BaseEntity
     {
+        public string Name { get; set; }
     }
 }
