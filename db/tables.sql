@@ -838,7 +838,7 @@ CREATE TABLE SurveyPageLoadHistory (
 
 CREATE TABLE Language (
     ID INT AUTO_INCREMENT PRIMARY KEY, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT,
-    ModifiedBy INT, IsActive BOOLEAN, LanguageName VARCHAR(100)
+    ModifiedBy INT, IsActive BOOLEAN, LanguageName VARCHAR(100), LanguageCulture VARCHAR(20)
 );
 
 CREATE TABLE CampaignTheme (

@@ -19,7 +19,11 @@ namespace PMSBL.Tests
             Assert.True(id > 0);
 
             Assert.Equal(name, manager.PreScreenerGetByPreScreenerId(id, true).PreScreenerName);
-            Assert.Null(manager.PreScreenerGetByPreScreenerId(inactive, true, Db.Unique("U")).PreScreenerName);
+            string uid = Db.Unique("U"), other = Db.Unique("U");
+            Db.Query("INSERT INTO PanelistSurvey (UniqueId, ProjectId) VALUES (@p0, @p1), (@p2, 1)", uid, project, other);
+            Assert.Equal(name, manager.PreScreenerGetByPreScreenerId(id, true, uid).PreScreenerName);
+            Assert.Null(manager.PreScreenerGetByPreScreenerId(id, true, other).PreScreenerName);
+            Assert.Null(manager.PreScreenerGetByPreScreenerId(inactive, true, uid).PreScreenerName);
             Assert.Equal(new[] { id, inactive }, manager.PreScreenerGetByName(name).Select(p => p.PreScreenerID));
             Assert.Equal(new[] { id, inactive }, manager.PreScreenerGetByProjectId(project).Select(p => p.PreScreenerID));
             Assert.Equal(new[] { id }, manager.GetActivePreScreenerByProjectId(project).Select(p => p.PreScreenerID));

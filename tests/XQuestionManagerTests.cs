@@ -52,6 +52,27 @@ namespace PMSBL.Tests
         }
 
         [Fact]
+        public void TranslationCheckIsForTheMarketOrCampaignLanguage()
+        {
+            int id = QuestionManagerTests.NewQuestion(Db.Unique("X"), 1, null, null, 1, "a", "b");
+            var choices = Db.Query("SELECT ID FROM AnswerChoice WHERE QuestionId = @p0 ORDER BY ID", id).Rows;
+            int french = Db.Insert("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'q', 11)", id);
+            Db.Query("INSERT INTO AnswerChoiceTranslation (QuestionTranslationId, AnswerChoiceId, LanguageId) VALUES (@p0, @p1, 11), (@p0, @p2, 11), (0, @p1, 12)",
+                french, choices[0][0], choices[1][0]);
+            Db.Insert("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'q', 12)", id);
+            int france = Db.Insert("INSERT INTO Market (MarketName, LanguageId) VALUES ('France', 11)");
+            int germany = Db.Insert("INSERT INTO Market (MarketName, LanguageId) VALUES ('Germany', 12)");
+            int frenchCampaign = Db.Insert("INSERT INTO Campaign (MarketId) VALUES (@p0)", france);
+            int germanCampaign = Db.Insert("INSERT INTO Campaign (MarketId, LanguageId) VALUES (@p0, 13)", france);
+            var manager = new XQuestionManager();
+
+            Assert.True(manager.Get(null, null, null, null, null, null, null, false, id, false, france).isAllTranslationAvailable);
+            Assert.False(manager.Get(null, null, null, null, null, null, null, false, id, false, germany).isAllTranslationAvailable);
+            Assert.True(manager.Get(null, null, false, id, frenchCampaign, false).isAllTranslationAvailable);
+            Assert.False(manager.Get(null, null, false, id, germanCampaign, false).isAllTranslationAvailable);
+        }
+
+        [Fact]
         public void GridQuestionGetsSubQuestionsAndItsView()
         {
             int group = QuestionManagerTests.NewQuestion(Db.Unique("G"), 13, true, null, 1, "Col");
@@ -89,6 +110,8 @@ namespace PMSBL.Tests
             int choice = (int)Db.Query("SELECT ID FROM AnswerChoice WHERE QuestionId = @p0", id).Rows[0][0];
             int translation = Db.Insert("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'eins?', 9)", id);
             Db.Insert("INSERT INTO AnswerChoiceTranslation (QuestionTranslationId, AnswerChoiceId, AnswerChoiceText, LanguageId) VALUES (@p0, @p1, 'eins', 9)", translation, choice);
+            int germany = Db.Insert("INSERT INTO Market (MarketName, LanguageId) VALUES ('Germany', 9)");
+            int france = Db.Insert("INSERT INTO Market (MarketName, LanguageId) VALUES ('France', 10)");
 
             XQuestion question = new XQuestionManager().Get("4", null, true, id, false, 0, 9, "", "7", null, null);
 
@@ -96,6 +119,8 @@ namespace PMSBL.Tests
             Assert.Equal("eins", question.AnswerChoice.Single().AnswerChoiceText);
             Assert.Equal("4", question.MaxLength);
             Assert.Equal("7", question.MaxRange);
+            Assert.Equal("eins?", new XQuestionManager().Get(null, null, false, id, false, germany, 0).QuestionText);
+            Assert.EndsWith(" text", new XQuestionManager().Get(null, null, false, id, false, france, 0).QuestionText);
         }
 
         [Fact]
@@ -128,11 +153,15 @@ namespace PMSBL.Tests
                 "<XCampiagn><pages><XPage><questions><XQuestion><ID>" + first + "</ID></XQuestion></questions></XPage></pages></XCampiagn>");
             Assert.Equal(new[] { first }, manager.QuestionGetByPrescreen(prescreener, 6).Select(q => q.ID));
 
-            int panelist = random.Next(1000000, int.MaxValue);
+            int panelist = Db.Insert("INSERT INTO Panelist (LanguagePreference) VALUES (14)");
+            Db.Query("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'f14', 14), (@p1, 's15', 15)", first, second);
             int panelistCampaign = Db.Insert("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (@p0, @p1)", panelist, campaign);
             string xml = null, error = null;
             int panelistId = 0;
-            Assert.Equal(new[] { second, first }, manager.QuestionGetByPanelistCampign(panelistCampaign, ref xml, ref error, ref panelistId).Select(q => q.ID));
+            List<XQuestion> forPanelist = manager.QuestionGetByPanelistCampign(panelistCampaign, ref xml, ref error, ref panelistId);
+            Assert.Equal(new[] { second, first }, forPanelist.Select(q => q.ID));
+            Assert.Equal("f14", forPanelist[1].QuestionText);
+            Assert.EndsWith(" text", forPanelist[0].QuestionText);
             Assert.Equal("<campaign/>", xml);
             Assert.Equal(panelist, panelistId);
 
@@ -146,10 +175,15 @@ namespace PMSBL.Tests
             int id = QuestionManagerTests.NewQuestion(Db.Unique("P"), 1, null, null, 1, "yes", "no");
             int market = random.Next(1000000, int.MaxValue), panelist = random.Next(1000000, int.MaxValue);
             Db.Insert("INSERT INTO PollingQuestion (QuestionId, MarketId) VALUES (@p0, @p1)", id, market);
+            string culture = Db.Unique("fr-");
+            int french = Db.Insert("INSERT INTO Language (LanguageName, LanguageCulture) VALUES ('French', @p0)", culture);
+            Db.Insert("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'oui ou non', @p1)", id, french);
             var manager = new XQuestionManager();
 
+            Assert.Equal("oui ou non", manager.GetPollingQuestionByMarket(panelist, market, culture).Tables[0].Rows[0]["QuestionText"]);
             DataSet before = manager.GetPollingQuestionByMarket(panelist, market, "en-US");
             Assert.Equal(id, (int)before.Tables[0].Rows.Cast<DataRow>().Single()["ID"]);
+            Assert.EndsWith(" text", (string)before.Tables[0].Rows[0]["QuestionText"]);
             Assert.Equal(2, before.Tables[1].Rows.Count);
 
             string answer = string.Join(",", before.Tables[1].Rows.Cast<DataRow>().Select(r => r["ID"]));

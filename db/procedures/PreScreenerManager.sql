@@ -31,10 +31,13 @@ BEGIN
     ORDER BY p.PreScreenerID;
 END //
 
+-- With a panelist's unique id, only when that panelist's survey is in the pre-screener's project.
 CREATE PROCEDURE PreScreenerGetByPreScreenerId(PrescreenerId INT, IsActive BOOLEAN, PanelistUniqueId VARCHAR(100))
 BEGIN
     SELECT p.* FROM PreScreener p
-    WHERE p.PreScreenerID = PrescreenerId AND (IsActive IS NULL OR COALESCE(p.IsActive, 1) = IsActive);
+    WHERE p.PreScreenerID = PrescreenerId AND (IsActive IS NULL OR COALESCE(p.IsActive, 1) = IsActive)
+      AND (PanelistUniqueId IS NULL OR EXISTS (SELECT 1 FROM PanelistSurvey s
+                                               WHERE s.UniqueId = PanelistUniqueId AND s.ProjectId = p.ProjectID));
 END //
 
 CREATE PROCEDURE PreScreenerGetByProjectId(ProjectID INT)

@@ -31,20 +31,35 @@ BEGIN
     ORDER BY ac.QuestionId, ac.AnswerChoiceSequence, ac.ID;
 END //
 
+-- isAllTranslationAvailable: with a market or campaign, the question and each of its active answer choices are
+-- translated into that market's (or campaign's) language; with neither, the question has any translation.
 CREATE PROCEDURE QuestionGetWithTranslationCheck(MarketId INT, CampaignId INT, ID INT)
 BEGIN
+    DECLARE vLanguageId INT;
+    IF CampaignId IS NOT NULL THEN
+        SET vLanguageId = (SELECT COALESCE(c.LanguageId, m.LanguageId) FROM Campaign c LEFT JOIN Market m ON m.ID = c.MarketId
+                           WHERE c.ID = CampaignId);
+    ELSEIF MarketId IS NOT NULL THEN
+        SET vLanguageId = (SELECT m.LanguageId FROM Market m WHERE m.ID = MarketId);
+    END IF;
     SELECT q.ID, q.QuestionName, q.QuestionText, q.Instructions, COALESCE(q.QuestionCategoryId, 0) AS QuestionCategoryId,
            COALESCE(q.QuestionTypeId, 0) AS QuestionTypeId, q.OldFeatureID, q.IsRandom, q.IsHtmlType, q.IsGridType,
            q.GroupId, q.GridTypeSchema, q.TextBeforeAnswer, q.TextAfterAnswer, q.IsActive,
-           EXISTS (SELECT 1 FROM QuestionTranslation qt WHERE qt.QuestionId = q.ID) AS isAllTranslationAvailable
+           IF(MarketId IS NULL AND CampaignId IS NULL,
+              EXISTS (SELECT 1 FROM QuestionTranslation qt WHERE qt.QuestionId = q.ID),
+              EXISTS (SELECT 1 FROM QuestionTranslation qt WHERE qt.QuestionId = q.ID AND qt.LanguageId = vLanguageId)
+              AND NOT EXISTS (SELECT 1 FROM AnswerChoice ac WHERE ac.QuestionId = q.ID AND COALESCE(ac.IsActive, 1) = 1
+                  AND NOT EXISTS (SELECT 1 FROM AnswerChoiceTranslation act
+                                  WHERE act.AnswerChoiceId = ac.ID AND act.LanguageId = vLanguageId))) AS isAllTranslationAvailable
     FROM Question q
     WHERE ID IS NULL OR q.ID = ID
     ORDER BY q.ID;
 END //
 
+-- With no language given, the market's language.
 CREATE PROCEDURE QuestionGetByLanguage(ID INT, MarketId INT, LanguageID INT)
 BEGIN
-    CALL QuestionSetGet(CAST(ID AS CHAR), LanguageID);
+    CALL QuestionSetGet(CAST(ID AS CHAR), COALESCE(LanguageID, (SELECT m.LanguageId FROM Market m WHERE m.ID = MarketId)));
 END //
 
 CREATE PROCEDURE QuestionGet_Dependency()
@@ -73,8 +88,10 @@ CREATE PROCEDURE QuestionGetByPanelistCampign(PanelistCampaignID INT, OUT xml TE
 BEGIN
     DECLARE vCampaignId INT;
     DECLARE vIds TEXT;
-    SELECT pc.PanelistId, pc.CampaignId, c.CampaignXML INTO PanelistID, vCampaignId, xml
-    FROM PanelistCampaign pc LEFT JOIN Campaign c ON c.ID = pc.CampaignId
+    DECLARE vLanguageId INT;
+    SELECT pc.PanelistId, pc.CampaignId, c.CampaignXML, COALESCE(p.LanguagePreference, c.LanguageId)
+    INTO PanelistID, vCampaignId, xml, vLanguageId
+    FROM PanelistCampaign pc LEFT JOIN Campaign c ON c.ID = pc.CampaignId LEFT JOIN Panelist p ON p.ID = pc.PanelistId
     WHERE pc.ID = PanelistCampaignID LIMIT 1;
     IF vCampaignId IS NULL THEN
         SET ErrorMessage = 'Panelist campaign not found';
@@ -82,19 +99,20 @@ BEGIN
         SET ErrorMessage = '';
         SELECT GROUP_CONCAT(cq.QuestionId ORDER BY cq.PageNumber, cq.Sequence, cq.ID) INTO vIds
         FROM CampaignQuestionnaire cq WHERE cq.CampaignId = vCampaignId AND COALESCE(cq.IsActive, 1) = 1;
-        CALL QuestionSetGet(COALESCE(vIds, ''), NULL);
+        CALL QuestionSetGet(COALESCE(vIds, ''), vLanguageId);
     END IF;
 END //
 
--- The market's active polling questions that the panelist has not answered yet.
+-- The market's active polling questions that the panelist has not answered yet, in the language of the culture.
 CREATE PROCEDURE spGetPollingQuestionByMarket(PanelistID INT, MarketID INT, LanguageCulture VARCHAR(20))
 BEGIN
     DECLARE vIds TEXT;
+    DECLARE vLanguageId INT DEFAULT (SELECT l.ID FROM Language l WHERE l.LanguageCulture = LanguageCulture ORDER BY l.ID LIMIT 1);
     SELECT GROUP_CONCAT(pq.QuestionId ORDER BY pq.ID) INTO vIds
     FROM PollingQuestion pq
     WHERE pq.MarketId = MarketID AND COALESCE(pq.IsActive, 1) = 1
       AND NOT EXISTS (SELECT 1 FROM PanelistProfilingData p WHERE p.PanelistId = PanelistID AND p.QuestionId = pq.QuestionId);
-    CALL QuestionSetGet(COALESCE(vIds, ''), NULL);
+    CALL QuestionSetGet(COALESCE(vIds, ''), vLanguageId);
 END //
 
 CREATE PROCEDURE spInsertPollingData(PanelistProfilingData LONGTEXT)
