@@ -35,6 +35,7 @@ namespace PMSBL.Tests
             Assert.Equal(1, new ClientManager().DeleteClient(id));
             var filter = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@ID", id) };
             Assert.Null(new ClientManager().ClientGet(filter));
+            Assert.Equal(0, new ClientManager().DeleteClient(id));
         }
     }
 }

@@ -99,8 +99,9 @@ namespace PMSBL.Tests
             Assert.Equal(10, login.MobileNumberMaxLength);
 
             Db.Query("UPDATE Panelist SET TwitterId = @p0 WHERE ID = @p1", device, id);
+            Db.Query("INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer) VALUES (@p0, 7, 'social')", id);
             var social = new WS.WebAPIPanelistLogin();
-            Assert.Equal(id, new PanelistManager().PanelistValidateSocialMediaLogin(new PanelistSession { PSessionId = "s" }, ref social, device, "2").ID);
+            Assert.Equal("social", new PanelistManager().PanelistValidateSocialMediaLogin(new PanelistSession { PSessionId = "s" }, ref social, device, "2").PanelistProfilingData.Single().Answer);
             Assert.Equal("+91", social.ISDCode);
 
             Db.Query("UPDATE Panelist SET IsActive = 0 WHERE ID = @p0", id);
@@ -115,14 +116,16 @@ namespace PMSBL.Tests
             int campaign = Db.Insert("INSERT INTO Campaign (CampaignName) VALUES (@p0)", Db.Unique("Cmp"));
             int link = Db.Insert("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (@p0, @p1)", id, campaign);
             int incentive = Db.Insert("INSERT INTO PanelistIncentive (PanelistId, CampaignID, Points) VALUES (@p0, @p1, 50)", id, campaign);
+            int answer = Db.Insert("INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer) VALUES (@p0, 3, 'yes')", id);
 
             var pair = new PanelistManager().PanelistActivate(link.ToString(), "1", "1").Single();
             Assert.Equal(id, pair.Key.ID);
+            Assert.Equal(answer, pair.Key.PanelistProfilingData.Single().ID);
             Assert.Equal(50, pair.Value.Points);
             Assert.True(Convert.ToBoolean(Db.Scalar("SELECT IsActive FROM Panelist WHERE ID = @p0", id)));
 
             var followup = new PanelistManager().CheckQualityFollowup(link).Single();
-            Assert.Equal(id, followup.Key.ID);
+            Assert.Equal("yes", followup.Key.PanelistProfilingData.Single().Answer);
             Assert.Equal(incentive, followup.Value.ID);
             Assert.Null(new PanelistManager().PanelistActivate("0", null, null).Single().Key);
         }
@@ -191,7 +194,9 @@ namespace PMSBL.Tests
             var manager = new PanelistManager();
 
             Assert.Equal(open, manager.PanlistAvailableSurveyGet(id).Rows.Cast<DataRow>().Single()["ID"]);
-            Assert.Equal(open, manager.PanlistSurveyGetWebAPI(id, "1", "n").Rows.Cast<DataRow>().Single()["ID"]);
+            string notification = Db.Unique("N");
+            Assert.Equal(open, manager.PanlistSurveyGetWebAPI(id, "2", notification).Rows.Cast<DataRow>().Single()["ID"]);
+            Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT AppDeviceTypeID FROM PanelistTPSAppDeviceIds WHERE PanelistId = @p0 AND AppDeviceID = @p1", id, notification)));
             Assert.Equal(2, manager.InvitePanelistForSurveyGet(id).Rows.Count);
 
             int campaign = Db.Insert("INSERT INTO Campaign (CampaignURL) VALUES ('http://c')");
@@ -213,7 +218,7 @@ namespace PMSBL.Tests
             int id = NewPanelist(Db.Unique("pc") + "@example.org");
             foreach (int[] shape in new[] { new[] { 8, 3 }, new[] { 5, 5 }, new[] { 0, 0 } })
             {
-                int campaign = Db.Insert("INSERT INTO Campaign (CampaignURL) VALUES ('http://c')");
+                int campaign = Db.Insert("INSERT INTO Campaign (CampaignURL, Points, CampaignEndDate) VALUES ('http://c', @p0, CURDATE() + INTERVAL @p0 DAY)", shape[0]);
                 Db.Query("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (@p0, @p1)", id, campaign);
                 for (int q = 0; q < shape[0]; q++)
                 {
@@ -229,6 +234,8 @@ namespace PMSBL.Tests
 
             Assert.Equal(new[] { "37", "100", "0" }, rows.Select(r => r.PercentageOfComplete));
             Assert.Equal(61, overall);
+            Assert.Equal(new[] { "8", "5", "0" }, rows.Select(r => r.Incentives));
+            Assert.Equal(new[] { "8", "5", "0" }, rows.Select(r => r.NumberOfDaysLeft));
             Assert.Equal("?ID=" + rows[0].PanelistCampaignId + "_3", EncryptedQueryString.Decrypt(rows[0].CampaignURL.Substring("http://c/Campaign/".Length)));
         }
 

@@ -32,10 +32,10 @@ CREATE PROCEDURE ClientGetNew()
 BEGIN
     SELECT c.ID, c.ClientName, c.MarketId, m.MarketName, c.IsActive FROM Client c LEFT JOIN Market m ON m.ID = c.MarketId ORDER BY c.ClientName;
 END //
--- 1 once the client is gone.
+-- 1 when the client was there and is deleted, else 0.
 CREATE PROCEDURE ClientDelete(IN ID INT)
 BEGIN
     DELETE c FROM Client c WHERE c.ID = ID;
-    SELECT 1 AS Flag;
+    SELECT ROW_COUNT() AS Flag;
 END //
 DELIMITER ;

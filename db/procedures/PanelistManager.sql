@@ -48,12 +48,18 @@ BEGIN
     ELSE
         INSERT INTO PanelistSession (PanelistId, PSessionId, DeviceId, IP, SessionStart, CreatedDate, IsActive)
         VALUES (vId, SESSIONID, DeviceId, IP, NOW(), NOW(), 1);
-        IF COALESCE(AppDeviceID, '') <> '' THEN
-            DELETE d FROM PanelistTPSAppDeviceIds d WHERE d.PanelistId = vId AND d.AppDeviceID = AppDeviceID;
-            INSERT INTO PanelistTPSAppDeviceIds (PanelistId, AppDeviceTypeID, AppDeviceID, CreatedDate, IsActive)
-            VALUES (vId, NULLIF(AppDeviceTypeID, ''), AppDeviceID, NOW(), 1);
-        END IF;
+        CALL PanelistAppDeviceSave(vId, AppDeviceTypeID, AppDeviceID);
         SELECT p.ID, p.Email, p.CreatedDate, p.ModifiedDate, p.CreatedBy, p.ModifiedBy, p.IsActive FROM Panelist p WHERE p.ID = vId;
+    END IF;
+END //
+
+-- Registers the app device (its notification id) of a panelist, once per id.
+CREATE PROCEDURE PanelistAppDeviceSave(vId INT, AppDeviceTypeID VARCHAR(10), AppDeviceID VARCHAR(300))
+BEGIN
+    IF COALESCE(AppDeviceID, '') <> '' THEN
+        DELETE d FROM PanelistTPSAppDeviceIds d WHERE d.PanelistId = vId AND d.AppDeviceID = AppDeviceID;
+        INSERT INTO PanelistTPSAppDeviceIds (PanelistId, AppDeviceTypeID, AppDeviceID, CreatedDate, IsActive)
+        VALUES (vId, NULLIF(AppDeviceTypeID, ''), AppDeviceID, NOW(), 1);
     END IF;
 END //
 
@@ -91,6 +97,12 @@ BEGIN
     SELECT p.* FROM Panelist p WHERE p.ID = vPanelist;
     SELECT i.ID, i.PanelistId, i.CampaignID, COALESCE(i.Points, 0) AS Points FROM PanelistIncentive i
     WHERE i.PanelistId = vPanelist AND i.CampaignID = vCampaign ORDER BY i.ID LIMIT 1;
+END //
+
+-- The child rows ConvertToEntity<Panelist> loads (Panelist.PanelistProfilingData) outside AppendGetSetAfterProcName.
+CREATE PROCEDURE GetPanelistProfilingData(PanelistId INT)
+BEGIN
+    CALL PanelistProfilingDataGet(NULL, PanelistId, NULL);
 END //
 
 CREATE PROCEDURE CheckQualityFollowup(PanelistCampaignID INT)
@@ -174,7 +186,8 @@ BEGIN
         (SELECT COUNT(*) FROM CampaignQuestionnaire q WHERE q.CampaignId = c.ID) AS TotalFeatures,
         (SELECT COUNT(DISTINCT d.QuestionId) FROM CampaignQuestionnaire q JOIN PanelistProfilingData d ON d.QuestionId = q.QuestionId AND d.PanelistId = pc.PanelistId
          WHERE q.CampaignId = c.ID) AS FeaturesFilled,
-        CAST('' AS CHAR(10)) AS PercentageOfComplete
+        CAST('' AS CHAR(10)) AS PercentageOfComplete, CAST(c.Points AS CHAR) AS Incentives,
+        CAST(DATEDIFF(c.CampaignEndDate, CURDATE()) AS CHAR) AS NumberOfDaysLeft
     FROM PanelistCampaign pc JOIN Campaign c ON c.ID = pc.CampaignId WHERE pc.PanelistId = PanelistID ORDER BY pc.ID;
 END //
 
@@ -189,8 +202,10 @@ BEGIN
     ORDER BY pc.ID;
 END //
 
-CREATE PROCEDURE spWebAPIGetPanelistSurvey(PanelistID INT, AppDeviceTypeID VARCHAR(10), NotificationID VARCHAR(100))
+-- The app's call also registers its notification id (the AppDeviceID that PanelistNotificationIDGet gives).
+CREATE PROCEDURE spWebAPIGetPanelistSurvey(PanelistID INT, AppDeviceTypeID VARCHAR(10), NotificationID VARCHAR(300))
 BEGIN
+    CALL PanelistAppDeviceSave(PanelistID, AppDeviceTypeID, NotificationID);
     CALL PanelistAvailableSurveyGet(PanelistID);
 END //
 

@@ -90,6 +90,11 @@ namespace PMSBL.Manager
                     s.CumulativeRR = r.IsNull("CumulativeRR") ? Convert.ToDecimal(0) : Convert.ToDecimal(r["CumulativeRR"]);
                     s.CumulativeCR = r.IsNull("CumulativeCR") ? Convert.ToDecimal(0) : Convert.ToDecimal(r["CumulativeCR"]);
                     s.CumulativeEPCA = r.IsNull("CumulativeEPCA") ? Convert.ToDecimal(0) : Convert.ToDecimal(r["CumulativeEPCA"]);
+                    s.CumulativeStartedNotCompleted = r.IsNull("CumulativeStartedNotCompleted") ? 0 : Convert.ToInt32(r["CumulativeStartedNotCompleted"]);
+                    s.CumulativeCompleted = r.IsNull("CumulativeCompleted") ? 0 : Convert.ToInt32(r["CumulativeCompleted"]);
+                    s.CumulativeTerminated = r.IsNull("CumulativeTerminated") ? 0 : Convert.ToInt32(r["CumulativeTerminated"]);
+                    s.CumulativeQuotaFull = r.IsNull("CumulativeQuotaFull") ? 0 : Convert.ToInt32(r["CumulativeQuotaFull"]);
+                    s.CumulativeTotalBudgetUtilised = r.IsNull("CumulativeTotalBudgetUtilised") ? Convert.ToDecimal(0) : Convert.ToDecimal(r["CumulativeTotalBudgetUtilised"]);
                     s.PreScreener = r.IsNull("PreScreener") ? "" : r["PreScreener"].ToStringSafe();
 
                     s.CampaignDescription = r.IsNull("CampaignDescription") ? "" : r["CampaignDescription"].ToStringSafe();

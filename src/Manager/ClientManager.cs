@@ -111,7 +111,6 @@ namespace PMSBL.Manager
                 sqlCmd = new SqlCommand("dbo.ClientDelete");
                 sqlCmd.CommandType = CommandType.StoredProcedure;
                 sqlCmd.Parameters.AddWithValue("@ID", ClientId);
-                Flag = Convert.ToInt16(_helper.ExecuteScalar(sqlCmd));
             }
             catch (Exception Ex)
             {
