@@ -366,13 +366,15 @@ namespace PMSDAL
 
         private static void AppendValue(StringBuilder json, object value)
         {
+            bool flag;
             if (value == null || value is DBNull)
             {
                 json.Append("null");
             }
-            else if (value is bool)
+            else if (value is bool || (value is string && bool.TryParse((string)value, out flag)))
             {
-                json.Append((bool)value ? "true" : "false");
+                // The text "true"/"false" (any case) goes as a JSON boolean: SQL Server reads it into a bit column as 1/0.
+                json.Append(Convert.ToBoolean(value) ? "true" : "false");
             }
             else if (value is DateTime)
             {

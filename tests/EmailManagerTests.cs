@@ -36,6 +36,16 @@ namespace PMSBL.Tests
             var got = new EmailManager().EmailGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@Name", name) });
             Assert.Equal(7, Assert.Single(got).CampaignId);
 
+            // A sample mail without a campaign: its NULL links and flag are listed as 0 / false, and the list goes on past it.
+            var category = Db.Unique("Cat");
+            int bare = Db.Insert("INSERT INTO Emails (Category, SendOutPEId) VALUES (@p0, 4)", category);
+            int next = Db.Insert("INSERT INTO Emails (Category, CampaignId, SampleId, IsScheduled) VALUES (@p0, 8, 9, 1)", category);
+            var listed = new EmailManager().EmailGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@Category", category) });
+            Assert.Equal(new[] { bare, next }, listed.Select(e => e.ID));
+            var first = listed[0];
+            Assert.Equal(new object[] { 0, 0, 0, 0, 0, false, 4 }, new object[] { first.CampaignId, first.SampleId, first.TemplateId, first.ProjectID, first.IncentiveBatchID, first.IsScheduled, first.SendOutPEId });
+            Assert.Equal(new object[] { 8, 9, true }, new object[] { listed[1].CampaignId, listed[1].SampleId, listed[1].IsScheduled });
+
             saved.Subject = "Changed";
             var logged = new EmailManager().EmailLogSave(saved);
             Assert.Equal(saved.ID, logged.ID);

@@ -78,6 +78,9 @@ namespace PMSBL.Tests
 
             Assert.True(manager.EmailScheduleForIntegrationSave(schedule, "EmailScheduleSave"));
             Assert.Equal(2, Db.Scalar("SELECT ReminderCount FROM EmailSchedule WHERE EmailRowId = @p0", emailRow));
+            // The log procedure is sent no IsEmailScheduled: its row holds false, which the entity can take.
+            Assert.True(manager.EmailScheduleForIntegrationSave(schedule, "EmailSchedulelogSave"));
+            Assert.Equal(new object[] { 2, false }, Db.Query("SELECT ReminderCount, IsEmailScheduled FROM EmailScheduleLog WHERE EmailRowId = @p0", emailRow).Rows[0].ItemArray);
             // A procedure that fails gives false, not an exception.
             Assert.False(manager.EmailScheduleForIntegrationSave(schedule, "NoSuchScheduleProcedure"));
         }
@@ -102,7 +105,8 @@ namespace PMSBL.Tests
             int duePE = Schedule(pe, DateTime.Now.AddHours(-1));
             int laterPE = Schedule(pe, DateTime.Now.AddHours(1));
             int dueCommunique = Schedule(communique, DateTime.Now.AddHours(-1));
-            int symelor = Schedule(pe, DateTime.Now.AddHours(-1), table: "EmailSchedule_SYMELOR");
+            var start = new DateTime(2020, 1, 2, 3, 4, 5);
+            int symelor = Schedule(pe, start, table: "EmailSchedule_SYMELOR");
             var manager = new EmailScheduleManager();
 
             var peIds = manager.EmailScheduleForPEGet(DateTime.Now).Select(s => s.ID).ToList();
@@ -110,8 +114,9 @@ namespace PMSBL.Tests
             Assert.DoesNotContain(laterPE, peIds);
             Assert.DoesNotContain(dueCommunique, peIds);
             Assert.Contains(dueCommunique, manager.EmailScheduleForCommuniqueGet(DateTime.Now).Select(s => s.ID));
-            // The _SYMELOR twin reads the batch-data procedure: its rows carry the e-mail row as ID.
-            Assert.Contains(pe, manager.EmailScheduleForPEGet_SYMELOR(DateTime.Now).Select(s => s.ID));
+            // The _SYMELOR twin reads the due PE schedules of EmailSchedule_SYMELOR.
+            var symelorSchedule = manager.EmailScheduleForPEGet_SYMELOR(DateTime.Now).Single(s => s.ID == symelor);
+            Assert.Equal(new object[] { pe, start }, new object[] { symelorSchedule.EmailRowId, symelorSchedule.BatchStartTime });
         }
 
         [Fact]

@@ -43,9 +43,9 @@ namespace PMSBL.Tests
             int sample = Rand.Next(1000000, int.MaxValue);
             var t = new DataTable();
             foreach (string c in new[] { "SampleID", "QuestionID", "Criteria", "AnswerChoiceID", "Options", "Quota", "AnswerChoiceText", "QlevelCount", "IsOpenEnded" }) t.Columns.Add(c);
-            t.Columns["IsOpenEnded"].DataType = typeof(bool);
             Assert.False(m.SelectionCriteriaNestedQuotaDistributionSave(t));
-            t.Rows.Add(sample, "5#9", "Gender#Age", "12#31", "Male#Young", "25", null, "30", true);
+            // All columns are text, as the page's table has them: "True" is stored as true.
+            t.Rows.Add(sample, "5#9", "Gender#Age", "12#31", "Male#Young", "25", null, "30", "True");
 
             Assert.True(m.SelectionCriteriaNestedQuotaDistributionSave(t));
             var quota = m.GetSelectionNestedQuotaList(sample).Single();

@@ -3,7 +3,12 @@ CREATE PROCEDURE EmailsGet(IN ID INT, IN Name VARCHAR(200), IN CampaignId INT, I
     IN ProjectID INT, IN EmailCommuniqueID INT, IN SampleReminderID INT, IN SendOutReminderID INT, IN IncentiveBatchID INT,
     IN Category VARCHAR(100), IN IsScheduled BOOLEAN, IN IsActive BOOLEAN)
 BEGIN
-    SELECT e.* FROM Emails e
+    -- CampaignId, IncentiveBatchID, IsScheduled, ProjectID, SampleId and TemplateId map to non-nullable members.
+    SELECT e.ID, e.CreatedDate, e.ModifiedDate, e.CreatedBy, e.ModifiedBy, e.IsActive, IFNULL(e.CampaignId, 0) AS CampaignId, e.Category, e.Content,
+        e.EmailCommuniqueID, IFNULL(e.IncentiveBatchID, 0) AS IncentiveBatchID, IFNULL(e.IsScheduled, 0) AS IsScheduled, e.Name,
+        IFNULL(e.ProjectID, 0) AS ProjectID, IFNULL(e.SampleId, 0) AS SampleId, e.SampleReminderID, e.Sender, e.SendOutPEId, e.SendOutReminderID,
+        e.Subject, IFNULL(e.TemplateId, 0) AS TemplateId, e.TextContent
+    FROM Emails e
     WHERE (ID IS NULL OR e.ID = ID) AND (Name IS NULL OR e.Name = Name) AND (CampaignId IS NULL OR e.CampaignId = CampaignId)
       AND (SampleId IS NULL OR e.SampleId = SampleId) AND (SendOutPEId IS NULL OR e.SendOutPEId = SendOutPEId)
       AND (TemplateId IS NULL OR e.TemplateId = TemplateId) AND (ProjectID IS NULL OR e.ProjectID = ProjectID)

@@ -36,9 +36,15 @@ CREATE PROCEDURE EmailScheduleDataGet(IN BatchStartTime VARCHAR(50), IN SenderTy
 BEGIN
     CALL EmailScheduleDataSelect(EmailScheduleBatchTime(BatchStartTime), SenderType, -1, 0, 0, NULL, NULL);
 END //
+-- Without @SenderType (EmailScheduleForPEGet_SYMELOR) it returns the due PE schedules, as EmailSchedulePEGet does.
 CREATE PROCEDURE EmailScheduleDataGet_SYMELOR(IN BatchStartTime VARCHAR(50), IN SenderType INT)
 BEGIN
-    CALL EmailScheduleDataSelect(EmailScheduleBatchTime(BatchStartTime), SenderType, -1, 0, 1, NULL, NULL);
+    IF SenderType IS NULL THEN
+        SELECT s.* FROM EmailSchedule_SYMELOR s JOIN Emails e ON e.ID = s.EmailRowId
+        WHERE e.SendOutPEId IS NOT NULL AND s.BatchStartTime <= EmailScheduleBatchTime(BatchStartTime) AND IFNULL(s.IsSent, 0) = 0 ORDER BY s.ID;
+    ELSE
+        CALL EmailScheduleDataSelect(EmailScheduleBatchTime(BatchStartTime), SenderType, -1, 0, 1, NULL, NULL);
+    END IF;
 END //
 CREATE PROCEDURE EmailScheduleDataGetabove1000(IN BatchStartTime VARCHAR(50), IN SenderType INT)
 BEGIN
@@ -153,7 +159,7 @@ BEGIN
         ModifiedDate, IsEmailScheduled, ReminderDate, ReminderCount, SamplePageType, CombinedFinalExpression, ProjectID)
     VALUES (ID, EmailRowId, EmailPerBatch, FrequencyInMinutes, SendOnMonday, SendOnTuesday, SendOnWednesday, SendOnThursday, SendOnFriday,
         SendOnSaturday, SendOnSunday, TimeFrame, FromTime, ToTime, BatchStartTime, CreatedBy, CreatedDate, ModifiedBy, ModifiedDate,
-        IsEmailScheduled, ReminderDate, ReminderCount, SamplePageType, CombinedFinalExpression, ProjectID);
+        IFNULL(IsEmailScheduled, 0), ReminderDate, ReminderCount, SamplePageType, CombinedFinalExpression, ProjectID);
     SELECT l.* FROM EmailScheduleLog l WHERE l.ID = LAST_INSERT_ID();
 END //
 CREATE PROCEDURE PanelistGetBySampleID(IN SampleID INT)
