@@ -164,6 +164,12 @@ namespace PMSBL.Tests
             Assert.Equal(3, Convert.ToInt32(manager.PECampaignMetricsGet(id, DateTime.MinValue, DateTime.MinValue).Rows[0]["NoOfClicks"]));
             Assert.Equal(2, Convert.ToInt32(manager.PECampaignMetricsGet(id, new DateTime(2020, 6, 1), DateTime.MinValue).Rows[0]["NoOfClicks"]));
             Assert.Equal(1, Convert.ToInt32(manager.PEPopupProfilerCampaignMetricsGet(id, new DateTime(2020, 6, 1), new DateTime(2020, 6, 30)).Rows[0]["NoOfClicks"]));
+            // The pop-up profiler counts the answers to its two questions: 900000002 answered both, 900000003 one.
+            int q1 = Db.Insert("INSERT INTO Question (QuestionName) VALUES ('a')"), q2 = Db.Insert("INSERT INTO Question (QuestionName) VALUES ('b')");
+            Db.Insert("INSERT INTO CampaignQuestionnaire (CampaignId, QuestionId) VALUES (@p0, @p1), (@p0, @p2)", id, q1, q2);
+            Db.Insert("INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer) VALUES (900000002, @p0, 'x'), (900000002, @p1, 'y'), (900000003, @p0, 'z')", q1, q2);
+            DataRow popup = manager.PEPopupProfilerCampaignMetricsGet(id, new DateTime(2020, 6, 1), DateTime.MinValue).Rows[0];
+            Assert.Equal(new[] { 2, 3, 1 }, new[] { "TotalFeatures", "FeaturesFilled", "ProfilesCompleted" }.Select(c => Convert.ToInt32(popup[c])));
 
             DataTable home = manager.PBHomeDetailsGet(id + "," + other, 3, new DateTime(2020, 6, 1));
             Assert.Equal(1, home.Rows.Count);
@@ -234,10 +240,12 @@ namespace PMSBL.Tests
             Assert.Equal(id, Convert.ToInt32(Db.Query("SELECT CampaignId FROM SurveyPageLoadHistory WHERE ID = @p0", history[0].Value).Rows[0][0]));
             Assert.Equal("HistoryId", manager.SurveyPageLoad(new List<KeyValuePair<string, object>>(), 2).Single().Key);
 
-            foreach (int mode in new[] { 1, 3 })
+            // Both resolve the panelist campaign; only mode 1 (the invitation link) marks the invitation opened.
+            foreach (int mode in new[] { 3, 1 })
             {
                 var ids = manager.SurveyPageLoad(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@PanelistCampaignId", pc) }, mode);
                 Assert.Equal(new[] { panelist.ToString(), id.ToString(), "4", pc.ToString() }, ids.Select(p => p.Value));
+                Assert.Equal(mode == 1, Convert.ToBoolean(Db.Scalar("SELECT COALESCE(IsEmailOpened, 0) FROM PanelistCampaign WHERE ID = @p0", pc)));
             }
             Assert.ThrowsAny<Exception>(() => manager.SurveyPageLoad(new List<KeyValuePair<string, object>>(), 4));
         }

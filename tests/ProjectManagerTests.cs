@@ -123,7 +123,13 @@ namespace PMSBL.Tests
         {
             int id = NewProject(Db.Unique("Prj"));
             int s1 = NewSample(id), s2 = NewSample(id, true);
-            NewEntry(id, s1, 1); NewEntry(id, s1, 1); NewEntry(id, s1, 2); NewEntry(id, s2, 3); NewEntry(id, s1, 1, 0, true);
+            int panelist = Db.Insert("INSERT INTO Panelist (Email, City) VALUES (@p0, 'Lyon')", Db.Unique("p") + "@x.org");
+            string colour = Db.Unique("Colour"), size = Db.Unique("Size");
+            int q = Db.Insert("INSERT INTO Question (QuestionName, QuestionCategoryId) VALUES (@p0, 3)", colour);
+            int q2 = Db.Insert("INSERT INTO Question (QuestionName, QuestionCategoryId) VALUES (@p0, 1)", size);
+            int field = Db.Insert("INSERT INTO InternalFields (FieldName, ColumnName) VALUES ('Town', 'City')");
+            Db.Insert("INSERT INTO PanelistProfilingData (PanelistId, QuestionId, Answer, IsActive) VALUES (@p0, @p1, 'Blue', 1)", panelist, q);
+            NewEntry(id, s1, 1); NewEntry(id, s1, 1); NewEntry(id, s1, 2, panelist); NewEntry(id, s2, 3); NewEntry(id, s1, 1, 0, true);
             Db.Insert("INSERT INTO ExternalSample (ProjectSampleId, ProjectId, ExternalVendorId) VALUES (@p0, @p1, 0)", s2, id);
             var pm = new ProjectManager();
             var prj = new Project { ID = id };
@@ -141,8 +147,16 @@ namespace PMSBL.Tests
             Assert.Equal(1, Convert.ToInt32(pm.ProjectStatusCountOnProjectList(live.ToString(), (live + 1).ToString()).Rows[0]["LiveCount"]));
 
             Assert.Equal(5, pm.PanelistToExcelGet(prj).Rows.Count);
-            Assert.Equal(4, pm.PanelistToExcelGet(id, s1, "1,2").Rows.Count);
-            Assert.Equal(4, pm.PanelistToExcelGet(id, s1, "1,2", 3).Rows.Count);
+            // A column per listed question with the panelist's answer; CategoryID keeps that category's questions,
+            // and for internal fields (4) gives the Panelist column the field names.
+            DataTable excel = pm.PanelistToExcelGet(id, s1, q + "," + q2);
+            Assert.Equal(4, excel.Rows.Count);
+            Assert.Equal(new[] { "", "", "Blue", "" }, excel.Rows.Cast<DataRow>().Select(r => r[colour].ToString()));
+            Assert.True(excel.Columns.Contains(size));
+            excel = pm.PanelistToExcelGet(id, s1, q + "," + q2, 3);
+            Assert.Equal("Blue", excel.Rows[2][colour]);
+            Assert.False(excel.Columns.Contains(size));
+            Assert.Equal("Lyon", pm.PanelistToExcelGet(id, s1, field.ToString(), 4).Rows[2]["Town"]);
             Assert.Equal(4, pm.PanelistToExcelGet(s1).Rows.Count);
             Assert.Equal(1, pm.PanelistToExcelGetInExternalSample(s2).Rows.Count);
 

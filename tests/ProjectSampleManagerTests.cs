@@ -214,6 +214,19 @@ namespace PMSBL.Tests
             Assert.Equal("http://c.test/new?ID=" + entry["UniqueId"], moved["SurveyUrl"]);
             Assert.Equal(entry["UniqueId"], Station0(moved));
             Assert.Equal(entry["UniqueId"], result.Tables[0].Rows[0]["UniqueID"]);
+
+            // p[0] has another entry in the project (IsExclusive leaves it out), p[3] none in the included sample,
+            // and p[4], the fifth row, is past the sample size.
+            int[] p = NewPanelists(5);
+            int third = NewSample(project), other = NewSample(project), elsewhere = NewProject(), included = NewSample(elsewhere);
+            sm.PanelistSurveyPanelistSave(p, project, third, 0, "http://c.test/s", Station, null);
+            sm.PanelistSurveyPanelistSave(new[] { p[0] }, project, other, 0, "http://c.test/s", Station, null);
+            sm.PanelistSurveyPanelistSave(new[] { p[0], p[1], p[2], p[4] }, elsewhere, included, 0, "http://c.test/s", Station, null);
+            input.Clear();
+            foreach (DataRow r in Entries(third)) input.Rows.Add(r["PanelistId"], r["UniqueId"], "");
+            result = sm.PanelistSurveyReinvitePanelist(input, project, second, 4, "http://c.test/new", Station, included.ToString(), true, true);
+            Assert.Equal(new[] { p[1], p[2] }, result.Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PanelistID"])));
+            Assert.Equal(new[] { p[0], p[3], p[4] }, Entries(third).Select(r => Convert.ToInt32(r["PanelistId"])));
         }
 
         [Fact]
@@ -229,6 +242,28 @@ namespace PMSBL.Tests
 
             Assert.Equal(new[] { p[0], p[1] }, sm.PanelistSurveyPanelistSave(target, project, s1 + "," + s2));
             Assert.Null(sm.PanelistSurveyPanelistSave(target, project, "-1"));
+
+            // A draw with IsIncludSample stores only the panelists of the included samples (p[2] is in s2 only).
+            int drawn = NewSample(project), custom = NewSample(project, custom: true);
+            Assert.True(sm.PanelistSurveyPanelistSave(p, project, drawn, 0, "http://c.test/s", Station, s1.ToString(), false, true));
+            Assert.Equal(new[] { p[0], p[1] }, Entries(drawn).Select(r => Convert.ToInt32(r["PanelistId"])));
+            sm.PanelistSurveyPanelistSaveCustomSample(CustomRows(p, "", "", "", "", "", ""), project, custom, 0, "http://c.test/s", Station, s2.ToString(), false, true);
+            Assert.Equal(new[] { p[1], p[2] }, Entries(custom).Select(r => Convert.ToInt32(r["PanelistId"])));
+        }
+
+        [Fact]
+        public void ClientIdsForADrawLeaveOutThoseTheSampleAlreadyCarries()
+        {
+            int project = NewProject();
+            int sample = NewSample(project), other = NewSample(project);
+            string[] ids = { Db.Unique("C"), Db.Unique("C"), Db.Unique("C") };
+            foreach (string id in ids)
+                Db.Insert("INSERT INTO ProjectDynamicLink (ProjectId, DynamicLink, IDsLinkByClient) VALUES (@p0, 'http://c.test/l', @p1)", project, id);
+            var sm = new ProjectSampleManager();
+            sm.PanelistSurveyPanelistSave(NewPanelists(1), project, sample, 0, "http://c.test/s", Station, null, false, false, true, new[] { ids[0] });
+
+            Assert.Equal(new[] { ids[1], ids[2] }, sm.IdsAndLinkbyCientGet(project, 5, sample).Rows.Cast<DataRow>().Select(r => r["IDsLinkByClient"].ToString()));
+            Assert.Equal(new[] { ids[0], ids[1] }, sm.IdsAndLinkbyCientGet(project, 2, other).Rows.Cast<DataRow>().Select(r => r["IDsLinkByClient"].ToString()));
         }
 
         [Fact]
@@ -262,6 +297,11 @@ namespace PMSBL.Tests
             int criteria = Db.Insert("INSERT INTO SelectionCriteriaOthers (SampleId) VALUES (@p0)", sample);
             Assert.True(sm.UpdateCriteriaOthers(mail, criteria));
             Assert.Equal(criteria, Convert.ToInt32(Db.Query("SELECT CriteriaOthersID FROM Emails WHERE ID = @p0", mail).Rows[0][0]));
+            // The criteria takes the mail's reminder id of the reminder type.
+            Db.Query("UPDATE Emails SET SendOutReminderID = 2 WHERE ID = @p0", mail);
+            Assert.Equal(1, Convert.ToInt32(Db.Scalar("SELECT ReminderID FROM SelectionCriteriaOthers WHERE ID = @p0", criteria)));
+            Assert.True(sm.UpdateCriteriaOthers(mail, criteria, "SendOutReminder"));
+            Assert.Equal(2, Convert.ToInt32(Db.Scalar("SELECT ReminderID FROM SelectionCriteriaOthers WHERE ID = @p0", criteria)));
         }
 
         [Fact]

@@ -169,9 +169,21 @@ CREATE PROCEDURE CampaignDashboardPEGet(IN CampaignId INT, IN StartDate DATETIME
 BEGIN
     CALL CampaignDashboardGet(CampaignId, StartDate, EndDate);
 END //
+-- A pop-up profiler's panelists joined in the range answer its questionnaire: the features (questions) it has, the
+-- answers its panelists gave to them and how many panelists answered them all.
 CREATE PROCEDURE CampaignDashboardPEPopupProfilerGet(IN CampaignId INT, IN StartDate DATETIME, IN EndDate DATETIME)
 BEGIN
-    CALL CampaignDashboardGet(CampaignId, StartDate, EndDate);
+    SELECT c.ID AS CampaignId, c.CampaignName, c.MarketId, c.CampaignTypeId, c.IsPopProfilerEnable,
+        COUNT(f.ID) AS NoOfClicks, COUNT(DISTINCT f.PanelistId) AS UniqueClicks, t.TotalFeatures,
+        COALESCE(SUM(f.FeaturesFilled), 0) AS FeaturesFilled, COALESCE(SUM(t.TotalFeatures > 0 AND f.FeaturesFilled >= t.TotalFeatures), 0) AS ProfilesCompleted
+    FROM Campaign c
+    CROSS JOIN (SELECT COUNT(*) AS TotalFeatures FROM CampaignQuestionnaire q WHERE q.CampaignId = CampaignId) t
+    LEFT JOIN (SELECT pc.ID, pc.PanelistId, (SELECT COUNT(DISTINCT d.QuestionId) FROM CampaignQuestionnaire q JOIN PanelistProfilingData d
+                ON d.QuestionId = q.QuestionId AND d.PanelistId = pc.PanelistId WHERE q.CampaignId = pc.CampaignId) AS FeaturesFilled
+        FROM PanelistCampaign pc WHERE pc.CampaignId = CampaignId
+            AND (StartDate IS NULL OR pc.CreatedDate >= StartDate) AND (EndDate IS NULL OR pc.CreatedDate <= EndDate)) f ON TRUE
+    WHERE c.ID = CampaignId
+    GROUP BY c.ID, c.CampaignName, c.MarketId, c.CampaignTypeId, c.IsPopProfilerEnable, t.TotalFeatures;
 END //
 -- @CampaignTypeId carries a comma list of campaign ids; counts of panelist campaigns in all and since @StartDate.
 CREATE PROCEDURE PBHomeDetailsGet(IN CampaignTypeId VARCHAR(4000), IN StatusId SMALLINT, IN StartDate DATETIME)
@@ -234,8 +246,9 @@ BEGIN
 END //
 
 -- Survey page load. Modes 0 (new request) and 2 (back from another campaign) log the visit and return its
--- @HistoryId; modes 1 (invitation link) and 3 (mobile link) resolve @PanelistCampaignId into the
--- panelist, campaign, preferred language and the id for the mobile link.
+-- @HistoryId; modes 1 (invitation link) and 3 (retrieving for the mobile link) resolve @PanelistCampaignId into the
+-- panelist, campaign, preferred language and the id for the mobile link; mode 1, reached from the invitation mail,
+-- also marks that mail opened.
 CREATE PROCEDURE SurveyPageLoadMode0(OUT HistoryId INT, IN CampaignId INT, IN PanelistCampaignId INT, IN IPAddress VARCHAR(50))
 BEGIN
     INSERT INTO SurveyPageLoadHistory (Mode, CampaignId, PanelistCampaignId, IPAddress, CreatedDate)
@@ -250,12 +263,14 @@ BEGIN
 END //
 CREATE PROCEDURE SurveyPageLoadMode1(OUT PanelistId INT, OUT CampaignId INT, OUT LanguageId INT, OUT IdForMobile INT, IN PanelistCampaignId INT)
 BEGIN
-    SELECT pc.PanelistId, pc.CampaignId, p.LanguagePreference, pc.ID INTO PanelistId, CampaignId, LanguageId, IdForMobile
-    FROM PanelistCampaign pc LEFT JOIN Panelist p ON p.ID = pc.PanelistId WHERE pc.ID = PanelistCampaignId LIMIT 1;
+    UPDATE PanelistCampaign pc SET pc.IsEmailOpened = 1, pc.EmailOpenedDate = COALESCE(pc.EmailOpenedDate, NOW())
+    WHERE pc.ID = PanelistCampaignId;
+    CALL SurveyPageLoadMode3(PanelistId, CampaignId, LanguageId, IdForMobile, PanelistCampaignId);
 END //
 CREATE PROCEDURE SurveyPageLoadMode3(OUT PanelistId INT, OUT CampaignId INT, OUT LanguageId INT, OUT IdForMobile INT, IN PanelistCampaignId INT)
 BEGIN
-    CALL SurveyPageLoadMode1(PanelistId, CampaignId, LanguageId, IdForMobile, PanelistCampaignId);
+    SELECT pc.PanelistId, pc.CampaignId, p.LanguagePreference, pc.ID INTO PanelistId, CampaignId, LanguageId, IdForMobile
+    FROM PanelistCampaign pc LEFT JOIN Panelist p ON p.ID = pc.PanelistId WHERE pc.ID = PanelistCampaignId LIMIT 1;
 END //
 
 -- Profiler automation (scheduler): every panelist of a market joins that market's active pop-up profiler

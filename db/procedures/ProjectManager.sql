@@ -125,16 +125,35 @@ BEGIN
     WHERE ps.ProjectId = ProjectID AND ps.IsTestLink GROUP BY ps.PanelistSurveyStatus ORDER BY ps.PanelistSurveyStatus;
 END //
 
--- Export panelists (the question and category lists pick no extra columns here)
+-- Export panelists: the project's entries (of SampleId when given), with one column per question of the comma
+-- list QuestionIds holding the panelist's active answers to it, named by the question's QuestionName (else its ID).
 CREATE PROCEDURE PanelistToExcelGet(IN ProjectId INT, IN SampleId INT, IN QuestionIds TEXT)
 BEGIN
-    SELECT ps.UniqueId, ps.PanelistId, ps.ProjectId, ps.SampleId, ps.PanelistSurveyStatus, ps.IPAddress, ps.CreatedDate FROM PanelistSurvey ps
-    WHERE ps.ProjectId = ProjectId AND (SampleId IS NULL OR SampleId = 0 OR ps.SampleId = SampleId) ORDER BY ps.ID;
+    CALL Panelisttoexcelget_internalfields3(ProjectId, SampleId, QuestionIds, NULL);
 END //
 
+-- CategoryID keeps the listed questions of that category; for the internal-fields category (4) the ids are
+-- InternalFields rows and each column is the Panelist column the row names (ColumnName, else FieldName).
 CREATE PROCEDURE Panelisttoexcelget_internalfields3(IN ProjectId INT, IN SampleId INT, IN QuestionIds TEXT, IN CategoryID INT)
 BEGIN
-    CALL PanelistToExcelGet(ProjectId, SampleId, QuestionIds);
+    DECLARE vIds TEXT DEFAULT REPLACE(COALESCE(QuestionIds, ''), ' ', '');
+    DECLARE vCols TEXT;
+    IF CategoryID = 4 OR EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = CategoryID AND TRIM(c.CategoryName) = 'Internal Fields') THEN
+        SET vCols = (SELECT GROUP_CONCAT(CONCAT(', p.`', REPLACE(COALESCE(NULLIF(f.ColumnName, ''), f.FieldName), '`', ''), '` AS `',
+            REPLACE(COALESCE(NULLIF(f.FieldName, ''), f.ColumnName), '`', ''), '`') ORDER BY FIND_IN_SET(f.ID, vIds) SEPARATOR '')
+            FROM InternalFields f WHERE FIND_IN_SET(f.ID, vIds) > 0);
+    ELSE
+        SET vCols = (SELECT GROUP_CONCAT(CONCAT(', (SELECT GROUP_CONCAT(d.Answer ORDER BY d.ID) FROM PanelistProfilingData d',
+            ' WHERE d.PanelistId = ps.PanelistId AND COALESCE(d.IsActive, 1) AND d.QuestionId = ', q.ID, ') AS `',
+            REPLACE(COALESCE(NULLIF(q.QuestionName, ''), q.ID), '`', ''), '`') ORDER BY FIND_IN_SET(q.ID, vIds) SEPARATOR '')
+            FROM Question q WHERE FIND_IN_SET(q.ID, vIds) > 0 AND (CategoryID IS NULL OR q.QuestionCategoryId = CategoryID));
+    END IF;
+    SET @excel_sql = CONCAT('SELECT ps.UniqueId, ps.PanelistId, ps.ProjectId, ps.SampleId, ps.PanelistSurveyStatus, ps.IPAddress, ps.CreatedDate',
+        COALESCE(vCols, ''), ' FROM PanelistSurvey ps LEFT JOIN Panelist p ON p.ID = ps.PanelistId',
+        ' WHERE ps.ProjectId = ? AND (COALESCE(?, 0) = 0 OR ps.SampleId = ?) ORDER BY ps.ID');
+    PREPARE excelStmt FROM @excel_sql;
+    EXECUTE excelStmt USING ProjectId, SampleId, SampleId;
+    DEALLOCATE PREPARE excelStmt;
 END //
 
 CREATE PROCEDURE PanelistToExcelGetBySampleID(IN SampleID INT)

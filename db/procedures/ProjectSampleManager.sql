@@ -147,8 +147,8 @@ BEGIN
     ORDER BY ps.PanelistId;
 END //
 
--- Stores the drawn rows (at most SampleSize when that is set); a panelist already in the sample, or with IsExclusive
--- already in the project, is left out.
+-- Stores the drawn rows (at most SampleSize when that is set); a panelist already in the sample, with IsExclusive
+-- already in the project, or with IsIncludSample in none of the samples of the comma list IncludeSampleIds, is left out.
 CREATE PROCEDURE PanelistSurveyPanelistSave(IN PanelistSurveyType LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
     IN IsIncludSample BOOLEAN, IN IsExclusive BOOLEAN, IN SampleSize INT)
 BEGIN
@@ -158,7 +158,9 @@ BEGIN
         SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
     WHERE (COALESCE(SampleSize, 0) <= 0 OR j.n <= SampleSize)
       AND NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = SampleId AND o.PanelistId = j.PanelistID)
-      AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = j.PanelistID));
+      AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = j.PanelistID))
+      AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
+          WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = j.PanelistID));
 END //
 
 CREATE PROCEDURE PanelistSurveyCustomSamplePanelistSave(IN PanelistSurveyType LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
@@ -170,23 +172,36 @@ BEGIN
     WHERE ps.SampleId = SampleId ORDER BY ps.ID;
 END //
 
--- A re-invite moves the panelists' entries (found by their UniqueID) into this sample with the new links.
+-- A re-invite moves the panelists' entries (found by their UniqueID) into this sample with the new links, by the
+-- rules of PanelistSurveyPanelistSave: at most SampleSize rows, and with IsExclusive a panelist with another entry
+-- in the project, or with IsIncludSample one in none of the samples IncludeSampleIds, is left out. Returns the moved rows.
 CREATE PROCEDURE PanelistSurvey_Reinvite(IN PanelistUniqueId LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
     IN IsIncludSample BOOLEAN, IN IsExclusive BOOLEAN, IN SampleSize INT)
 BEGIN
-    UPDATE PanelistSurvey ps JOIN JSON_TABLE(PanelistUniqueId, '$[*]' COLUMNS(UniqueID VARCHAR(100) PATH '$.UniqueID',
-        SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j ON j.UniqueID = ps.UniqueId
-    SET ps.ProjectId = ProjectId, ps.SampleId = SampleId, ps.SurveyUrl = j.SurveyUrl, ps.PanelStationUrl = j.PanelStationUrl,
+    CREATE OR REPLACE TEMPORARY TABLE reinvite_rows AS
+    SELECT ps.ID, j.SurveyUrl, j.PanelStationUrl FROM PanelistSurvey ps JOIN JSON_TABLE(PanelistUniqueId, '$[*]' COLUMNS(n FOR ORDINALITY,
+        UniqueID VARCHAR(100) PATH '$.UniqueID', SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
+        ON j.UniqueID = ps.UniqueId
+    WHERE (COALESCE(SampleSize, 0) <= 0 OR j.n <= SampleSize)
+      AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = ps.PanelistId AND o.ID <> ps.ID))
+      AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
+          WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = ps.PanelistId));
+    UPDATE PanelistSurvey ps JOIN reinvite_rows r ON r.ID = ps.ID
+    SET ps.ProjectId = ProjectId, ps.SampleId = SampleId, ps.SurveyUrl = r.SurveyUrl, ps.PanelStationUrl = r.PanelStationUrl,
         ps.PanelistSurveyStatus = 0, ps.IsEmailOpened = 0, ps.ModifiedDate = NOW();
     SELECT ps.PanelistId AS PanelistID, ps.UniqueId AS UniqueID, ps.SurveyUrl, ps.PanelStationUrl FROM PanelistSurvey ps
-    JOIN JSON_TABLE(PanelistUniqueId, '$[*]' COLUMNS(UniqueID VARCHAR(100) PATH '$.UniqueID')) j ON j.UniqueID = ps.UniqueId ORDER BY ps.ID;
+    JOIN reinvite_rows r ON r.ID = ps.ID ORDER BY ps.ID;
+    DROP TEMPORARY TABLE reinvite_rows;
 END //
 
--- The client's unused ids and links (ProjectDynamicLinkSave stores them), at most SampleSize.
+-- The client's unused ids and links (ProjectDynamicLinkSave stores them), at most SampleSize; an id that an entry of
+-- sample SampleID already carries as its UniqueID is left out.
 CREATE PROCEDURE IdsAndLinkbyCientGet(IN ProjectID INT, IN SampleID INT, IN SampleSize INT)
 BEGIN
     SELECT l.ID, l.DynamicLink, l.IDsLinkByClient FROM ProjectDynamicLink l
-    WHERE l.ProjectId = ProjectID AND NOT COALESCE(l.IsUsed, 0) ORDER BY l.ID LIMIT SampleSize;
+    WHERE l.ProjectId = ProjectID AND NOT COALESCE(l.IsUsed, 0)
+      AND NOT EXISTS (SELECT 1 FROM PanelistSurvey ps WHERE ps.SampleId = SampleID AND ps.UniqueId = l.IDsLinkByClient)
+    ORDER BY l.ID LIMIT SampleSize;
 END //
 
 -- Survey entry and routing
@@ -263,10 +278,14 @@ BEGIN
     SET Result = (SELECT COUNT(*) FROM ProjectSample s WHERE s.ProjectId = ProjectId);
 END //
 
--- The reminder's mail row gets the id of its filter criteria.
+-- The reminder's mail row gets the id of its filter criteria, and the criteria the mail's reminder id
+-- (SendOutReminderID for ReminderType 'SendOutReminder', else SampleReminderID) that GetFilterCriteriaForOthers reads.
 CREATE PROCEDURE UpdateCriteriaOthers(IN EmailrowID INT, IN CriteriaOthersID INT, IN ReminderType VARCHAR(50))
 BEGIN
     UPDATE Emails e SET e.CriteriaOthersID = CriteriaOthersID, e.ModifiedDate = NOW() WHERE e.ID = EmailrowID;
+    UPDATE SelectionCriteriaOthers o JOIN Emails e ON e.ID = EmailrowID
+    SET o.ReminderID = IF(ReminderType = 'SendOutReminder', e.SendOutReminderID, e.SampleReminderID), o.ModifiedDate = NOW()
+    WHERE o.ID = CriteriaOthersID;
 END //
 
 -- Releases the sample's panelists who have no outcome yet.
