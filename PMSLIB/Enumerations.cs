@@ -1,22 +1,23 @@
 namespace PMSLIB.Enumerations
 {
     /// <summary>
-    /// Question types; the values are the QuestionTypeId values of the database, from 1.
+    /// Question types; the values are the QuestionTypeId values of the database: 1 and 2 text, 3 numeric,
+    /// 4 date, 6-8 answered by answer choice (6 single, 7 multiple/checkbox, 8 dropdown), 13 grid.
     /// </summary>
     public enum QuestionType
     {
         MultipleChoiceSingleResponse = 1,
         MultipleChoiceMultipleResponse = 2,
-        DropdownSingleResponse = 3,
-        DropdownMultipleResponse = 4,
-        NonQuantified = 5,
-        DatePart = 6,
-        Slider = 7,
+        DropdownSingleResponse = 8,
+        DropdownMultipleResponse = 7,
+        NonQuantified = 6,
+        DatePart = 4,
+        Slider = 3,
         Numeric = 8,
-        List = 9,
-        AutoPunch = 10,
-        SingleSelect = 11,
-        MultipleSelect = 12,
+        List = 7,
+        AutoPunch = 6,
+        SingleSelect = 8,
+        MultipleSelect = 7,
         Grid = 13
     }
 

@@ -7,6 +7,8 @@ namespace PMSLIB
     /// <summary>
     /// Evaluates set expressions such as "(A&&B||C!=D)": each operand name is a key of the values
     /// dictionary holding an int[] of ids; && is intersection, || union, != difference (left minus right).
+    /// A != with no left operand ("A&&!=B", "!=A") negates the set after it: the ids of all the
+    /// operands less its own, so "A&&!=B" is A less B.
     /// </summary>
     public class ExpressionEvaluator
     {
@@ -29,6 +31,7 @@ namespace PMSLIB
             List<AtomicExpression> output = new List<AtomicExpression>();
             Stack<string> ops = new Stack<string>();
             int i = 0;
+            bool operandNext = true;
             while (i < expression.Length)
             {
                 char c = expression[i];
@@ -49,6 +52,13 @@ namespace PMSLIB
                         throw new ArgumentException("Unbalanced ')' in expression: " + expression);
                     ops.Pop();
                     i++;
+                    operandNext = false;
+                }
+                else if (operandNext && string.CompareOrdinal(expression, i, "!=", 0, 2) == 0)
+                {
+                    // Unary NOT binds to the operand or group that follows it.
+                    ops.Push("!");
+                    i += 2;
                 }
                 else if (i + 1 < expression.Length && IsOperator(expression.Substring(i, 2)))
                 {
@@ -58,6 +68,7 @@ namespace PMSLIB
                         output.Add(new AtomicExpression { Value = ops.Pop(), IsOperator = true });
                     ops.Push(expression.Substring(i, 2));
                     i += 2;
+                    operandNext = true;
                 }
                 else if (char.IsLetterOrDigit(c) || c == '_')
                 {
@@ -65,6 +76,7 @@ namespace PMSLIB
                     while (i < expression.Length && (char.IsLetterOrDigit(expression[i]) || expression[i] == '_'))
                         i++;
                     output.Add(new AtomicExpression { Value = expression.Substring(start, i - start), IsOperator = false });
+                    operandNext = false;
                 }
                 else
                 {
@@ -92,6 +104,11 @@ namespace PMSLIB
                 if (!item.IsOperator)
                 {
                     stack.Push((IEnumerable<int>)values[item.Value]);
+                    continue;
+                }
+                if (item.Value == "!" && stack.Count > 0)
+                {
+                    stack.Push(values.Values.SelectMany(v => (IEnumerable<int>)v).Except(stack.Pop()).ToArray());
                     continue;
                 }
                 if (stack.Count < 2)

@@ -253,5 +253,24 @@ namespace PMSBL.Tests
             Assert.Equal("Safari 17", row.Rows[0][0]);
             Assert.Equal("iPhone", row.Rows[0][1]);
         }
+
+        // Issue 25: each questionnaire row's question is stored and comes back with the campaign.
+        [Fact]
+        public void SavePECampaignStoresEachRowsQuestionAndGetReadsItBack()
+        {
+            string text = Db.Unique("Feature");
+            int q1 = Db.Insert("INSERT INTO Question (QuestionText, QuestionTypeId) VALUES (@p0, 3)", text + "1");
+            int q2 = Db.Insert("INSERT INTO Question (QuestionText, QuestionTypeId) VALUES (@p0, 8)", text + "2");
+            Campaign campaign = new Campaign { CampaignName = Db.Unique("PE"), CampaignQuestionnaire = new List<CampaignQuestionnaire> {
+                new CampaignQuestionnaire { Question = new Question { ID = q1 }, PageNumber = 1, Sequence = 1 },
+                new CampaignQuestionnaire { Question = new Question { ID = q2 }, PageNumber = 1, Sequence = 2 } } };
+
+            int id = new CampaignManager().SavePECampaign(campaign);
+
+            List<CampaignQuestionnaire> rows = new CampaignManager().Get(id).CampaignQuestionnaire;
+            Assert.Equal(new[] { q1, q2 }, rows.Select(r => r.Question.ID));
+            Assert.Equal(new[] { text + "1", text + "2" }, rows.Select(r => r.Question.QuestionText));
+            Assert.Equal(new byte[] { 3, 8 }, rows.Select(r => r.Question.QuestionTypeId));
+        }
     }
 }

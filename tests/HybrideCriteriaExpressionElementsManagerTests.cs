@@ -99,5 +99,24 @@ namespace PMSBL.Tests
             var result = new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsGetForSendOutReminderAndSampleReminder(list, 1, 0, 0, (int)args[1], 1);
             AppDomain.CurrentDomain.SetData("ids", result.SelectMany(r => r.PanelistIds).OrderBy(x => x).ToArray());
         }
+
+        // Issue 25: a dropdown (type 8) criterion is counted by its answer choice id.
+        [Fact]
+        public void ReportCountsADropdownCriterionByItsAnswerChoice()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), drop = CriteriaRows.Question(8, cat);
+            int a = CriteriaRows.Panelist(drop, "15"), b = CriteriaRows.Panelist(drop, "16");
+            CriteriaRows.Panelist(drop, "15");
+            int market = 500000 + a;
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID IN (@p1, @p2)", market, a, b);
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(drop, cat, general, "=", "Red", 15) }, hybrid);
+
+            var report = new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsForReportGet(
+                new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", hybrid) }, market);
+            Assert.Equal(new[] { a }, report.Single().PanelistIds);
+            Assert.Equal(2, report.Single().TotalPanelistBaseCount);
+        }
     }
 }

@@ -175,5 +175,41 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { 0 }, m.ValidateFinalExpression("Element1", grid));
             Assert.Equal("Z", m.Number2String(26, true));
         }
+
+        // Issue 25: a hybrid question whose expression negates an element after AND, or at its start.
+        [Fact]
+        public void HybridExpressionTakesNotAfterAndAndAtTheStart()
+        {
+            string general = Db.Unique("Cat");
+            int cat = CriteriaRows.Category(general), hybridCat = CriteriaRows.Category("Hybrid");
+            int text = CriteriaRows.Question(1, cat), check = CriteriaRows.Question(7, cat);
+            CriteriaRows.Panelist(text, "Yes", check, "15");
+            int b = CriteriaRows.Panelist(text, "Yes", check, "16");
+            int c = CriteriaRows.Panelist(text, "No", check, "15");
+            int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes"), CriteriaRows.Output(check, cat, general, "=", "Red", 15) }, hybrid);
+            Func<string, List<int>> resolve = expression =>
+            {
+                Db.Query("UPDATE HybrideQuestion SET ExpressionIdText = @p0 WHERE ID = @p1", string.Format(expression, "(Q" + text + " = A$Yes)", "(Q" + check + " = A$15)"), hybrid);
+                return new PanelistProfilingDataManager().PanelistByCriteriaGet(hybrid, "", "=", hybridCat.ToString(), "Hybrid", 0, 0, 0).OrderBy(x => x).ToList();
+            };
+
+            Assert.Equal(new[] { b }, resolve("{0} AND NOT {1}"));
+            Assert.Equal(new[] { c }, resolve("NOT {0} AND {1}"));
+        }
+
+        // Issue 25: the coded criterion carries the answer the database's question type calls for.
+        [Fact]
+        public void ExpressionTablesCodeTheAnswerByTheQuestionsType()
+        {
+            int cat = CriteriaRows.Category();
+            int number = CriteriaRows.Question(3, cat), check = CriteriaRows.Question(7, cat), drop = CriteriaRows.Question(8, cat);
+            var items = new List<QueryOutput> { CriteriaRows.Output(number, cat, "General", ">", "20"), CriteriaRows.Output(check, cat, "General", "=", "Red", 15), CriteriaRows.Output(drop, cat, "General", "!=", "Paris", 31) };
+            var expected = new[] { "Q" + number + " > A$20", "Q" + check + " = A$15", "Q" + drop + " != A$31" };
+            var m = new PanelistProfilingDataManager();
+
+            Assert.Equal(expected, m.BindExpressionTable(items, 0, 0, 0).Select(e => e.ExpressionIdText));
+            Assert.Equal(expected, m.BindExpressionTable(items, 0).Select(e => e.ExpressionIdText));
+        }
     }
 }

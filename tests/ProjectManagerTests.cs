@@ -82,13 +82,14 @@ namespace PMSBL.Tests
         {
             var a = new Project { ID = 1, UsersAllowAccess = "11,21", CreatedBy = 1 };
             var b = new Project { ID = 2, UsersAllowAccess = "3", CreatedBy = 9 };
-            var c = new Project { ID = 3, UsersAllowAccess = "4", CreatedBy = 1 };
-            var list = new List<Project> { a, b, c };
+            var c = new Project { ID = 3, UsersAllowAccess = "4,1", CreatedBy = 1 };
+            var d = new Project { ID = 4, UsersAllowAccess = "21, 1", CreatedBy = 9 };
+            var list = new List<Project> { a, b, c, d };
             var pm = new ProjectManager();
 
             Assert.Same(list, pm.FilterProjectNameBasedOnRole(list, "1", (int)PMSLIB.Enumerations.RoleType.SuperAdministrator, "Admin"));
-            // "1" is found inside "11,21", and a project matching both ways comes twice.
-            Assert.Equal(new[] { 3, 1, 1 }, pm.FilterProjectNameBasedOnRole(list, "1", 5, "PM").Select(p => p.ID));
+            // User 1 is not among "11,21" (a is kept as its creator), and c, granted and created, comes once.
+            Assert.Equal(new[] { 4, 3, 1 }, pm.FilterProjectNameBasedOnRole(list, "1", 5, "PM").Select(p => p.ID));
             Assert.Empty(pm.FilterProjectNameBasedOnRole(list, "x", 5, "PM"));
             Assert.Throws<NullReferenceException>(() => pm.FilterProjectNameBasedOnRole(new List<Project> { new Project() }, "1", 5, "PM"));
         }

@@ -49,7 +49,8 @@ BEGIN
     END IF;
     SELECT c.* FROM Campaign c WHERE c.ID = savedId;
 END //
--- Question (an entity object) can't travel as a value; the row keeps its place, page and display expression.
+-- A row's Question is stored as its QuestionId (CampaignManager maps CampaignQuestionnaire.Question to the
+-- Question row with that ID), next to its page, place and display expression.
 CREATE PROCEDURE CampaignQuestionnaireGet(IN ID INT, IN CampaignId INT)
 BEGIN
     SELECT q.ID, q.CampaignId, q.QuestionId, COALESCE(q.PageNumber, 0) AS PageNumber, COALESCE(q.Sequence, 0) AS Sequence,
@@ -57,16 +58,16 @@ BEGIN
     FROM CampaignQuestionnaire q WHERE (ID IS NULL OR q.ID = ID) AND (CampaignId IS NULL OR q.CampaignId = CampaignId)
     ORDER BY q.PageNumber, q.Sequence, q.ID;
 END //
-CREATE PROCEDURE CampaignQuestionnaireSave(IN ID INT, IN Question TEXT, IN CampaignId INT, IN PageNumber TINYINT, IN Sequence TINYINT,
+CREATE PROCEDURE CampaignQuestionnaireSave(IN ID INT, IN QuestionId INT, IN CampaignId INT, IN PageNumber TINYINT, IN Sequence TINYINT,
     IN DisplayExpression TEXT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN)
 BEGIN
     DECLARE savedId INT DEFAULT ID;
     IF ID IS NULL OR ID = 0 THEN
-        INSERT INTO CampaignQuestionnaire (CampaignId, PageNumber, Sequence, DisplayExpression, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
-        VALUES (CampaignId, PageNumber, Sequence, DisplayExpression, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
+        INSERT INTO CampaignQuestionnaire (CampaignId, QuestionId, PageNumber, Sequence, DisplayExpression, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
+        VALUES (CampaignId, QuestionId, PageNumber, Sequence, DisplayExpression, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
         SET savedId = LAST_INSERT_ID();
     ELSE
-        UPDATE CampaignQuestionnaire q SET q.CampaignId = CampaignId, q.PageNumber = PageNumber, q.Sequence = Sequence,
+        UPDATE CampaignQuestionnaire q SET q.CampaignId = CampaignId, q.QuestionId = QuestionId, q.PageNumber = PageNumber, q.Sequence = Sequence,
             q.DisplayExpression = DisplayExpression, q.ModifiedDate = COALESCE(ModifiedDate, NOW()), q.ModifiedBy = ModifiedBy,
             q.IsActive = COALESCE(IsActive, q.IsActive)
         WHERE q.ID = ID;

@@ -38,17 +38,18 @@ namespace PMSBL.Entity
     }
 
     /// <summary>
-    /// Question types of hybrid criteria questions.
+    /// Question types of hybrid criteria questions, as the database's QuestionTypeId: 1-4 are answered
+    /// by text, 6-8 by answer choice; Textbox (0) is no type.
     /// </summary>
     public enum QuestionTypeEnum
     {
-        Textbox,
-        Single_Response,
-        Textbox_Numeric,
-        Place_Holder,
-        Multi_Response,
-        Dropdown,
-        Boolean,
-        Scale
+        Textbox = 0,
+        Single_Response = 1,
+        Textbox_Numeric = 2,
+        Place_Holder = 3,
+        Multi_Response = 4,
+        Dropdown = 8,
+        Boolean = 7,
+        Scale = 6
     }
 }

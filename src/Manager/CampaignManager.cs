@@ -32,7 +32,8 @@ namespace PMSBL.Manager
             // CampaignId matching the parent's ID.
             List<ChildEntityInfo> childEntityInfo = new List<ChildEntityInfo>()
             {
-                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire",DatabaseFieldName = "ID"},ChildProperty = new FieldMapping{EntityFieldName = null,DatabaseFieldName="CampaignId"},TableName = "CampaignQuestionnaire"}     
+                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire",DatabaseFieldName = "ID"},ChildProperty = new FieldMapping{EntityFieldName = null,DatabaseFieldName="CampaignId"},TableName = "CampaignQuestionnaire"},
+                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire.Question",DatabaseFieldName = "QuestionId"},ChildProperty = new FieldMapping{EntityFieldName = "ID",DatabaseFieldName = "ID"},TableName = "Question"}
             };
 
             this.ChildEntityInfoList = childEntityInfo;
@@ -66,7 +67,8 @@ namespace PMSBL.Manager
 
             List<ChildEntityInfo> childEntityInfo = new List<ChildEntityInfo>()
             {
-                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire",DatabaseFieldName = "ID"},ChildProperty = new FieldMapping{EntityFieldName = null,DatabaseFieldName="CampaignId"},TableName = "CampaignQuestionnaire"}     
+                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire",DatabaseFieldName = "ID"},ChildProperty = new FieldMapping{EntityFieldName = null,DatabaseFieldName="CampaignId"},TableName = "CampaignQuestionnaire"},
+                new ChildEntityInfo(){ParentProperty = new FieldMapping{EntityFieldName = "CampaignQuestionnaire.Question",DatabaseFieldName = "QuestionId"},ChildProperty = new FieldMapping{EntityFieldName = "ID",DatabaseFieldName = "ID"},TableName = "Question"}
             };
             this.ChildEntityInfoList = childEntityInfo;
 

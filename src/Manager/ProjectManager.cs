@@ -2262,15 +2262,14 @@ namespace PMSBL.Manager
                 }
                 else
                 {
-                    // senderId holds one element, so this keeps projects whose UsersAllowAccess
-                    // contains the logged-in user ID.
-                    lstProjectTemp = lt.Where(m => senderId.Any(c => m.UsersAllowAccess.Contains(c))).ToList();
+                    // senderId holds one element, so this keeps projects whose comma-separated
+                    // UsersAllowAccess lists the logged-in user ID.
+                    lstProjectTemp = lt.Where(m => senderId.Any(c => m.UsersAllowAccess.Split(',').Any(u => u.Trim() == c))).ToList();
                     // The created-by match compares ToIntSafe of the user ID. A non-numeric ID
                     // compares as 0.
                     lstProject = lt.Where(m => m.CreatedBy == loggedInUserID.ToIntSafe()).ToList();
-                    // Appended without removing duplicates, so a project that matches both filters
-                    // appears twice.
-                    lstProjectTemp.AddRange(lstProject);
+                    // A project that matches both filters is kept once.
+                    lstProjectTemp.AddRange(lstProject.Except(lstProjectTemp));
                     // Newest first by ID, across both groups combined.
                     lstProjectTemp = lstProjectTemp.OrderByDescending(m1 => m1.ID).ToList();
                 }
