@@ -17,16 +17,18 @@ namespace PMSBL.Tests
         {
             string general = Db.Unique("Cat");
             int cat = CriteriaRows.Category(general), text = CriteriaRows.Question(1, cat);
-            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes");
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes"), e = CriteriaRows.Panelist(text, "Yes");
             CriteriaRows.Panelist(text, "No");
             int project = 600000 + a;
-            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, 0)", a, project);
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, 0), (@p2, @p1, 0)", a, project, b);
+            int sendOut = Db.Insert("INSERT INTO SendOutPECampaign (IsActive) VALUES (1)");
+            Db.Query("INSERT INTO PanelistCampaign (PanelistId, SendOutPEId) VALUES (@p0, @p1), (@p2, @p1)", b, sendOut, e);
             int hybrid = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
             new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(text, cat, general, "=", "Yes") }, hybrid);
 
-            Assert.Equal(new[] { a }, Resolve(hybrid, project, "IsReminderPanelistFilter", "TRUE"));
-            Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "SendOutReminder", "3"));
-            Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "IsReminderPanelistFilter", "false"));
+            Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "IsReminderPanelistFilter", "TRUE"));
+            Assert.Equal(new[] { b, e }, Resolve(hybrid, project, "SendOutReminder", sendOut.ToString()));
+            Assert.Equal(new[] { a, b, e }, Resolve(hybrid, project, "IsReminderPanelistFilter", "false"));
         }
 
         [Fact]

@@ -102,6 +102,9 @@ namespace PMSBL.Tests
             var m = new PanelistProfilingDataManager();
 
             Assert.Equal(new[] { a }, m.ReminderPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", 0, 0, 0, null, project, 1));
+            int sendOut = Db.Insert("INSERT INTO SendOutPECampaign (IsActive) VALUES (1)");
+            Db.Query("INSERT INTO PanelistCampaign (PanelistId, SendOutPEId) VALUES (@p0, @p1), (@p2, @p1)", b, sendOut, c);
+            Assert.Equal(new[] { b }, m.SendOutReminderPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", 0, 0, 0, sendOut, null));
             Assert.Equal(new[] { b }, m.PanelistByCountCriteriaGet(text, "Yes", "=", cat.ToString(), "General", market));
             int total;
             Assert.Equal(new[] { b }, m.PanelistByCountCriteriaGet(text, "Yes", "=", cat.ToString(), "General", market, out total));
@@ -117,11 +120,17 @@ namespace PMSBL.Tests
         public void QuotaMonitorAudienceIsTheSamplesMatchingPanelists()
         {
             int cat = CriteriaRows.Category(), text = CriteriaRows.Question(1, cat);
-            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes"), c = CriteriaRows.Panelist(text, "No");
+            int a = CriteriaRows.Panelist(text, "Yes"), b = CriteriaRows.Panelist(text, "Yes"), c = CriteriaRows.Panelist(text, "No"), d = CriteriaRows.Panelist(text, "Yes");
             int project = ProjectSampleManagerTests.NewProject(), sample = ProjectSampleManagerTests.NewSample(project), other = ProjectSampleManagerTests.NewSample(project);
-            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, @p2), (@p3, @p1, @p2), (@p4, @p1, @p5)", a, project, sample, c, b, other);
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, @p2), (@p3, @p1, @p2), (@p4, @p1, @p5), (@p6, @p1, @p2)", a, project, sample, c, b, other, d);
+            int campaign = Db.Insert("INSERT INTO Campaign (CampaignName) VALUES (@p0)", Db.Unique("C")), communique = Db.Insert("INSERT INTO EmailCommunique (MarketId) VALUES (0)");
+            Db.Query("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (@p0, @p1)", a, campaign);
+            Db.Query("INSERT INTO EmailCommuniquePanelist (PanelistID, EmailCommuniqueID) VALUES (@p0, @p1)", d, communique);
+            Func<int, int, List<int>> audience = (cmp, com) => new PanelistProfilingDataManager().QuotaMonitorPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", sample, cmp, com, null, project, 0);
 
-            Assert.Equal(new[] { a }, new PanelistProfilingDataManager().QuotaMonitorPanelistByCriteriaGet(text, "Yes", "=", cat.ToString(), "General", sample, 0, 0, null, project, 0));
+            Assert.Equal(new[] { a, d }, audience(0, 0));
+            Assert.Equal(new[] { a }, audience(campaign, 0));
+            Assert.Equal(new[] { d }, audience(0, communique));
         }
 
         [Fact]

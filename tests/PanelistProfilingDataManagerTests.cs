@@ -150,7 +150,15 @@ namespace PMSBL.Tests
             int campaign = Db.Insert("INSERT INTO Campaign (CampaignName) VALUES (@p0)", Db.Unique("Adhoc"));
             Db.Query("INSERT INTO PanelistCampaign (PanelistId, CampaignId) VALUES (@p0, @p1)", c, campaign);
             Assert.Equal(new[] { c }, m.PanelistByCriteriaGet(age, "30", ">", "1", "Profile", 0, campaign));
-            Assert.Equal(new object[] { b, c }, m.PanelistByCriteriaGetInternalFields(age, "30", ">", "1", "Profile", 0, 0).Select(r => (object)Convert.ToInt32(r["PanelistId"])));
+            // A communiqué keeps its own panelists; a project quota (the project sent as ProjectQuotaId) and a sample, theirs.
+            int project = ProjectSampleManagerTests.NewProject(), sample = ProjectSampleManagerTests.NewSample(project);
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, @p2), (@p3, @p1, 0)", b, project, sample, c);
+            int communique = Db.Insert("INSERT INTO EmailCommunique (MarketId) VALUES (0)");
+            Db.Query("INSERT INTO EmailCommuniquePanelist (EmailCommuniqueID, PanelistID) VALUES (@p0, @p1)", communique, c);
+            Assert.Equal(new[] { c }, m.PanelistByCriteriaGet(age, "30", ">", "1", "Profile", 0, 0, communique));
+            Func<int, int, IEnumerable<int>> internalFields = (s, p) => m.PanelistByCriteriaGetInternalFields(age, "20", ">", "1", "Profile", s, p).Select(r => Convert.ToInt32(r["PanelistId"]));
+            Assert.Equal(new[] { b, c }, internalFields(0, project));
+            Assert.Equal(new[] { b }, internalFields(sample, 0));
             Assert.Empty(m.PanelistByCriteriaGet(age, "30", ">", "x", "Profile"));
         }
 
@@ -178,6 +186,12 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a, b }, m.PanelistByCitiesGet(city, "Delhi,Mumbai", "In list", "1", "Profile", 0));
             Assert.Equal(new[] { c }, m.PanelistByCitiesGet(city, "Pune", "=", "1", "Profile", 0));
             Assert.Empty(m.PanelistByCitiesGet(city, "", "x", "1", "Profile", 0));
+
+            // The internal-fields category compares the Panelist column that the field names.
+            int field = Db.Insert("INSERT INTO InternalFields (QuestionTypeId, FieldName, ColumnName) VALUES (1, 'City', 'City')");
+            string town = Db.Unique("Town");
+            Db.Query("UPDATE Panelist SET City = @p0 WHERE ID = @p1", town, c);
+            Assert.Equal(new[] { c }, m.PanelistByCitiesGet(field, town + ",Delhi", "In list", "4", "Internal Fields", 0));
         }
 
         [Fact]

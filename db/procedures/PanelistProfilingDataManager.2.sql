@@ -1,22 +1,20 @@
 DELIMITER //
--- CriteriaPanelistSql and PanelistByCriteriaGet: in PanelistProfilingDataManager.sql.
+-- CriteriaPanelistSql, CriteriaPanelistInScopeGet and PanelistByCriteriaGet: in PanelistProfilingDataManager.sql.
+-- A send-out reminder goes to the matching panelists the send-out went to (SampleId as in PanelistByCriteriaGet).
 CREATE PROCEDURE SendOutReminderPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, SendOutID INT)
 BEGIN
-    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, CampaignId, EmailCommuniqueId);
+    CALL CriteriaPanelistInScopeGet(QuesionId, Answer, Category, 0, 0, CampaignId, EmailCommuniqueId, SendOutID);
 END //
 
 -- A reminder goes to the matching panelists who were sent the survey: of the project when
--- IsAProjectLevelReminder is 1, else of the sample.
+-- IsAProjectLevelReminder is 1, else of the sample (within the project, when one is given).
 CREATE PROCEDURE ReminderPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, ProjectID INT, IsAProjectLevelReminder INT)
 BEGIN
-    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category),
-        ') m JOIN PanelistSurvey ps ON ps.PanelistId = m.PanelistId WHERE (? = 1 AND ps.ProjectId = ?) OR (? <> 1 AND ps.SampleId = ?) ORDER BY m.PanelistId');
-    SET @crit_q = QuesionId, @crit_flag = COALESCE(IsAProjectLevelReminder, 0), @crit_project = ProjectID, @crit_sample = SampleId;
-    PREPARE crit FROM @crit_sql;
-    EXECUTE crit USING @crit_q, @crit_flag, @crit_project, @crit_flag, @crit_sample;
-    DEALLOCATE PREPARE crit;
+    CALL CriteriaPanelistInScopeGet(QuesionId, Answer, Category, IF(IsAProjectLevelReminder = 1, 0, SampleId), ProjectID, CampaignId, EmailCommuniqueId, 0);
 END //
 
+-- A quota is watched over the reminder's audience (the hybrid path sends a project quota, session ProjectQuotaType,
+-- to the reminder search too): the matching panelists of the project or the sample.
 CREATE PROCEDURE QuotaMonitorPanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT, ProjectID INT, IsAProjectLevelReminder INT)
 BEGIN
     CALL ReminderPanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, CampaignId, EmailCommuniqueId, ProjectID, IsAProjectLevelReminder);

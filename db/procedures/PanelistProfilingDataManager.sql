@@ -87,6 +87,15 @@ BEGIN
     LIMIT vLimit;
 END //
 
+-- CriteriaField: the Panelist column of an internal-fields criterion, NULL for a profile question.
+CREATE FUNCTION CriteriaField(QuesionId INT, Category INT) RETURNS VARCHAR(100) READS SQL DATA
+BEGIN
+    IF Category = 4 OR EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = Category AND TRIM(c.CategoryName) = 'Internal Fields') THEN
+        RETURN (SELECT REPLACE(COALESCE(NULLIF(f.ColumnName, ''), f.FieldName), '`', '') FROM InternalFields f WHERE f.ID = QuesionId);
+    END IF;
+    RETURN NULL;
+END //
+
 -- The criteria searches run the comparison fragment the C# code builds (GetQuestionType), e.g. "= 'Yes'",
 -- "> cast('5' as int)", "Between 18-30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
 -- CriteriaPanelistSql turns its T-SQL forms into MariaDB's and gives the SELECT of the matching PanelistId rows, with
@@ -99,7 +108,7 @@ CREATE FUNCTION CriteriaPanelistSql(QuesionId INT, Answer TEXT, Category INT) RE
 BEGIN
     DECLARE vCond TEXT DEFAULT COALESCE(Answer, '');
     DECLARE vDate BOOLEAN;
-    DECLARE vField VARCHAR(100);
+    DECLARE vField VARCHAR(100) DEFAULT CriteriaField(QuesionId, Category);
     SET vCond = REGEXP_REPLACE(vCond, '(?i)convert\\(\\s*date\\s*,\\s*(\'[^\']*\')\\s*,\\s*103\\s*\\)', 'STR_TO_DATE(\\1,\'%d/%m/%Y\')');
     SET vCond = REGEXP_REPLACE(vCond, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)');
     SET vCond = TRIM(REGEXP_REPLACE(vCond, '(?i)between\\s+(-?[0-9.]+)\\s*-\\s*(-?[0-9.]+)', 'BETWEEN \\1 AND \\2'));
@@ -107,8 +116,7 @@ BEGIN
     IF vCond = '' THEN
         RETURN 'SELECT NULL AS PanelistId FROM DUAL WHERE ? IS NULL AND FALSE';
     END IF;
-    IF Category = 4 OR EXISTS (SELECT 1 FROM QuestionCategory c WHERE c.ID = Category AND TRIM(c.CategoryName) = 'Internal Fields') THEN
-        SET vField = (SELECT REPLACE(COALESCE(NULLIF(f.ColumnName, ''), f.FieldName), '`', '') FROM InternalFields f WHERE f.ID = QuesionId);
+    IF vField IS NOT NULL THEN
         RETURN CONCAT('SELECT p.ID AS PanelistId FROM Panelist p WHERE ? IS NOT NULL AND ',
             IF(vDate, CONCAT('DATE(p.`', vField, '`)'), CONCAT('p.`', vField, '`')), ' ', vCond);
     END IF;
@@ -120,29 +128,49 @@ BEGIN
         IF(vCond REGEXP '(?i)^(!=|not )', '= COUNT(*)', '> 0'));
 END //
 
--- Panelists matching one criterion; CampaignId (not 0) keeps the panelists of that campaign. SampleId and
--- EmailCommuniqueId are taken as the calls send them.
-CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT)
+-- The panelists matching one criterion, kept to each scope given (not 0 or NULL): the panelists of the sample or the
+-- project (PanelistSurvey), of the campaign (PanelistCampaign), of the communiqué (EmailCommuniquePanelist) and of
+-- the send-out (PanelistCampaign.SendOutPEId).
+CREATE PROCEDURE CriteriaPanelistInScopeGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, ProjectId INT, CampaignId INT,
+    EmailCommuniqueId INT, SendOutID INT)
 BEGIN
     SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', CriteriaPanelistSql(QuesionId, Answer, Category),
-        ') m WHERE ? = 0 OR m.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = ?) ORDER BY m.PanelistId');
-    SET @crit_q = QuesionId, @crit_c = COALESCE(CampaignId, 0);
+        ') m JOIN (SELECT ? AS s, ? AS pj, ? AS c, ? AS e, ? AS so) k',
+        ' WHERE (k.s = 0 OR m.PanelistId IN (SELECT ps.PanelistId FROM PanelistSurvey ps WHERE ps.SampleId = k.s))',
+        ' AND (k.pj = 0 OR m.PanelistId IN (SELECT ps.PanelistId FROM PanelistSurvey ps WHERE ps.ProjectId = k.pj))',
+        ' AND (k.c = 0 OR m.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.CampaignId = k.c))',
+        ' AND (k.e = 0 OR m.PanelistId IN (SELECT cp.PanelistID FROM EmailCommuniquePanelist cp WHERE cp.EmailCommuniqueID = k.e))',
+        ' AND (k.so = 0 OR m.PanelistId IN (SELECT pc.PanelistId FROM PanelistCampaign pc WHERE pc.SendOutPEId = k.so)) ORDER BY m.PanelistId');
     PREPARE crit FROM @crit_sql;
-    EXECUTE crit USING @crit_q, @crit_c, @crit_c;
+    EXECUTE crit USING QuesionId, COALESCE(SampleId, 0), COALESCE(ProjectId, 0), COALESCE(CampaignId, 0), COALESCE(EmailCommuniqueId, 0), COALESCE(SendOutID, 0);
     DEALLOCATE PREPARE crit;
 END //
 
--- The same lookup for the callers that read the rows as they come (SampleId and ProjectQuotaId taken as sent).
-CREATE PROCEDURE PanelistByCriteriaGetInternalFields(QuesionId INT, Answer TEXT, Category INT, SampleId INT, ProjectQuotaId INT)
+-- Panelists matching one criterion, of the campaign and the communiqué given. SampleId is taken as sent: the routing
+-- lookup (GetSampleforPanelist) resolves a live sample's criteria by its id for a panelist not yet in that sample.
+CREATE PROCEDURE PanelistByCriteriaGet(QuesionId INT, Answer TEXT, Category INT, SampleId INT, CampaignId INT, EmailCommuniqueId INT)
 BEGIN
-    CALL PanelistByCriteriaGet(QuesionId, Answer, Category, SampleId, 0, NULL);
+    CALL CriteriaPanelistInScopeGet(QuesionId, Answer, Category, 0, 0, CampaignId, EmailCommuniqueId, 0);
 END //
 
--- @Answer: a bare comma list of cities; panelists whose answer to the question is one of them.
+-- The lookup for a project quota, whose panelists are those of the project (the caller sends its project as
+-- ProjectQuotaId) and of the sample.
+CREATE PROCEDURE PanelistByCriteriaGetInternalFields(QuesionId INT, Answer TEXT, Category INT, SampleId INT, ProjectQuotaId INT)
+BEGIN
+    CALL CriteriaPanelistInScopeGet(QuesionId, Answer, Category, SampleId, ProjectQuotaId, 0, 0, 0);
+END //
+
+-- @Answer: a bare comma list of cities; the panelists whose answer to the question, or for the internal-fields
+-- category whose Panelist column, is one of them. SampleId is taken as sent, as by PanelistByCriteriaGet.
 CREATE PROCEDURE PanelistByCitiesGet_new(QuesionId INT, Answer TEXT, Category INT, SampleId INT)
 BEGIN
-    SELECT DISTINCT d.PanelistId FROM PanelistProfilingData d
-    WHERE d.QuestionId = QuesionId AND FIND_IN_SET(TRIM(d.Answer), REPLACE(Answer, ', ', ',')) > 0
-    ORDER BY d.PanelistId;
+    DECLARE vField VARCHAR(100) DEFAULT CriteriaField(QuesionId, Category);
+    SET @crit_sql = CONCAT('SELECT DISTINCT m.PanelistId FROM (', IF(vField IS NULL,
+        'SELECT d.PanelistId, d.Answer AS v FROM PanelistProfilingData d WHERE d.QuestionId = ?',
+        CONCAT('SELECT p.ID AS PanelistId, p.`', vField, '` AS v FROM Panelist p WHERE ? IS NOT NULL')),
+        ') m WHERE FIND_IN_SET(TRIM(m.v), REPLACE(?, '', '', '','')) > 0 ORDER BY m.PanelistId');
+    PREPARE crit FROM @crit_sql;
+    EXECUTE crit USING QuesionId, Answer;
+    DEALLOCATE PREPARE crit;
 END //
 DELIMITER ;
