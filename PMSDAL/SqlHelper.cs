@@ -366,15 +366,14 @@ namespace PMSDAL
 
         private static void AppendValue(StringBuilder json, object value)
         {
-            bool flag;
             if (value == null || value is DBNull)
             {
                 json.Append("null");
             }
-            else if (value is bool || (value is string && bool.TryParse((string)value, out flag)))
+            else if (value is bool)
             {
-                // The text "true"/"false" (any case) goes as a JSON boolean: SQL Server reads it into a bit column as 1/0.
-                json.Append(Convert.ToBoolean(value) ? "true" : "false");
+                // Text goes as sent; a procedure reads a BOOLEAN column as text through TextBit (db/tables.sql).
+                json.Append((bool)value ? "true" : "false");
             }
             else if (value is DateTime)
             {

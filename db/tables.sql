@@ -858,3 +858,8 @@ INSERT IGNORE INTO DrawFrequency (ID, Frequency, IsActive) VALUES (1, 'Weekly', 
 INSERT IGNORE INTO Operator (ID, OperatorText, QuestionTypeID) VALUES (1,'=',1),(2,'=',2),(3,'=',3),(4,'=',4),(5,'=',5),(6,'=',6),(7,'=',7),(8,'=',8);
 INSERT IGNORE INTO QuestionCategory (ID, CategoryName) VALUES (1,'Geography'),(2,'Geo'),(3,'Secondary'),(4,'Internal Fields'),(5,'Child'),(6,'External');
 INSERT IGNORE INTO SurveyStatus (ID, StatusName, IsActive) VALUES (1, 'Complete', 1), (2, 'Terminate', 1), (3, 'Quota full', 1), (4, 'Quality fail', 1), (5, 'Duplicate', 1);
+
+-- A BOOLEAN column of a table-valued parameter, read as text (SqlHelper sends text as it is and a bool as a JSON
+-- boolean): true/false in any case, or a number, as SQL Server converts text into a bit column.
+CREATE FUNCTION TextBit(v VARCHAR(10)) RETURNS BOOLEAN DETERMINISTIC
+    RETURN CASE WHEN LOWER(TRIM(v)) IN ('true', 'false') THEN LOWER(TRIM(v)) = 'true' ELSE TRIM(v) NOT IN ('', '0') END;

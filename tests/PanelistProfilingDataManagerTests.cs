@@ -69,9 +69,9 @@ namespace PMSBL.Tests
             short q1 = NewQuestion(1), q2 = NewQuestion(1);
             var manager = new PanelistProfilingDataManager();
 
-            Assert.True(manager.PanelistProfileSave(Rows(p, q1, "A", q2, "B")));
+            Assert.True(manager.PanelistProfileSave(Rows(p, q1, "True", q2, "B")));
             Assert.True(manager.PanelistProfileSave(Rows(p, q2, "C")));
-            Assert.Equal(new[] { q1 + "=A", q2 + "=C" }, Answers(p));
+            Assert.Equal(new[] { q1 + "=True", q2 + "=C" }, Answers(p));
 
             Assert.False(manager.PanelistProfileSave(null));
             Assert.True(manager.PanelistProfileSave(new List<PanelistProfilingData>()));

@@ -228,7 +228,7 @@ namespace PMSBL.Tests
             Assert.Equal(entry["UniqueId"], result.Tables[0].Rows[0]["UniqueID"]);
 
             // p[0] has another entry in the project (IsExclusive leaves it out), p[3] none in the included sample,
-            // and p[4], the fifth row, is past the sample size.
+            // and p[4], the third row that qualifies, is past the sample size.
             int[] p = NewPanelists(5);
             int third = NewSample(project), other = NewSample(project), elsewhere = NewProject(), included = NewSample(elsewhere);
             sm.PanelistSurveyPanelistSave(p, project, third, 0, "http://c.test/s", Station, null);
@@ -236,7 +236,7 @@ namespace PMSBL.Tests
             sm.PanelistSurveyPanelistSave(new[] { p[0], p[1], p[2], p[4] }, elsewhere, included, 0, "http://c.test/s", Station, null);
             input.Clear();
             foreach (DataRow r in Entries(third)) input.Rows.Add(r["PanelistId"], r["UniqueId"], "");
-            result = sm.PanelistSurveyReinvitePanelist(input, project, second, 4, "http://c.test/new", Station, included.ToString(), true, true);
+            result = sm.PanelistSurveyReinvitePanelist(input, project, second, 2, "http://c.test/new", Station, included.ToString(), true, true);
             Assert.Equal(new[] { p[1], p[2] }, result.Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["PanelistID"])));
             Assert.Equal(new[] { p[0], p[3], p[4] }, Entries(third).Select(r => Convert.ToInt32(r["PanelistId"])));
         }
@@ -255,12 +255,14 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { p[0], p[1] }, sm.PanelistSurveyPanelistSave(target, project, s1 + "," + s2));
             Assert.Null(sm.PanelistSurveyPanelistSave(target, project, "-1"));
 
-            // A draw with IsIncludSample stores only the panelists of the included samples (p[2] is in s2 only).
+            // A draw with IsIncludSample stores only the panelists of the included samples (p[2] is in s2 only);
+            // the size counts the rows that qualify.
             int drawn = NewSample(project), custom = NewSample(project, custom: true);
-            Assert.True(sm.PanelistSurveyPanelistSave(p, project, drawn, 0, "http://c.test/s", Station, s1.ToString(), false, true));
+            int[] candidates = { p[2], p[0], NewPanelists(1)[0], p[1] };
+            Assert.True(sm.PanelistSurveyPanelistSave(candidates, project, drawn, 2, "http://c.test/s", Station, s1.ToString(), false, true));
             Assert.Equal(new[] { p[0], p[1] }, Entries(drawn).Select(r => Convert.ToInt32(r["PanelistId"])));
-            sm.PanelistSurveyPanelistSaveCustomSample(CustomRows(p, "", "", "", "", "", ""), project, custom, 0, "http://c.test/s", Station, s2.ToString(), false, true);
-            Assert.Equal(new[] { p[1], p[2] }, Entries(custom).Select(r => Convert.ToInt32(r["PanelistId"])));
+            sm.PanelistSurveyPanelistSaveCustomSample(CustomRows(p, "", "", "", "", "", ""), project, custom, 1, "http://c.test/s", Station, s2.ToString(), false, true);
+            Assert.Equal(new[] { p[1] }, Entries(custom).Select(r => Convert.ToInt32(r["PanelistId"])));
         }
 
         [Fact]

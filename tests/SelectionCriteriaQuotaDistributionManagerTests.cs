@@ -44,12 +44,12 @@ namespace PMSBL.Tests
             var t = new DataTable();
             foreach (string c in new[] { "SampleID", "QuestionID", "Criteria", "AnswerChoiceID", "Options", "Quota", "AnswerChoiceText", "QlevelCount", "IsOpenEnded" }) t.Columns.Add(c);
             Assert.False(m.SelectionCriteriaNestedQuotaDistributionSave(t));
-            // All columns are text, as the page's table has them: "True" is stored as true.
-            t.Rows.Add(sample, "5#9", "Gender#Age", "12#31", "Male#Young", "25", null, "30", "True");
+            // All columns are text, as the page's table has them: "True" is stored as true, other text as sent.
+            t.Rows.Add(sample, "5#9", "Gender#Age", "12#31", "FALSE", "25", null, "30", "True");
 
             Assert.True(m.SelectionCriteriaNestedQuotaDistributionSave(t));
             var quota = m.GetSelectionNestedQuotaList(sample).Single();
-            Assert.Equal(new object[] { "5#9", "12#31", "Male#Young", 25m, 30, true }, new object[] { quota.QuestionID, quota.AnswerChoiceID, quota.Options, quota.Quota, quota.QlevelCount, quota.IsOpenEnded });
+            Assert.Equal(new object[] { "5#9", "12#31", "FALSE", 25m, 30, true }, new object[] { quota.QuestionID, quota.AnswerChoiceID, quota.Options, quota.Quota, quota.QlevelCount, quota.IsOpenEnded });
             Assert.Equal("30", m.GetSelectionNestedQuota(sample).Rows.Cast<DataRow>().Single()["QlevelCount"].ToString());
         }
 

@@ -12,9 +12,9 @@ BEGIN
             SalesOwner, StudyForm, TargetList, ProfitMargin)
         SELECT vBid, j.AccountEntityID, j.BidExecutiveID, j.OppurtunityName, j.MethodologyID, j.TypeOfStudyID, j.RFPDescription,
             j.CurrencyID, j.CostingTemplateID, j.RateCardID, j.CreatedBy, j.CreatedDate, j.ModifiedBy, j.ModifiedDate, j.TermsandConditionsID,
-            COALESCE(NULLIF(j.UniqueId, '00000000-0000-0000-0000-000000000000'), UUID()), j.BIDStatusID, j.IsActive, j.Comments, j.AllowAccessTo,
-            j.ShowGrandTotal, j.ShowCompositeCPI, j.OfficeLocation, j.ClientName, j.ShowDataCollectionCosts, j.ClientFileName,
-            j.OtherActivitiesComments, j.CurrencyConversioRate, j.RatecardGenpop, j.RatecardB2B, j.SalesOwner, j.StudyForm, j.TargetList, j.ProfitMargin
+            COALESCE(NULLIF(j.UniqueId, '00000000-0000-0000-0000-000000000000'), UUID()), j.BIDStatusID, TextBit(j.IsActive), j.Comments, j.AllowAccessTo,
+            TextBit(j.ShowGrandTotal), TextBit(j.ShowCompositeCPI), j.OfficeLocation, j.ClientName, TextBit(j.ShowDataCollectionCosts), j.ClientFileName,
+            j.OtherActivitiesComments, j.CurrencyConversioRate, j.RatecardGenpop, j.RatecardB2B, j.SalesOwner, j.StudyForm, TextBit(j.TargetList), j.ProfitMargin
         FROM JSON_TABLE(Bidtable, '$[0]' COLUMNS(
             AccountEntityID INT PATH '$.AccountEntityID', BidExecutiveID INT PATH '$.BidExecutiveID',
             OppurtunityName VARCHAR(500) PATH '$.OppurtunityName', MethodologyID VARCHAR(100) PATH '$.MethodologyID',
@@ -22,13 +22,13 @@ BEGIN
             CostingTemplateID INT PATH '$.CostingTemplateID', RateCardID INT PATH '$.RateCardID', CreatedBy INT PATH '$.CreatedBy',
             CreatedDate DATETIME PATH '$.CreatedDate', ModifiedBy INT PATH '$.ModifiedBy', ModifiedDate DATETIME PATH '$.ModifiedDate',
             TermsandConditionsID INT PATH '$.TermsandConditionsID', UniqueId VARCHAR(50) PATH '$.UniqueId', BIDStatusID INT PATH '$.BIDStatusID',
-            IsActive BOOLEAN PATH '$.IsActive', Comments TEXT PATH '$.Comments', AllowAccessTo TEXT PATH '$.AllowAccessTo',
-            ShowGrandTotal BOOLEAN PATH '$.ShowGrandTotal', ShowCompositeCPI BOOLEAN PATH '$.ShowCompositeCPI', OfficeLocation INT PATH '$.OfficeLocation',
-            ClientName VARCHAR(500) PATH '$.ClientName', ShowDataCollectionCosts BOOLEAN PATH '$.ShowDataCollectionCosts',
+            IsActive VARCHAR(10) PATH '$.IsActive', Comments TEXT PATH '$.Comments', AllowAccessTo TEXT PATH '$.AllowAccessTo',
+            ShowGrandTotal VARCHAR(10) PATH '$.ShowGrandTotal', ShowCompositeCPI VARCHAR(10) PATH '$.ShowCompositeCPI', OfficeLocation INT PATH '$.OfficeLocation',
+            ClientName VARCHAR(500) PATH '$.ClientName', ShowDataCollectionCosts VARCHAR(10) PATH '$.ShowDataCollectionCosts',
             ClientFileName VARCHAR(500) PATH '$.ClientFileName', OtherActivitiesComments TEXT PATH '$.OtherActivitiesComments',
             CurrencyConversioRate DECIMAL(18,2) PATH '$.CurrencyConversioRate', RatecardGenpop INT PATH '$.RatecardGenpop',
             RatecardB2B INT PATH '$.RatecardB2B', SalesOwner INT PATH '$.SalesOwner', StudyForm INT PATH '$.StudyForm',
-            TargetList BOOLEAN PATH '$.TargetList', ProfitMargin INT PATH '$.ProfitMargin')) j
+            TargetList VARCHAR(10) PATH '$.TargetList', ProfitMargin INT PATH '$.ProfitMargin')) j
         ON DUPLICATE KEY UPDATE Bid.AccountEntityID = VALUES(AccountEntityID), Bid.BidExecutiveID = VALUES(BidExecutiveID),
             Bid.OppurtunityName = VALUES(OppurtunityName), Bid.MethodologyID = VALUES(MethodologyID), Bid.TypeOfStudyID = VALUES(TypeOfStudyID),
             Bid.RFPDescription = VALUES(RFPDescription), Bid.CurrencyID = VALUES(CurrencyID), Bid.CostingTemplateID = VALUES(CostingTemplateID),
@@ -186,8 +186,8 @@ BEGIN
     IF BidRRFlag AND BIDID IS NOT NULL THEN
         DELETE FROM BidRolesAndResponsibilities WHERE BidRolesAndResponsibilities.BidID = BIDID;
         INSERT INTO BidRolesAndResponsibilities (BidID, RolesAndResponsibilitiesID, IsBArole)
-        SELECT BIDID, j.RolesAndResponsbilitiesID, j.IsBArole FROM JSON_TABLE(Bidroleandresponsibility, '$[*]' COLUMNS(
-            RolesAndResponsbilitiesID INT PATH '$.RolesAndResponsbilitiesID', IsBArole BOOLEAN PATH '$.IsBArole')) j;
+        SELECT BIDID, j.RolesAndResponsbilitiesID, TextBit(j.IsBArole) FROM JSON_TABLE(Bidroleandresponsibility, '$[*]' COLUMNS(
+            RolesAndResponsbilitiesID INT PATH '$.RolesAndResponsbilitiesID', IsBArole VARCHAR(10) PATH '$.IsBArole')) j;
     END IF;
     CALL BidNotifyEmails(BIDID);
 END //
@@ -225,9 +225,9 @@ BEGIN
         Comments, AllowAccessTo, ShowGrandTotal, ShowCompositeCPI, OfficeLocation, ClientName, ShowDataCollectionCosts, ClientFileName,
         OtherActivitiesComments, CurrencyConversioRate, RatecardGenpop, RatecardB2B, SalesOwner, StudyForm, TargetList, ProfitMargin, BidUniqueId, EmailId, RevisionId)
     SELECT j.BidID, j.AccountEntityID, j.BidExecutiveID, j.OppurtunityName, j.MethodologyID, j.TypeOfStudyID, j.RFPDescription, j.CurrencyID,
-        j.CostingTemplateID, j.RateCardID, j.CreatedBy, j.CreatedDate, j.ModifiedBy, j.ModifiedDate, j.TermsandConditionsID, j.UniqueId, j.BIDStatusID, j.IsActive,
-        j.Comments, j.AllowAccessTo, j.ShowGrandTotal, j.ShowCompositeCPI, j.OfficeLocation, j.ClientName, j.ShowDataCollectionCosts, j.ClientFileName,
-        j.OtherActivitiesComments, j.CurrencyConversioRate, j.RatecardGenpop, j.RatecardB2B, j.SalesOwner, j.StudyForm, j.TargetList, j.ProfitMargin, j.BidUniqueId, j.EmailId, 1
+        j.CostingTemplateID, j.RateCardID, j.CreatedBy, j.CreatedDate, j.ModifiedBy, j.ModifiedDate, j.TermsandConditionsID, j.UniqueId, j.BIDStatusID, TextBit(j.IsActive),
+        j.Comments, j.AllowAccessTo, TextBit(j.ShowGrandTotal), TextBit(j.ShowCompositeCPI), j.OfficeLocation, j.ClientName, TextBit(j.ShowDataCollectionCosts), j.ClientFileName,
+        j.OtherActivitiesComments, j.CurrencyConversioRate, j.RatecardGenpop, j.RatecardB2B, j.SalesOwner, j.StudyForm, TextBit(j.TargetList), j.ProfitMargin, j.BidUniqueId, j.EmailId, 1
     FROM JSON_TABLE(Bidtable, '$[*]' COLUMNS(BidID INT PATH '$.BidID',
         AccountEntityID INT PATH '$.AccountEntityID', BidExecutiveID INT PATH '$.BidExecutiveID',
         OppurtunityName VARCHAR(500) PATH '$.OppurtunityName', MethodologyID VARCHAR(100) PATH '$.MethodologyID',
@@ -235,13 +235,13 @@ BEGIN
         CostingTemplateID INT PATH '$.CostingTemplateID', RateCardID INT PATH '$.RateCardID', CreatedBy VARCHAR(200) PATH '$.CreatedBy',
         CreatedDate DATETIME PATH '$.CreatedDate', ModifiedBy INT PATH '$.ModifiedBy', ModifiedDate DATETIME PATH '$.ModifiedDate',
         TermsandConditionsID INT PATH '$.TermsandConditionsID', UniqueId VARCHAR(50) PATH '$.UniqueId', BIDStatusID INT PATH '$.BIDStatusID',
-        IsActive BOOLEAN PATH '$.IsActive', Comments TEXT PATH '$.Comments', AllowAccessTo TEXT PATH '$.AllowAccessTo',
-        ShowGrandTotal BOOLEAN PATH '$.ShowGrandTotal', ShowCompositeCPI BOOLEAN PATH '$.ShowCompositeCPI', OfficeLocation INT PATH '$.OfficeLocation',
-        ClientName VARCHAR(500) PATH '$.ClientName', ShowDataCollectionCosts BOOLEAN PATH '$.ShowDataCollectionCosts',
+        IsActive VARCHAR(10) PATH '$.IsActive', Comments TEXT PATH '$.Comments', AllowAccessTo TEXT PATH '$.AllowAccessTo',
+        ShowGrandTotal VARCHAR(10) PATH '$.ShowGrandTotal', ShowCompositeCPI VARCHAR(10) PATH '$.ShowCompositeCPI', OfficeLocation INT PATH '$.OfficeLocation',
+        ClientName VARCHAR(500) PATH '$.ClientName', ShowDataCollectionCosts VARCHAR(10) PATH '$.ShowDataCollectionCosts',
         ClientFileName VARCHAR(500) PATH '$.ClientFileName', OtherActivitiesComments TEXT PATH '$.OtherActivitiesComments',
         CurrencyConversioRate DECIMAL(18,2) PATH '$.CurrencyConversioRate', RatecardGenpop INT PATH '$.RatecardGenpop',
         RatecardB2B INT PATH '$.RatecardB2B', SalesOwner INT PATH '$.SalesOwner', StudyForm INT PATH '$.StudyForm',
-        TargetList BOOLEAN PATH '$.TargetList', ProfitMargin INT PATH '$.ProfitMargin', BidUniqueId VARCHAR(100) PATH '$.BidUniqueId',
+        TargetList VARCHAR(10) PATH '$.TargetList', ProfitMargin INT PATH '$.ProfitMargin', BidUniqueId VARCHAR(100) PATH '$.BidUniqueId',
         EmailId VARCHAR(200) PATH '$.EmailId')) j;
     CREATE TEMPORARY TABLE HsBid AS SELECT b.BidID, b.HsBidID FROM Bid b WHERE b.BidID > vFirst AND b.HsBidID IS NOT NULL;
     INSERT INTO BidAudience (BidID, AudienceID)
@@ -250,13 +250,13 @@ BEGIN
     INSERT INTO BidStandardTemplate (BidID, MarketID, AudienceId, AudienceSegment, IR, CompletesRequired, Feasibility, LOIinminutes, CPI, RC, IC, PMfee,
         IsOtherPhysician, TotalCosts, FieldTime, TableName, TableID, IsIncluded)
     SELECT h.BidID, j.MarketID, j.AudienceId, j.AudienceSegment, j.IR, j.CompletesRequired, j.Feasibility, j.LOIinminutes, j.CPI, j.RC, j.IC, j.PMfee,
-        j.IsOtherPhysician, j.TotalCosts, j.FieldTime, j.TableName, j.TableId, j.IsIncluded
+        TextBit(j.IsOtherPhysician), j.TotalCosts, j.FieldTime, j.TableName, j.TableId, TextBit(j.IsIncluded)
     FROM JSON_TABLE(StandardTemplatetable, '$[*]' COLUMNS(BidID INT PATH '$.BidID', MarketID INT PATH '$.MarketID', AudienceId INT PATH '$.AudienceId',
         AudienceSegment VARCHAR(200) PATH '$.AudienceSegment', IR VARCHAR(50) PATH '$.IR', CompletesRequired VARCHAR(50) PATH '$.CompletesRequired',
         Feasibility VARCHAR(50) PATH '$.Feasibility', LOIinminutes VARCHAR(50) PATH '$.LOIinminutes', CPI VARCHAR(50) PATH '$.CPI',
-        RC VARCHAR(50) PATH '$.RC', IC VARCHAR(50) PATH '$.IC', PMfee VARCHAR(50) PATH '$.PMfee', IsOtherPhysician BOOLEAN PATH '$.IsOtherPhysician',
+        RC VARCHAR(50) PATH '$.RC', IC VARCHAR(50) PATH '$.IC', PMfee VARCHAR(50) PATH '$.PMfee', IsOtherPhysician VARCHAR(10) PATH '$.IsOtherPhysician',
         TotalCosts VARCHAR(50) PATH '$.TotalCosts', FieldTime VARCHAR(50) PATH '$.FieldTime', TableName VARCHAR(200) PATH '$.TableName',
-        TableId INT PATH '$.TableId', IsIncluded BOOLEAN PATH '$.IsIncluded')) j
+        TableId INT PATH '$.TableId', IsIncluded VARCHAR(10) PATH '$.IsIncluded')) j
     JOIN HsBid h ON h.HsBidID = j.BidID;
     INSERT INTO BidVendorCost (BidID, MarketID, VendorID, CompletesRequired, CompletesFeasible, CurrencyID, CPI, TotalCost, LOI, CPI_BA,
         MethodologyId, Ir, AudienceId, Margin, TotalCostVendor, VendorCompletesFeasible, AudienceSegment)
@@ -284,8 +284,8 @@ BEGIN
     SELECT h.BidID, j.DocumentsLinkID FROM JSON_TABLE(BidDocumentLibrary, '$[*]' COLUMNS(BidID INT PATH '$.BidID', DocumentsLinkID INT PATH '$.DocumentsLinkID')) j
     JOIN HsBid h ON h.HsBidID = j.BidID;
     INSERT INTO BidRolesAndResponsibilities (BidID, RolesAndResponsibilitiesID, IsBArole)
-    SELECT h.BidID, j.RolesAndResponsbilitiesID, j.IsBArole FROM JSON_TABLE(RolesandResponsibilities, '$[*]' COLUMNS(ID INT PATH '$.ID',
-        RolesAndResponsbilitiesID INT PATH '$.RolesAndResponsbilitiesID', IsBArole BOOLEAN PATH '$.IsBArole')) j
+    SELECT h.BidID, j.RolesAndResponsbilitiesID, TextBit(j.IsBArole) FROM JSON_TABLE(RolesandResponsibilities, '$[*]' COLUMNS(ID INT PATH '$.ID',
+        RolesAndResponsbilitiesID INT PATH '$.RolesAndResponsbilitiesID', IsBArole VARCHAR(10) PATH '$.IsBArole')) j
     JOIN HsBid h ON h.HsBidID = j.ID;
     SELECT h.BidID, h.HsBidID FROM HsBid h;
     DROP TEMPORARY TABLE HsBid;

@@ -20,14 +20,14 @@ END //
 CREATE PROCEDURE BucketsSave(BucketTable LONGTEXT)
 BEGIN
     UPDATE Buckets b JOIN JSON_TABLE(BucketTable, '$[*]' COLUMNS(ID INT PATH '$.ID', BucketName VARCHAR(200) PATH '$.BucketName', Criteria TEXT PATH '$.Criteria',
-        IsIncluded BOOLEAN PATH '$.IsIncluded', IsActive BOOLEAN PATH '$.IsActive', Priority SMALLINT PATH '$.Priority',
+        IsIncluded VARCHAR(10) PATH '$.IsIncluded', IsActive VARCHAR(10) PATH '$.IsActive', Priority SMALLINT PATH '$.Priority',
         ModifiedBy INT PATH '$.ModifiedBy', ModifiedDate DATETIME PATH '$.ModifiedDate')) j ON j.ID = b.ID
-    SET b.BucketName = j.BucketName, b.Criteria = j.Criteria, b.IsIncluded = j.IsIncluded, b.IsActive = j.IsActive, b.Priority = j.Priority,
+    SET b.BucketName = j.BucketName, b.Criteria = j.Criteria, b.IsIncluded = TextBit(j.IsIncluded), b.IsActive = TextBit(j.IsActive), b.Priority = j.Priority,
         b.ModifiedBy = j.ModifiedBy, b.ModifiedDate = COALESCE(j.ModifiedDate, NOW());
     INSERT INTO Buckets (BucketName, Criteria, IsIncluded, IsActive, Priority, CreatedBy, CreatedDate)
-    SELECT j.BucketName, j.Criteria, j.IsIncluded, COALESCE(j.IsActive, 1), j.Priority, j.CreatedBy, COALESCE(j.CreatedDate, NOW())
+    SELECT j.BucketName, j.Criteria, TextBit(j.IsIncluded), COALESCE(TextBit(j.IsActive), 1), j.Priority, j.CreatedBy, COALESCE(j.CreatedDate, NOW())
     FROM JSON_TABLE(BucketTable, '$[*]' COLUMNS(ID INT PATH '$.ID', BucketName VARCHAR(200) PATH '$.BucketName', Criteria TEXT PATH '$.Criteria',
-        IsIncluded BOOLEAN PATH '$.IsIncluded', IsActive BOOLEAN PATH '$.IsActive', Priority SMALLINT PATH '$.Priority',
+        IsIncluded VARCHAR(10) PATH '$.IsIncluded', IsActive VARCHAR(10) PATH '$.IsActive', Priority SMALLINT PATH '$.Priority',
         CreatedBy INT PATH '$.CreatedBy', CreatedDate DATETIME PATH '$.CreatedDate')) j
     WHERE COALESCE(j.ID, 0) = 0;
 END //

@@ -6,9 +6,9 @@ BEGIN
     DECLARE vFirst INT;
     DECLARE vCount INT;
     INSERT INTO ProjectDynamicLink (ProjectId, DynamicLink, IDsLinkByClient, IsUsed, CreatedBy, CreatedDate, IsActive)
-    SELECT j.ProjectId, j.DynamicLink, j.IDsLinkByClient, COALESCE(j.IsUsed, 0), j.CreatedBy, COALESCE(j.CreatedDate, NOW()), 1
+    SELECT j.ProjectId, j.DynamicLink, j.IDsLinkByClient, COALESCE(TextBit(j.IsUsed), 0), j.CreatedBy, COALESCE(j.CreatedDate, NOW()), 1
     FROM JSON_TABLE(ProjectDynamicLinkTbl, '$[*]' COLUMNS(ProjectId INT PATH '$.ProjectId', DynamicLink VARCHAR(1000) PATH '$.DynamicLink',
-        IDsLinkByClient VARCHAR(255) PATH '$.IDsLinkByClient', IsUsed BOOLEAN PATH '$.IsUsed', CreatedBy SMALLINT PATH '$.CreatedBy',
+        IDsLinkByClient VARCHAR(255) PATH '$.IDsLinkByClient', IsUsed VARCHAR(10) PATH '$.IsUsed', CreatedBy SMALLINT PATH '$.CreatedBy',
         CreatedDate DATETIME PATH '$.CreatedDate')) j;
     SET vCount = ROW_COUNT(), vFirst = LAST_INSERT_ID();
     SELECT l.ID, l.ProjectId, l.DynamicLink, l.IDsLinkByClient, l.IsUsed FROM ProjectDynamicLink l

@@ -281,13 +281,13 @@ BEGIN
     INSERT INTO ProjectQuotaDetails (SampleId, AnswerChoiceId, QuestionID, Criteria, Options, AchievedCount, TotalPanelist, OperatorText, Quota, QlevelCount,
         QuestionCategoryId, CategoryName, TotalAchievedcount, ProjectId, QuotaId, QuotaType, CreatedDate)
     SELECT j.SampleId, j.AnswerChoiceId, j.QuestionID, j.Criteria, j.Options, j.AchievedCount, j.TotalPanelist, j.OperatorText, j.Quota, j.QlevelCount,
-        j.QuestionCategoryId, j.CategoryName, j.TotalAchievedcount, ProjectID, QuotaId, j.QuotaType, NOW()
+        j.QuestionCategoryId, j.CategoryName, j.TotalAchievedcount, ProjectID, QuotaId, TextBit(j.QuotaType), NOW()
     FROM JSON_TABLE(ProjectQuotaDetailsType, '$[*]' COLUMNS (
         SampleId INT PATH '$.SampleId', AnswerChoiceId VARCHAR(200) PATH '$.AnswerChoiceId', QuestionID VARCHAR(200) PATH '$.QuestionID',
         Criteria VARCHAR(1000) PATH '$.Criteria', Options VARCHAR(1000) PATH '$.Options', AchievedCount INT PATH '$.AchievedCount',
         TotalPanelist INT PATH '$.TotalPanelist', OperatorText VARCHAR(50) PATH '$.OperatorText', Quota INT PATH '$.Quota',
         QlevelCount INT PATH '$.QlevelCount', QuestionCategoryId INT PATH '$.QuestionCategoryId', CategoryName VARCHAR(200) PATH '$.CategoryName',
-        TotalAchievedcount INT PATH '$.TotalAchievedcount', QuotaType BOOLEAN PATH '$.QuotaType')) j;
+        TotalAchievedcount INT PATH '$.TotalAchievedcount', QuotaType VARCHAR(10) PATH '$.QuotaType')) j;
 END //
 
 -- Split pasted text into one row per piece

@@ -154,20 +154,21 @@ BEGIN
     ORDER BY ps.PanelistId;
 END //
 
--- Stores the drawn rows (at most SampleSize when that is set); a panelist already in the sample, with IsExclusive
--- already in the project, or with IsIncludSample in none of the samples of the comma list IncludeSampleIds, is left out.
+-- Stores the drawn rows: a panelist already in the sample, with IsExclusive already in the project, or with IsIncludSample
+-- in none of the samples of the comma list IncludeSampleIds, is left out; of the rest, the first SampleSize when that is set.
 CREATE PROCEDURE PanelistSurveyPanelistSave(IN PanelistSurveyType LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
     IN IsIncludSample BOOLEAN, IN IsExclusive BOOLEAN, IN SampleSize INT)
 BEGIN
     INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId, UniqueId, SurveyUrl, PanelStationUrl, PanelistSurveyStatus, CreatedDate)
-    SELECT j.PanelistID, ProjectId, SampleId, j.UniqueID, j.SurveyUrl, j.PanelStationUrl, 0, NOW()
-    FROM JSON_TABLE(PanelistSurveyType, '$[*]' COLUMNS(n FOR ORDINALITY, PanelistID INT PATH '$.PanelistID', UniqueID VARCHAR(100) PATH '$.UniqueID',
-        SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
-    WHERE (COALESCE(SampleSize, 0) <= 0 OR j.n <= SampleSize)
-      AND NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = SampleId AND o.PanelistId = j.PanelistID)
-      AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = j.PanelistID))
-      AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
-          WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = j.PanelistID));
+    SELECT q.PanelistID, ProjectId, SampleId, q.UniqueID, q.SurveyUrl, q.PanelStationUrl, 0, NOW()
+    FROM (SELECT j.PanelistID, j.UniqueID, j.SurveyUrl, j.PanelStationUrl, ROW_NUMBER() OVER (ORDER BY j.n) AS k
+        FROM JSON_TABLE(PanelistSurveyType, '$[*]' COLUMNS(n FOR ORDINALITY, PanelistID INT PATH '$.PanelistID', UniqueID VARCHAR(100) PATH '$.UniqueID',
+            SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
+        WHERE NOT EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.SampleId = SampleId AND o.PanelistId = j.PanelistID)
+          AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = j.PanelistID))
+          AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
+              WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = j.PanelistID))) q
+    WHERE COALESCE(SampleSize, 0) <= 0 OR q.k <= SampleSize;
 END //
 
 CREATE PROCEDURE PanelistSurveyCustomSamplePanelistSave(IN PanelistSurveyType LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
@@ -180,19 +181,20 @@ BEGIN
 END //
 
 -- A re-invite moves the panelists' entries (found by their UniqueID) into this sample with the new links, by the
--- rules of PanelistSurveyPanelistSave: at most SampleSize rows, and with IsExclusive a panelist with another entry
--- in the project, or with IsIncludSample one in none of the samples IncludeSampleIds, is left out. Returns the moved rows.
+-- rules of PanelistSurveyPanelistSave: with IsExclusive a panelist with another entry in the project, or with
+-- IsIncludSample one in none of the samples IncludeSampleIds, is left out; of the rest, at most SampleSize rows. Returns the moved rows.
 CREATE PROCEDURE PanelistSurvey_Reinvite(IN PanelistUniqueId LONGTEXT, IN ProjectId INT, IN SampleId INT, IN IncludeSampleIds VARCHAR(4000),
     IN IsIncludSample BOOLEAN, IN IsExclusive BOOLEAN, IN SampleSize INT)
 BEGIN
     CREATE OR REPLACE TEMPORARY TABLE reinvite_rows AS
-    SELECT ps.ID, j.SurveyUrl, j.PanelStationUrl FROM PanelistSurvey ps JOIN JSON_TABLE(PanelistUniqueId, '$[*]' COLUMNS(n FOR ORDINALITY,
-        UniqueID VARCHAR(100) PATH '$.UniqueID', SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
-        ON j.UniqueID = ps.UniqueId
-    WHERE (COALESCE(SampleSize, 0) <= 0 OR j.n <= SampleSize)
-      AND NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = ps.PanelistId AND o.ID <> ps.ID))
-      AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
-          WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = ps.PanelistId));
+    SELECT q.ID, q.SurveyUrl, q.PanelStationUrl FROM (SELECT ps.ID, j.SurveyUrl, j.PanelStationUrl, ROW_NUMBER() OVER (ORDER BY j.n) AS k
+        FROM PanelistSurvey ps JOIN JSON_TABLE(PanelistUniqueId, '$[*]' COLUMNS(n FOR ORDINALITY,
+            UniqueID VARCHAR(100) PATH '$.UniqueID', SurveyUrl VARCHAR(1000) PATH '$.SurveyUrl', PanelStationUrl VARCHAR(1000) PATH '$.PanelStationUrl')) j
+            ON j.UniqueID = ps.UniqueId
+        WHERE NOT (COALESCE(IsExclusive, 0) AND EXISTS (SELECT 1 FROM PanelistSurvey o WHERE o.ProjectId = ProjectId AND o.PanelistId = ps.PanelistId AND o.ID <> ps.ID))
+          AND (NOT COALESCE(IsIncludSample, 0) OR EXISTS (SELECT 1 FROM PanelistSurvey o
+              WHERE FIND_IN_SET(o.SampleId, REPLACE(IncludeSampleIds, ' ', '')) > 0 AND o.PanelistId = ps.PanelistId))) q
+    WHERE COALESCE(SampleSize, 0) <= 0 OR q.k <= SampleSize;
     UPDATE PanelistSurvey ps JOIN reinvite_rows r ON r.ID = ps.ID
     SET ps.ProjectId = ProjectId, ps.SampleId = SampleId, ps.SurveyUrl = r.SurveyUrl, ps.PanelStationUrl = r.PanelStationUrl,
         ps.PanelistSurveyStatus = 0, ps.IsEmailOpened = 0, ps.ModifiedDate = NOW();

@@ -126,21 +126,21 @@ BEGIN
     END IF;
     UPDATE AnswerChoice ac
     JOIN JSON_TABLE(COALESCE(AnswerChoice, '[]'), '$[*]' COLUMNS (ID INT PATH '$.ID', Seq SMALLINT PATH '$.AnswerChoiceSequence',
-        Txt TEXT PATH '$.AnswerChoiceText', IsDefault BOOLEAN PATH '$.IsThisDefaultAnswer', MBy INT PATH '$.ModifiedBy',
-        MDate DATETIME PATH '$.ModifiedDate', Active BOOLEAN PATH '$.IsActive', NoneAbove BOOLEAN PATH '$.IsNoneoftheAbove',
-        Parent INT PATH '$.ParentAnswerChoice', Keep BOOLEAN PATH '$.KeepPosition', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
+        Txt TEXT PATH '$.AnswerChoiceText', IsDefault VARCHAR(10) PATH '$.IsThisDefaultAnswer', MBy INT PATH '$.ModifiedBy',
+        MDate DATETIME PATH '$.ModifiedDate', Active VARCHAR(10) PATH '$.IsActive', NoneAbove VARCHAR(10) PATH '$.IsNoneoftheAbove',
+        Parent INT PATH '$.ParentAnswerChoice', Keep VARCHAR(10) PATH '$.KeepPosition', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
         ON j.ID = ac.ID
-    SET ac.AnswerChoiceSequence = j.Seq, ac.AnswerChoiceText = j.Txt, ac.IsThisDefaultAnswer = j.IsDefault,
-        ac.ModifiedBy = j.MBy, ac.ModifiedDate = COALESCE(j.MDate, NOW()), ac.IsActive = COALESCE(j.Active, ac.IsActive),
-        ac.IsNoneoftheAbove = j.NoneAbove, ac.ParentAnswerChoice = j.Parent, ac.KeepPosition = j.Keep, ac.BeforeAnswerText = j.BeforeTxt
+    SET ac.AnswerChoiceSequence = j.Seq, ac.AnswerChoiceText = j.Txt, ac.IsThisDefaultAnswer = TextBit(j.IsDefault),
+        ac.ModifiedBy = j.MBy, ac.ModifiedDate = COALESCE(j.MDate, NOW()), ac.IsActive = COALESCE(TextBit(j.Active), ac.IsActive),
+        ac.IsNoneoftheAbove = TextBit(j.NoneAbove), ac.ParentAnswerChoice = j.Parent, ac.KeepPosition = TextBit(j.Keep), ac.BeforeAnswerText = j.BeforeTxt
     WHERE ac.QuestionId = vId;
     INSERT INTO AnswerChoice (QuestionId, AnswerChoiceSequence, AnswerChoiceText, IsThisDefaultAnswer, CreatedBy, CreatedDate,
         IsActive, IsNoneoftheAbove, ParentAnswerChoice, KeepPosition, BeforeAnswerText)
-    SELECT vId, j.Seq, j.Txt, j.IsDefault, j.CBy, COALESCE(j.CDate, NOW()), COALESCE(j.Active, 1), j.NoneAbove, j.Parent, j.Keep, j.BeforeTxt
+    SELECT vId, j.Seq, j.Txt, TextBit(j.IsDefault), j.CBy, COALESCE(j.CDate, NOW()), COALESCE(TextBit(j.Active), 1), TextBit(j.NoneAbove), j.Parent, TextBit(j.Keep), j.BeforeTxt
     FROM JSON_TABLE(COALESCE(AnswerChoice, '[]'), '$[*]' COLUMNS (ID INT PATH '$.ID', Seq SMALLINT PATH '$.AnswerChoiceSequence',
-        Txt TEXT PATH '$.AnswerChoiceText', IsDefault BOOLEAN PATH '$.IsThisDefaultAnswer', CBy INT PATH '$.CreatedBy',
-        CDate DATETIME PATH '$.CreatedDate', Active BOOLEAN PATH '$.IsActive', NoneAbove BOOLEAN PATH '$.IsNoneoftheAbove',
-        Parent INT PATH '$.ParentAnswerChoice', Keep BOOLEAN PATH '$.KeepPosition', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
+        Txt TEXT PATH '$.AnswerChoiceText', IsDefault VARCHAR(10) PATH '$.IsThisDefaultAnswer', CBy INT PATH '$.CreatedBy',
+        CDate DATETIME PATH '$.CreatedDate', Active VARCHAR(10) PATH '$.IsActive', NoneAbove VARCHAR(10) PATH '$.IsNoneoftheAbove',
+        Parent INT PATH '$.ParentAnswerChoice', Keep VARCHAR(10) PATH '$.KeepPosition', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
     WHERE COALESCE(j.ID, 0) = 0;
     SELECT vId AS ID;
 END //

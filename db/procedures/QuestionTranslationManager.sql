@@ -40,17 +40,17 @@ BEGIN
     UPDATE AnswerChoiceTranslation act
     JOIN JSON_TABLE(COALESCE(AnswerChoiceTranslation, '[]'), '$[*]' COLUMNS (ID INT PATH '$.ID', AcId INT PATH '$.AnswerChoiceId',
         Txt TEXT PATH '$.AnswerChoiceText', Lang INT PATH '$.LanguageId', MBy INT PATH '$.ModifiedBy',
-        MDate DATETIME PATH '$.ModifiedDate', Active BOOLEAN PATH '$.IsActive', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
+        MDate DATETIME PATH '$.ModifiedDate', Active VARCHAR(10) PATH '$.IsActive', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
         ON j.ID = act.ID
     SET act.AnswerChoiceId = j.AcId, act.AnswerChoiceText = j.Txt, act.LanguageId = j.Lang, act.ModifiedBy = j.MBy,
-        act.ModifiedDate = COALESCE(j.MDate, NOW()), act.IsActive = COALESCE(j.Active, act.IsActive), act.BeforeAnswerText = j.BeforeTxt
+        act.ModifiedDate = COALESCE(j.MDate, NOW()), act.IsActive = COALESCE(TextBit(j.Active), act.IsActive), act.BeforeAnswerText = j.BeforeTxt
     WHERE act.QuestionTranslationId = vId;
     INSERT INTO AnswerChoiceTranslation (QuestionTranslationId, AnswerChoiceId, AnswerChoiceText, LanguageId, CreatedBy, CreatedDate,
         IsActive, BeforeAnswerText)
-    SELECT vId, j.AcId, j.Txt, COALESCE(j.Lang, LanguageId), j.CBy, COALESCE(j.CDate, NOW()), COALESCE(j.Active, 1), j.BeforeTxt
+    SELECT vId, j.AcId, j.Txt, COALESCE(j.Lang, LanguageId), j.CBy, COALESCE(j.CDate, NOW()), COALESCE(TextBit(j.Active), 1), j.BeforeTxt
     FROM JSON_TABLE(COALESCE(AnswerChoiceTranslation, '[]'), '$[*]' COLUMNS (ID INT PATH '$.ID', AcId INT PATH '$.AnswerChoiceId',
         Txt TEXT PATH '$.AnswerChoiceText', Lang INT PATH '$.LanguageId', CBy INT PATH '$.CreatedBy',
-        CDate DATETIME PATH '$.CreatedDate', Active BOOLEAN PATH '$.IsActive', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
+        CDate DATETIME PATH '$.CreatedDate', Active VARCHAR(10) PATH '$.IsActive', BeforeTxt TEXT PATH '$.BeforeAnswerText')) j
     WHERE COALESCE(j.ID, 0) = 0;
     SELECT vId AS ID;
 END //

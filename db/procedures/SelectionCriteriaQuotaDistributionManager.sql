@@ -16,10 +16,10 @@ BEGIN
     DELETE q FROM SelectionCriteriaNestedQuotaDistribution q
     WHERE q.SampleID IN (SELECT j.SampleID FROM JSON_TABLE(SelectionCriteriaNestedQuotaDistributionTbl, '$[*]' COLUMNS(SampleID INT PATH '$.SampleID')) j);
     INSERT INTO SelectionCriteriaNestedQuotaDistribution (CreatedDate, IsActive, SampleID, QuestionID, Criteria, AnswerChoiceID, Options, Quota, AnswerChoiceText, QlevelCount, IsOpenEnded)
-    SELECT NOW(), 1, j.SampleID, j.QuestionID, j.Criteria, j.AnswerChoiceID, j.Options, j.Quota, j.AnswerChoiceText, j.QlevelCount, j.IsOpenEnded
+    SELECT NOW(), 1, j.SampleID, j.QuestionID, j.Criteria, j.AnswerChoiceID, j.Options, j.Quota, j.AnswerChoiceText, j.QlevelCount, TextBit(j.IsOpenEnded)
     FROM JSON_TABLE(SelectionCriteriaNestedQuotaDistributionTbl, '$[*]' COLUMNS(SampleID INT PATH '$.SampleID', QuestionID VARCHAR(500) PATH '$.QuestionID',
         Criteria TEXT PATH '$.Criteria', AnswerChoiceID VARCHAR(500) PATH '$.AnswerChoiceID', Options TEXT PATH '$.Options', Quota DECIMAL(18,2) PATH '$.Quota',
-        AnswerChoiceText TEXT PATH '$.AnswerChoiceText', QlevelCount INT PATH '$.QlevelCount', IsOpenEnded BOOLEAN PATH '$.IsOpenEnded')) j;
+        AnswerChoiceText TEXT PATH '$.AnswerChoiceText', QlevelCount INT PATH '$.QlevelCount', IsOpenEnded VARCHAR(10) PATH '$.IsOpenEnded')) j;
 END //
 
 CREATE PROCEDURE SelectionQuotaGet(SampleID INT)
