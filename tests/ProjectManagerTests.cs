@@ -39,23 +39,27 @@ namespace PMSBL.Tests
         {
             var pm = new ProjectManager();
             int user = new Random().Next(100000, 900000);
-            int id = pm.ProjectsAdd(new Project { StepID = 3, UsersAllowAccess = "5,6", CreatedBy = user, ProjectSample = new List<ProjectSample> { new ProjectSample { SampleName = "A", SurveyUrl = "http://s.test/a", IsExternal = true, Points = 10 }, new ProjectSample { SampleName = "B", IsCustomSample = true } } });
+            string name = Db.Unique("Prj");
+            int id = pm.ProjectsAdd(new Project { ProjectName = name, StepID = 3, UsersAllowAccess = "5,6", CreatedBy = user, ProjectSample = new List<ProjectSample> { new ProjectSample { SampleName = "A", SurveyUrl = "http://s.test/a", IsExternal = true, Points = 10 }, new ProjectSample { SampleName = "B", IsCustomSample = true } } });
             Assert.True(id > 0);
             Assert.True(pm.AppendGetSetAfterProcName);
 
             Project read = new ProjectManager().ProjectGetByID(id);
             Assert.Equal(3, read.StepID);
+            Assert.Equal(name, read.ProjectName);
             Assert.Equal("5,6", read.UsersAllowAccess);
             Assert.Equal(new[] { id, id }, read.ProjectSample.Select(s => s.ProjectId));
             Assert.Equal(new object[] { "A", "http://s.test/a", true, 10, "B", true }, new object[] { read.ProjectSample[0].SampleName, read.ProjectSample[0].SurveyUrl,
                 read.ProjectSample[0].IsExternal, read.ProjectSample[0].Points, read.ProjectSample[1].SampleName, read.ProjectSample[1].IsCustomSample });
 
             read.StepID = 4;
+            read.ProjectName = name + "b";
             Assert.Equal(id, pm.ProjectsAdd(read));
             List<Project> mine = new ProjectManager().ProjectGetAll(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("CreatedBy", user) });
             Assert.Equal(4, mine.Single().StepID);
+            Assert.Equal(name + "b", mine.Single().ProjectName);
             Assert.Null(mine.Single().ProjectSample);
-            Assert.Contains(id, new ProjectManager().ProjectGetAll().Select(p => p.ID));
+            Assert.Equal(name + "b", new ProjectManager().ProjectGetAll().Single(p => p.ID == id).ProjectName);
 
             // A save the database refuses comes back as 0.
             Assert.Equal(0, pm.ProjectsAdd(new Project { UsersAllowAccess = new string('x', 2000) }));
@@ -66,13 +70,14 @@ namespace PMSBL.Tests
         public void FilterProjectsPickListsAndDashboardSearchFindTheProject()
         {
             string name = Db.Unique("Prj");
-            int id = NewProject(name);
             var pm = new ProjectManager();
+            int id = pm.ProjectsAdd(new Project { ProjectName = name });
+            var found = new KeyValuePair<int, string>(id, name);
 
-            Assert.Equal(new[] { id }, pm.FilterProjects(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@ProjectName", name), new KeyValuePair<string, object>("@StepID", null) }).Select(p => p.ID));
+            Assert.Equal(new[] { found }, pm.FilterProjects(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@ProjectName", name), new KeyValuePair<string, object>("@StepID", null) }).Select(p => new KeyValuePair<int, string>(p.ID, p.ProjectName)));
             Assert.Contains(new KeyValuePair<string, string>(id.ToString(), name), pm.ProjectIDNameBind());
-            Assert.Contains(id, pm.ProjectIDNameOnDashboardGet(0).Select(p => p.ID));
-            Assert.Equal(new[] { id }, pm.ProjectIDNameOnDashboardGet(name).Select(p => p.ID));
+            Assert.Contains(found, pm.ProjectIDNameOnDashboardGet(0).Select(p => new KeyValuePair<int, string>(p.ID, p.ProjectName)));
+            Assert.Equal(new[] { found }, pm.ProjectIDNameOnDashboardGet(name).Select(p => new KeyValuePair<int, string>(p.ID, p.ProjectName)));
 
             string topic = Db.Unique("Topic");
             int topicId = Db.Insert("INSERT INTO SurveyTopic (SurveyTopicName) VALUES (@p0)", topic);

@@ -66,7 +66,8 @@ namespace PMSBL.Tests
         [Fact]
         public void GetDeDupeProjectByProjectIdListsTheProjectsWithTheirSamples()
         {
-            int a = Db.Insert("INSERT INTO Project (ProjectName) VALUES (@p0)", Db.Unique("P"));
+            string name = Db.Unique("P");
+            int a = Db.Insert("INSERT INTO Project (ProjectName) VALUES (@p0)", name);
             int b = Db.Insert("INSERT INTO Project (ProjectName) VALUES (@p0)", Db.Unique("P"));
             int me = Db.Insert("INSERT INTO Project (ProjectName, DeDupeProjects) VALUES (@p0, @p1)", Db.Unique("P"), a + ", " + b);
             int s1 = Db.Insert("INSERT INTO ProjectSample (ProjectId, SampleName) VALUES (@p0, 's1')", a);
@@ -75,6 +76,7 @@ namespace PMSBL.Tests
             var projects = new SelectionCriteriaQuotaDistributionManager().GetDeDupeProjectByProjectId(me);
 
             Assert.Equal(new[] { a, b }, projects.Select(p => p.ID));
+            Assert.Equal(name, projects[0].ProjectName);
             Assert.Equal(new[] { s1, s2 }, projects[0].ProjectSample.Select(s => s.ID));
             Assert.Empty(projects[1].ProjectSample);
             Assert.Empty(new SelectionCriteriaQuotaDistributionManager().GetDeDupeProjectByProjectId(b));

@@ -3,15 +3,15 @@
 DELIMITER //
 
 -- Projects (base Get/Save with AppendGetSetAfterProcName)
-CREATE PROCEDURE ProjectSave(IN ID INT, IN StepID INT, IN UsersAllowAccess VARCHAR(1000), IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN)
+CREATE PROCEDURE ProjectSave(IN ID INT, IN StepID INT, IN UsersAllowAccess VARCHAR(1000), IN ProjectName VARCHAR(200), IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN)
 BEGIN
     DECLARE vId INT DEFAULT ID;
     IF vId IS NULL OR vId = 0 THEN
-        INSERT INTO Project (StepID, UsersAllowAccess, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
-        VALUES (COALESCE(StepID, 0), UsersAllowAccess, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
+        INSERT INTO Project (StepID, UsersAllowAccess, ProjectName, CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive)
+        VALUES (COALESCE(StepID, 0), UsersAllowAccess, ProjectName, COALESCE(CreatedDate, NOW()), ModifiedDate, CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
         SET vId = LAST_INSERT_ID();
     ELSE
-        UPDATE Project p SET p.StepID = COALESCE(StepID, 0), p.UsersAllowAccess = UsersAllowAccess, p.ModifiedDate = COALESCE(ModifiedDate, NOW()),
+        UPDATE Project p SET p.StepID = COALESCE(StepID, 0), p.UsersAllowAccess = UsersAllowAccess, p.ProjectName = ProjectName, p.ModifiedDate = COALESCE(ModifiedDate, NOW()),
             p.ModifiedBy = ModifiedBy, p.IsActive = COALESCE(IsActive, p.IsActive) WHERE p.ID = vId;
     END IF;
     SELECT p.ID, p.ProjectName, COALESCE(p.StepID, 0) AS StepID, p.UsersAllowAccess, p.CreatedDate, p.ModifiedDate, p.CreatedBy, p.ModifiedBy, p.IsActive

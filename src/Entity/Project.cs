@@ -12,5 +12,6 @@ namespace PMSBL.Entity
         public List<ProjectSample> ProjectSample { get; set; }
         public int StepID { get; set; }
         public string UsersAllowAccess { get; set; }
+        public string ProjectName { get; set; }
     }
 }
