@@ -269,13 +269,19 @@ namespace PMSBL.Tests
             string text = Db.Unique("Feature");
             int q1 = Db.Insert("INSERT INTO Question (QuestionText, QuestionTypeId) VALUES (@p0, 3)", text + "1");
             int q2 = Db.Insert("INSERT INTO Question (QuestionText, QuestionTypeId) VALUES (@p0, 8)", text + "2");
-            Campaign campaign = new Campaign { CampaignName = Db.Unique("PE"), CampaignQuestionnaire = new List<CampaignQuestionnaire> {
+            Campaign campaign = new Campaign { CampaignName = Db.Unique("PE"), TotalBudget = 250m, CampaignDescription = text, CountryId = 4,
+                LanguageId = 5, IsQualityFollowUp = true, StatusId = 2, IsPopProfilerEnable = true, CampaignQuestionnaire = new List<CampaignQuestionnaire> {
                 new CampaignQuestionnaire { Question = new Question { ID = q1 }, PageNumber = 1, Sequence = 1 },
                 new CampaignQuestionnaire { Question = new Question { ID = q2 }, PageNumber = 1, Sequence = 2 } } };
 
             int id = new CampaignManager().SavePECampaign(campaign);
 
-            List<CampaignQuestionnaire> rows = new CampaignManager().Get(id).CampaignQuestionnaire;
+            // Issue 28: the campaign's budget, description, country, language and flags are stored and read back.
+            Campaign read = new CampaignManager().Get(id);
+            Assert.Equal(new object[] { 250m, text, 4, 5, true, (byte)2, true },
+                new object[] { read.TotalBudget, read.CampaignDescription, read.CountryId, read.LanguageId, read.IsQualityFollowUp, read.StatusId, read.IsPopProfilerEnable });
+            Assert.Equal(250m, new CampaignDashboardManager().Get(id, null, null).TotalBudget);
+            List<CampaignQuestionnaire> rows = read.CampaignQuestionnaire;
             Assert.Equal(new[] { q1, q2 }, rows.Select(r => r.Question.ID));
             Assert.Equal(new[] { text + "1", text + "2" }, rows.Select(r => r.Question.QuestionText));
             Assert.Equal(new byte[] { 3, 8 }, rows.Select(r => r.Question.QuestionTypeId));

@@ -97,10 +97,16 @@ namespace PMSBL.Tests
         {
             string name = Db.Unique("T");
             var manager = new EmailTemplateManager();
-            var template = new EmailTemplate { TemplateName = name, Subject = "Hello", Content = "<b>x</b>", Sender = "a@b.example", CreatedDate = DateTime.Now };
+            string category = Db.Unique("Cat");
+            int market = UniqueInt(), campaign = UniqueInt();
+            var template = new EmailTemplate { TemplateName = name, Subject = "Hello", Content = "<b>x</b>", Sender = "a@b.example", CreatedDate = DateTime.Now,
+                Category = category, Market = market, CampaignId = campaign };
 
             Assert.True(manager.EmailTemplateSave(template));
-            int id = Convert.ToInt32(Db.Query("SELECT ID FROM EmailTemplate WHERE TemplateName = @p0", name).Rows[0][0]);
+            // The template is stored with its category, market and campaign, and the category-and-market list reads them back.
+            EmailTemplate read = manager.GetEmailTemplateCategoryandMarketWise(category, market).Single();
+            Assert.Equal(new object[] { name, category, market, campaign }, new object[] { read.TemplateName, read.Category, read.Market, read.CampaignId });
+            int id = read.ID;
             template.ID = id;
             template.Subject = "Changed";
             Assert.True(manager.EmailTemplateSave(template));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PMSBL.Entity;
@@ -21,6 +22,13 @@ namespace PMSBL.Tests
             Assert.Equal(saved.ID, read.ID);
             Assert.Equal("dev", read.DeviceId);
             Assert.Equal(5, read.PanelistId);
+            Assert.NotNull(read.SessionStart);
+
+            // A session's end and logout message come back with it.
+            Db.Query("UPDATE PanelistSession SET SessionEnd = '2024-02-03 04:05:06', LogoutMessage = 'bye' WHERE PSessionId = @p0", session);
+            read = manager.PanelistSessionGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("PSessionId", session) }).Single();
+            Assert.Equal(new DateTime(2024, 2, 3, 4, 5, 6), read.SessionEnd);
+            Assert.Equal("bye", read.LogoutMessage);
         }
 
         [Fact]

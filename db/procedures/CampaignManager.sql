@@ -18,18 +18,20 @@ CREATE PROCEDURE CampaignSave(IN ID INT, IN CampaignName VARCHAR(250), IN Market
     IN ClientLink VARCHAR(500), IN CampaignURL VARCHAR(500), IN Status VARCHAR(50), IN PixelCode TEXT, IN Points INT,
     IN CampaignXML LONGTEXT, IN Creator VARCHAR(200), IN CampaignThemeId INT, IN BudgetUtilisationInPercent DECIMAL(18,2),
     IN UtmSource VARCHAR(250), IN UtmMedium VARCHAR(250), IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT,
-    IN ModifiedBy INT, IN IsActive BOOLEAN)
+    IN ModifiedBy INT, IN IsActive BOOLEAN, IN TotalBudget DECIMAL(18,2), IN CampaignDescription TEXT, IN CountryId INT,
+    IN LanguageId INT, IN IsQualityFollowUp BOOLEAN, IN StatusId TINYINT, IN IsPopProfilerEnable BOOLEAN)
 BEGIN
     DECLARE savedId INT DEFAULT ID;
     IF ID IS NULL OR ID = 0 THEN
         INSERT INTO Campaign (CampaignName, MarketId, VendorId, CampaignTypeId, LeadsRequired, Cpa, Loi, CampaignStartDate,
             CampaignEndDate, RecruitmentType, QualityFollowUp, PreScreener, PreScreenerUrl, SurveyLinkUrl, ClientLink, CampaignURL,
             Status, PixelCode, Points, CampaignXML, CampaignThemeId, UTMSource, UTMMedium, CreatedDate, ModifiedDate, CreatedBy,
-            ModifiedBy, IsActive)
+            ModifiedBy, IsActive, TotalBudget, CampaignDescription, CountryId, LanguageId, IsQualityFollowUp, StatusId, IsPopProfilerEnable)
         VALUES (CampaignName, MarketId, VendorId, CampaignTypeId, LeadsRequired, Cpa, Loi, CampaignStartDate,
             CampaignEndDate, RecruitmentType, QualityFollowUp, PreScreener, PreScreenerUrl, SurveyLinkUrl, ClientLink, CampaignURL,
             Status, PixelCode, Points, CampaignXML, CampaignThemeId, UtmSource, UtmMedium, COALESCE(CreatedDate, NOW()), ModifiedDate,
-            CreatedBy, ModifiedBy, COALESCE(IsActive, 1));
+            CreatedBy, ModifiedBy, COALESCE(IsActive, 1), TotalBudget, CampaignDescription, CountryId, LanguageId, IsQualityFollowUp,
+            StatusId, IsPopProfilerEnable);
         SET savedId = LAST_INSERT_ID();
     ELSE
         UPDATE Campaign c SET c.CampaignName = COALESCE(CampaignName, c.CampaignName), c.MarketId = COALESCE(MarketId, c.MarketId),
@@ -44,7 +46,10 @@ BEGIN
             c.CampaignXML = COALESCE(CampaignXML, c.CampaignXML), c.CampaignThemeId = COALESCE(CampaignThemeId, c.CampaignThemeId),
             c.UTMSource = COALESCE(UtmSource, c.UTMSource), c.UTMMedium = COALESCE(UtmMedium, c.UTMMedium),
             c.ModifiedDate = COALESCE(ModifiedDate, NOW()), c.ModifiedBy = COALESCE(ModifiedBy, c.ModifiedBy),
-            c.IsActive = COALESCE(IsActive, c.IsActive)
+            c.IsActive = COALESCE(IsActive, c.IsActive), c.TotalBudget = COALESCE(TotalBudget, c.TotalBudget),
+            c.CampaignDescription = COALESCE(CampaignDescription, c.CampaignDescription), c.CountryId = COALESCE(CountryId, c.CountryId),
+            c.LanguageId = COALESCE(LanguageId, c.LanguageId), c.IsQualityFollowUp = COALESCE(IsQualityFollowUp, c.IsQualityFollowUp),
+            c.StatusId = COALESCE(StatusId, c.StatusId), c.IsPopProfilerEnable = COALESCE(IsPopProfilerEnable, c.IsPopProfilerEnable)
         WHERE c.ID = ID;
     END IF;
     SELECT c.* FROM Campaign c WHERE c.ID = savedId;

@@ -9,15 +9,19 @@ BEGIN
     ORDER BY t.ID;
 END //
 CREATE PROCEDURE EmailTemplateSave(IN ID INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN,
-    IN Content TEXT, IN Sender VARCHAR(200), IN Subject VARCHAR(500), IN TemplateName VARCHAR(200), IN TextContent TEXT)
+    IN Content TEXT, IN Sender VARCHAR(200), IN Subject VARCHAR(500), IN TemplateName VARCHAR(200), IN TextContent TEXT,
+    IN Category VARCHAR(100), IN Market INT, IN CampaignId INT)
 BEGIN
     IF IFNULL(ID, 0) = 0 THEN
-        INSERT INTO EmailTemplate (CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive, Content, Sender, Subject, TemplateName, TextContent)
-        VALUES (CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive, Content, Sender, Subject, TemplateName, TextContent);
+        INSERT INTO EmailTemplate (CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive, Content, Sender, Subject, TemplateName, TextContent,
+            Category, Market, CampaignId)
+        VALUES (CreatedDate, ModifiedDate, CreatedBy, ModifiedBy, IsActive, Content, Sender, Subject, TemplateName, TextContent,
+            Category, Market, CampaignId);
         SET ID = LAST_INSERT_ID();
     ELSE
         UPDATE EmailTemplate t SET t.ModifiedDate = ModifiedDate, t.ModifiedBy = ModifiedBy, t.IsActive = IsActive, t.Content = Content,
-            t.Sender = Sender, t.Subject = Subject, t.TemplateName = TemplateName, t.TextContent = TextContent
+            t.Sender = Sender, t.Subject = Subject, t.TemplateName = TemplateName, t.TextContent = TextContent,
+            t.Category = Category, t.Market = Market, t.CampaignId = CampaignId
         WHERE t.ID = ID;
     END IF;
     SELECT t.* FROM EmailTemplate t WHERE t.ID = ID;

@@ -37,6 +37,13 @@ namespace PMSBL.Entity
         public decimal? BudgetUtilisationInPercent { get; set; }
         public string UtmSource { get; set; }
         public string UtmMedium { get; set; }
+        public decimal? TotalBudget { get; set; }
+        public string CampaignDescription { get; set; }
+        public int? CountryId { get; set; }
+        public int? LanguageId { get; set; }
+        public bool? IsQualityFollowUp { get; set; }
+        public byte? StatusId { get; set; }
+        public bool? IsPopProfilerEnable { get; set; }
         public List<CampaignQuestionnaire> CampaignQuestionnaire { get; set; }
     }
 }

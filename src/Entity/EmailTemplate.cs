@@ -13,5 +13,8 @@ namespace PMSBL.Entity
         public string Subject { get; set; }
         public string TemplateName { get; set; }
         public string TextContent { get; set; }
+        public string Category { get; set; }
+        public int? Market { get; set; }
+        public int? CampaignId { get; set; }
     }
 }

@@ -12,5 +12,8 @@ namespace PMSBL.Entity
         public string IP { get; set; }
         public string PSessionId { get; set; }
         public int PanelistId { get; set; }
+        public DateTime? SessionStart { get; set; }
+        public DateTime? SessionEnd { get; set; }
+        public string LogoutMessage { get; set; }
     }
 }
