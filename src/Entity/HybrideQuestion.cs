@@ -8,6 +8,7 @@ namespace PMSBL.Entity
     [Serializable]
     public class HybrideQuestion : BaseEntity
     {
+        public string QuestionText { get; set; }
         public string ExpressionIdText { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace PMSBL.Entity
     public class InternalFields : BaseEntity
     {
         public byte QuestionTypeId { get; set; }
+        public string FieldName { get; set; }
+        public string ColumnName { get; set; }
     }
 }

@@ -8,6 +8,7 @@ namespace PMSBL.Entity
     [Serializable]
     public class Operator : BaseEntity
     {
+        public string OperatorText { get; set; }
         public int QuestionTypeID { get; set; }
     }
 }
