@@ -31,10 +31,12 @@ namespace PMSBL.Tests
         public void EmailSaveStoresAndEmailGetReadsBack()
         {
             var name = Db.Unique("Mail");
-            var saved = new EmailManager().EmailSave(new Emails { Name = name, Subject = "Hello", Content = "<p>c</p>", CampaignId = 7, IsActive = true });
+            var saved = new EmailManager().EmailSave(new Emails { Name = name, Subject = "Hello", Content = "<p>c</p>", CampaignId = 7, IsActive = true, EmailType = 3, IsSent = true });
             Assert.True(saved.ID > 0);
-            var got = new EmailManager().EmailGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@Name", name) });
-            Assert.Equal(7, Assert.Single(got).CampaignId);
+            int criteria = Db.Insert("INSERT INTO SelectionCriteriaOthers (ProjectQuotaName) VALUES (@p0)", name);
+            Assert.True(new ProjectSampleManager().UpdateCriteriaOthers(saved.ID, criteria));
+            var got = Assert.Single(new EmailManager().EmailGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@Name", name) }));
+            Assert.Equal(new object[] { 7, 3, true, criteria }, new object[] { got.CampaignId, got.EmailType, got.IsSent, got.CriteriaOthersID });
 
             // A sample mail without a campaign: its NULL links and flag are listed as 0 / false, and the list goes on past it.
             var category = Db.Unique("Cat");
@@ -48,7 +50,7 @@ namespace PMSBL.Tests
 
             saved.Subject = "Changed";
             var logged = new EmailManager().EmailLogSave(saved);
-            Assert.Equal(saved.ID, logged.ID);
+            Assert.Equal(new object[] { saved.ID, 3, true, criteria }, new object[] { logged.ID, logged.EmailType, logged.IsSent, logged.CriteriaOthersID });
             Assert.Equal("Changed", Db.Query("SELECT Subject FROM Emails WHERE ID = @p0", saved.ID).Rows[0][0]);
         }
 

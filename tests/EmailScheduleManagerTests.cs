@@ -44,7 +44,7 @@ namespace PMSBL.Tests
         {
             int emailRow = U();
             var manager = new EmailScheduleManager();
-            var schedule = new EmailSchedule { EmailRowId = emailRow, EmailPerBatch = 250, SendOnMonday = true, BatchStartTime = new DateTime(2030, 1, 2, 3, 4, 5), SamplePageType = "Invite" };
+            var schedule = new EmailSchedule { EmailRowId = emailRow, EmailPerBatch = 250, SendOnMonday = true, BatchStartTime = new DateTime(2030, 1, 2, 3, 4, 5), SamplePageType = "Invite", IsSent = false };
 
             Assert.True(manager.EmailScheduleSave(schedule));
 
@@ -52,6 +52,7 @@ namespace PMSBL.Tests
             Assert.Equal((short)250, read.EmailPerBatch);
             Assert.Equal(new DateTime(2030, 1, 2, 3, 4, 5), read.BatchStartTime);
             Assert.Equal("Invite", read.SamplePageType);
+            Assert.False(read.IsSent);
             Assert.Contains(read.ID, manager.EmailScheduleGet().Select(s => s.ID));
         }
 
@@ -225,7 +226,7 @@ namespace PMSBL.Tests
             // A batch not sent makes no call and reports false.
             Assert.False(manager.EmailSchedulerStatusUpdate(false, schedule, "NoSuchProcedure"));
             Assert.True(manager.EmailSchedulerStatusUpdate(true, schedule));
-            Assert.Equal(true, Db.Scalar("SELECT IsSent FROM EmailSchedule WHERE ID = @p0", schedule));
+            Assert.True(manager.EmailScheduleGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("@ID", schedule) }).Single().IsSent);
             Assert.Empty(manager.EmailScheduleDataGet(DateTime.Now, (EmailType)type));
             Assert.True(manager.EmailSchedulerStatusUpdate_SYMELOR(true, symelor));
             Assert.Equal(true, Db.Scalar("SELECT IsSent FROM EmailSchedule_SYMELOR WHERE ID = @p0", symelor));

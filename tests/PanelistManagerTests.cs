@@ -28,18 +28,21 @@ namespace PMSBL.Tests
         public void SavePanelistStoresThePanelistWithItsProfileRowsAndGetReadsThemBack()
         {
             string email = Db.Unique("reg") + "@example.org";
-            var panelist = new Panelist { Email = email, Password = "secret", PanelistProfilingData = new List<PanelistProfilingData> { new PanelistProfilingData { QuestionId = (short)Db.Insert("INSERT INTO Question (QuestionName) VALUES (@p0)", Db.Unique("Q")), Answer = "Yes" } } };
+            var panelist = new Panelist { Email = email, Password = "secret", FirstName = "Ann", City = "Pune", IsDOI = true, DateOfBirth = new DateTime(1990, 5, 6), SubId = 12, PanelistProfilingData = new List<PanelistProfilingData> { new PanelistProfilingData { QuestionId = (short)Db.Insert("INSERT INTO Question (QuestionName) VALUES (@p0)", Db.Unique("Q")), Answer = "Yes" } } };
 
             Assert.True(new PanelistManager().SavePanelist(panelist));
 
             Panelist saved = new PanelistManager().PanelistGetByIdPassword(email, "secret").Single();
+            Assert.Equal(new object[] { "Ann", "Pune", true, new DateTime(1990, 5, 6), 12 }, new object[] { saved.FirstName, saved.City, saved.IsDOI, saved.DateOfBirth, saved.SubId });
             Assert.Equal("Yes", saved.PanelistProfilingData.Single().Answer);
             Assert.Equal(saved.ID, saved.PanelistProfilingData.Single().PanelistId);
             var noChildren = new PanelistManager().PanelistGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", saved.ID) }, true).Single();
             Assert.Null(noChildren.PanelistProfilingData);
 
             saved.Email = email + ".changed";
-            Assert.Equal(email + ".changed", new PanelistManager().PanelistSave(saved).Email);
+            saved.LastName = "Lee";
+            var resaved = new PanelistManager().PanelistSave(saved);
+            Assert.Equal(new object[] { email + ".changed", "Lee", "Ann" }, new object[] { resaved.Email, resaved.LastName, resaved.FirstName });
             new PanelistManager().ChangePassword("new", saved.ID.ToString());
             Assert.Single(new PanelistManager().PanelistGetByIdPassword(email + ".changed", "new"));
         }
@@ -290,6 +293,8 @@ namespace PMSBL.Tests
             string code = manager.MobileVerification(id, mobile, ref error);
             Assert.Equal("", error);
             Assert.Equal(id, manager.verifyOtp(email, code).Rows[0]["ID"]);
+            var got = manager.PanelistGet(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("ID", id) }, true).Single();
+            Assert.Equal(new object[] { mobile, false, code }, new object[] { got.MobileNo, got.IsMobileVerified, got.Otp });
             Assert.Equal(0, manager.verifyOtp(email, "x" + code).Rows.Count);
             manager.MobileVerification(id, taken, ref error);
             Assert.NotEqual("", error);

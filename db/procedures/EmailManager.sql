@@ -7,7 +7,7 @@ BEGIN
     SELECT e.ID, e.CreatedDate, e.ModifiedDate, e.CreatedBy, e.ModifiedBy, e.IsActive, IFNULL(e.CampaignId, 0) AS CampaignId, e.Category, e.Content,
         e.EmailCommuniqueID, IFNULL(e.IncentiveBatchID, 0) AS IncentiveBatchID, IFNULL(e.IsScheduled, 0) AS IsScheduled, e.Name,
         IFNULL(e.ProjectID, 0) AS ProjectID, IFNULL(e.SampleId, 0) AS SampleId, e.SampleReminderID, e.Sender, e.SendOutPEId, e.SendOutReminderID,
-        e.Subject, IFNULL(e.TemplateId, 0) AS TemplateId, e.TextContent
+        e.Subject, IFNULL(e.TemplateId, 0) AS TemplateId, e.TextContent, e.EmailType, IFNULL(e.IsSent, 0) AS IsSent, e.CriteriaOthersID
     FROM Emails e
     WHERE (ID IS NULL OR e.ID = ID) AND (Name IS NULL OR e.Name = Name) AND (CampaignId IS NULL OR e.CampaignId = CampaignId)
       AND (SampleId IS NULL OR e.SampleId = SampleId) AND (SendOutPEId IS NULL OR e.SendOutPEId = SendOutPEId)
@@ -19,25 +19,30 @@ BEGIN
     ORDER BY e.ID;
 END //
 
--- Saves an Emails row (ID 0 or NULL inserts) and returns it.
+-- Saves an Emails row (ID 0 or NULL inserts) and returns it. EmailLogSave sends no EmailType, IsSent or CriteriaOthersID
+-- (only EmailsSave does): an update without them keeps the row's.
 CREATE PROCEDURE EmailslogSave(IN ID INT, IN Subject VARCHAR(500), IN Sender VARCHAR(200), IN Content LONGTEXT, IN SampleId INT, IN SendOutPEId INT,
     IN CampaignId INT, IN IsScheduled BOOLEAN, IN CreatedBy INT, IN CreatedDate DATETIME, IN ModifiedBy INT, IN ModifiedDate DATETIME,
     IN TemplateId INT, IN Name VARCHAR(200), IN IsActive BOOLEAN, IN TextContent LONGTEXT, IN Category VARCHAR(100), IN SampleReminderID INT,
-    IN EmailCommuniqueID INT, IN IncentiveBatchID INT, IN Projectid INT, IN SendOutReminderID INT)
+    IN EmailCommuniqueID INT, IN IncentiveBatchID INT, IN Projectid INT, IN SendOutReminderID INT, IN EmailType INT, IN IsSent BOOLEAN,
+    IN CriteriaOthersID INT)
 BEGIN
     DECLARE vId INT DEFAULT NULLIF(ID, 0);
     IF vId IS NULL THEN
         INSERT INTO Emails (Subject, Sender, Content, SampleId, SendOutPEId, CampaignId, IsScheduled, CreatedBy, CreatedDate, ModifiedBy, ModifiedDate,
-            TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, ProjectID, SendOutReminderID)
+            TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, ProjectID, SendOutReminderID,
+            EmailType, IsSent, CriteriaOthersID)
         VALUES (Subject, Sender, Content, SampleId, SendOutPEId, CampaignId, IsScheduled, CreatedBy, COALESCE(CreatedDate, NOW()), ModifiedBy, ModifiedDate,
-            TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, Projectid, SendOutReminderID);
+            TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, Projectid, SendOutReminderID,
+            EmailType, IsSent, CriteriaOthersID);
         SET vId = LAST_INSERT_ID();
     ELSE
         UPDATE Emails e SET e.Subject = Subject, e.Sender = Sender, e.Content = Content, e.SampleId = SampleId, e.SendOutPEId = SendOutPEId,
             e.CampaignId = CampaignId, e.IsScheduled = IsScheduled, e.ModifiedBy = ModifiedBy, e.ModifiedDate = COALESCE(ModifiedDate, NOW()),
             e.TemplateId = TemplateId, e.Name = Name, e.IsActive = IsActive, e.TextContent = TextContent, e.Category = Category,
             e.SampleReminderID = SampleReminderID, e.EmailCommuniqueID = EmailCommuniqueID, e.IncentiveBatchID = IncentiveBatchID,
-            e.ProjectID = Projectid, e.SendOutReminderID = SendOutReminderID
+            e.ProjectID = Projectid, e.SendOutReminderID = SendOutReminderID, e.EmailType = COALESCE(EmailType, e.EmailType),
+            e.IsSent = COALESCE(IsSent, e.IsSent), e.CriteriaOthersID = COALESCE(CriteriaOthersID, e.CriteriaOthersID)
         WHERE e.ID = vId;
     END IF;
     SELECT e.* FROM Emails e WHERE e.ID = vId;
@@ -46,10 +51,12 @@ END //
 CREATE PROCEDURE EmailsSave(IN ID INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN,
     IN CampaignId INT, IN Category VARCHAR(100), IN Content LONGTEXT, IN EmailCommuniqueID INT, IN IncentiveBatchID INT, IN IsScheduled BOOLEAN,
     IN Name VARCHAR(200), IN ProjectID INT, IN SampleId INT, IN SampleReminderID INT, IN Sender VARCHAR(200), IN SendOutPEId INT,
-    IN SendOutReminderID INT, IN Subject VARCHAR(500), IN TemplateId INT, IN TextContent LONGTEXT)
+    IN SendOutReminderID INT, IN Subject VARCHAR(500), IN TemplateId INT, IN TextContent LONGTEXT, IN EmailType INT, IN IsSent BOOLEAN,
+    IN CriteriaOthersID INT)
 BEGIN
     CALL EmailslogSave(ID, Subject, Sender, Content, SampleId, SendOutPEId, CampaignId, IsScheduled, CreatedBy, CreatedDate, ModifiedBy, ModifiedDate,
-        TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, ProjectID, SendOutReminderID);
+        TemplateId, Name, IsActive, TextContent, Category, SampleReminderID, EmailCommuniqueID, IncentiveBatchID, ProjectID, SendOutReminderID,
+        EmailType, IsSent, CriteriaOthersID);
 END //
 
 -- Failed mails: rows with ID 0 are added, the others get their status and send count.

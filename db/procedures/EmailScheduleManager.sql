@@ -126,14 +126,14 @@ BEGIN
     SELECT s.ID, s.CreatedDate, s.ModifiedDate, s.CreatedBy, s.ModifiedBy, s.IsActive, IFNULL(s.EmailRowId, 0) AS EmailRowId, s.EmailPerBatch,
         s.FrequencyInMinutes, s.SendOnMonday, s.SendOnTuesday, s.SendOnWednesday, s.SendOnThursday, s.SendOnFriday, s.SendOnSaturday, s.SendOnSunday,
         s.TimeFrame, s.FromTime, s.ToTime, s.BatchStartTime, s.ReminderDate, s.ReminderCount, IFNULL(s.IsEmailScheduled, 0) AS IsEmailScheduled,
-        s.SamplePageType, s.CombinedFinalExpression, IFNULL(s.ProjectID, 0) AS ProjectID
+        s.SamplePageType, s.CombinedFinalExpression, IFNULL(s.ProjectID, 0) AS ProjectID, s.IsSent
     FROM EmailSchedule s WHERE (ID IS NULL OR s.ID = ID) AND (EmailRowId IS NULL OR s.EmailRowId = EmailRowId) ORDER BY s.ID;
 END //
 CREATE PROCEDURE EmailScheduleSave(IN ID INT, IN CreatedDate DATETIME, IN ModifiedDate DATETIME, IN CreatedBy INT, IN ModifiedBy INT, IN IsActive BOOLEAN,
     IN EmailRowId INT, IN EmailPerBatch SMALLINT, IN FrequencyInMinutes DECIMAL(18,2), IN SendOnMonday BOOLEAN, IN SendOnTuesday BOOLEAN,
     IN SendOnWednesday BOOLEAN, IN SendOnThursday BOOLEAN, IN SendOnFriday BOOLEAN, IN SendOnSaturday BOOLEAN, IN SendOnSunday BOOLEAN,
     IN TimeFrame VARCHAR(50), IN FromTime DATETIME, IN ToTime DATETIME, IN BatchStartTime DATETIME, IN ReminderDate DATETIME, IN ReminderCount INT,
-    IN IsEmailScheduled BOOLEAN, IN SamplePageType VARCHAR(50), IN CombinedFinalExpression TEXT, IN ProjectID INT)
+    IN IsEmailScheduled BOOLEAN, IN SamplePageType VARCHAR(50), IN CombinedFinalExpression TEXT, IN ProjectID INT, IN IsSent BOOLEAN)
 BEGIN
     IF IFNULL(ID, 0) = 0 THEN
         INSERT INTO EmailSchedule (CreatedDate, CreatedBy, IsActive) VALUES (CreatedDate, CreatedBy, IFNULL(IsActive, 1));
@@ -144,7 +144,7 @@ BEGIN
         s.SendOnThursday = SendOnThursday, s.SendOnFriday = SendOnFriday, s.SendOnSaturday = SendOnSaturday, s.SendOnSunday = SendOnSunday,
         s.TimeFrame = TimeFrame, s.FromTime = FromTime, s.ToTime = ToTime, s.BatchStartTime = BatchStartTime, s.ReminderDate = ReminderDate,
         s.ReminderCount = ReminderCount, s.IsEmailScheduled = IFNULL(IsEmailScheduled, 0), s.SamplePageType = SamplePageType,
-        s.CombinedFinalExpression = CombinedFinalExpression, s.ProjectID = ProjectID
+        s.CombinedFinalExpression = CombinedFinalExpression, s.ProjectID = ProjectID, s.IsSent = IsSent
     WHERE s.ID = ID;
     SELECT s.* FROM EmailSchedule s WHERE s.ID = ID;
 END //

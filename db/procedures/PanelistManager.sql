@@ -7,18 +7,25 @@ BEGIN
 END //
 
 CREATE PROCEDURE PanelistSave(ID INT, CreatedDate DATETIME, ModifiedDate DATETIME, CreatedBy INT, ModifiedBy INT, IsActive BOOLEAN,
-    ErrorMessage VARCHAR(500), ReasonForUnsubscription VARCHAR(500), Email VARCHAR(200), Password VARCHAR(200))
+    ErrorMessage VARCHAR(500), ReasonForUnsubscription VARCHAR(500), Email VARCHAR(200), Password VARCHAR(200), FirstName VARCHAR(100),
+    LastName VARCHAR(100), MobileNo VARCHAR(50), IsMobileVerified BOOLEAN, Otp VARCHAR(10), CountryId INT, LanguagePreference INT, IsDOI BOOLEAN,
+    Status VARCHAR(50), DateOfLastParticipation DATETIME, LastLoginDate DATETIME, Gender VARCHAR(20), DateOfBirth DATETIME, City VARCHAR(100),
+    Zip VARCHAR(20), IsHaveCar BOOLEAN, SubId INT)
 BEGIN
     DECLARE vId INT DEFAULT ID;
     IF vId IS NULL OR vId = 0 THEN
-        INSERT INTO Panelist (CreatedDate, CreatedBy, IsActive, ReasonForUnsubscription, Email, Password)
-        VALUES (COALESCE(CreatedDate, NOW()), CreatedBy, COALESCE(IsActive, 0), ReasonForUnsubscription, Email, Password);
+        INSERT INTO Panelist (CreatedDate, CreatedBy, IsActive) VALUES (COALESCE(CreatedDate, NOW()), CreatedBy, COALESCE(IsActive, 0));
         SET vId = LAST_INSERT_ID();
     ELSE
-        UPDATE Panelist p SET p.ModifiedDate = COALESCE(ModifiedDate, NOW()), p.ModifiedBy = ModifiedBy, p.IsActive = COALESCE(IsActive, p.IsActive),
-            p.ReasonForUnsubscription = ReasonForUnsubscription, p.Email = Email, p.Password = Password
+        UPDATE Panelist p SET p.ModifiedDate = COALESCE(ModifiedDate, NOW()), p.ModifiedBy = ModifiedBy, p.IsActive = COALESCE(IsActive, p.IsActive)
         WHERE p.ID = vId;
     END IF;
+    UPDATE Panelist p SET p.ReasonForUnsubscription = ReasonForUnsubscription, p.Email = Email, p.Password = Password, p.FirstName = FirstName,
+        p.LastName = LastName, p.MobileNo = MobileNo, p.IsMobileVerified = IsMobileVerified, p.Otp = Otp, p.CountryId = CountryId,
+        p.LanguagePreference = LanguagePreference, p.IsDOI = IsDOI, p.Status = Status, p.DateOfLastParticipation = DateOfLastParticipation,
+        p.LastLoginDate = LastLoginDate, p.Gender = Gender, p.DateOfBirth = DateOfBirth, p.City = City, p.Zip = Zip, p.IsHaveCar = IsHaveCar,
+        p.SubId = SubId
+    WHERE p.ID = vId;
     SELECT p.* FROM Panelist p WHERE p.ID = vId;
 END //
 

@@ -9,5 +9,9 @@ namespace PMSBL.Entity
     [Serializable]
     public class EmailSchedule : EmailSchedule_SYMELOR
     {
+        /// <summary>
+        /// Set when the batch has gone out (EmailSchedulerStatusUpdate); null means not sent.
+        /// </summary>
+        public Boolean? IsSent { get; set; }
     }
 }

@@ -11,9 +11,12 @@ namespace PMSBL.Entity
         public int CampaignId { get; set; }
         public string Category { get; set; }
         public string Content { get; set; }
+        public int? CriteriaOthersID { get; set; }
         public int? EmailCommuniqueID { get; set; }
+        public int? EmailType { get; set; }
         public int IncentiveBatchID { get; set; }
         public bool IsScheduled { get; set; }
+        public bool IsSent { get; set; }
         public string Name { get; set; }
         public int ProjectID { get; set; }
         public int SampleId { get; set; }

@@ -14,5 +14,22 @@ namespace PMSBL.Entity
         public string ReasonForUnsubscription { get; set; }
         public string Email { get; set; }
         public string Password { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string MobileNo { get; set; }
+        public bool? IsMobileVerified { get; set; }
+        public string Otp { get; set; }
+        public int? CountryId { get; set; }
+        public int? LanguagePreference { get; set; }
+        public bool? IsDOI { get; set; }
+        public string Status { get; set; }
+        public DateTime? DateOfLastParticipation { get; set; }
+        public DateTime? LastLoginDate { get; set; }
+        public string Gender { get; set; }
+        public DateTime? DateOfBirth { get; set; }
+        public string City { get; set; }
+        public string Zip { get; set; }
+        public bool? IsHaveCar { get; set; }
+        public int? SubId { get; set; }
     }
 }
