@@ -1,5 +1,5 @@
+using System;
 using System.Collections.Generic;
-using System.Linq;
 using PMSBL.Entity;
 using PMSBL.Manager;
 using Xunit;
@@ -11,12 +11,15 @@ namespace PMSBL.Tests
         [Fact]
         public void OperatorsOfAQuestionTypeComeWithTheirText()
         {
-            // The Operator rows are seeded in db/tables.sql: type 1 (textbox) has "=" first.
-            Operator found = new OperatorManager().OperatorGet(
-                new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("QuestionTypeId", 1) }).First();
+            // A question type number of its own, so that no other row is listed.
+            int type = new Random().Next(1000000, int.MaxValue);
+            string text = Db.Unique("Op");
+            int id = Db.Insert("INSERT INTO Operator (OperatorText, QuestionTypeID) VALUES (@p0, @p1)", text, type);
 
-            Assert.Equal("=", found.OperatorText);
-            Assert.Equal(1, found.QuestionTypeID);
+            Operator found = Assert.Single(new OperatorManager().OperatorGet(
+                new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("QuestionTypeId", type) }));
+
+            Assert.Equal(new object[] { id, text, type }, new object[] { found.ID, found.OperatorText, found.QuestionTypeID });
         }
     }
 }
