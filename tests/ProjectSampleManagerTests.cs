@@ -255,12 +255,12 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { p[0], p[1] }, sm.PanelistSurveyPanelistSave(target, project, s1 + "," + s2));
             Assert.Null(sm.PanelistSurveyPanelistSave(target, project, "-1"));
 
-            // A draw with IsIncludSample stores only the panelists of the included samples (p[2] is in s2 only);
-            // the size counts the rows that qualify.
+            // A draw with IsIncludSample stores only the panelists of the included samples (the new one is in none, p[0]
+            // not in s2); the size counts the rows that qualify.
             int drawn = NewSample(project), custom = NewSample(project, custom: true);
-            int[] candidates = { p[2], p[0], NewPanelists(1)[0], p[1] };
-            Assert.True(sm.PanelistSurveyPanelistSave(candidates, project, drawn, 2, "http://c.test/s", Station, s1.ToString(), false, true));
-            Assert.Equal(new[] { p[0], p[1] }, Entries(drawn).Select(r => Convert.ToInt32(r["PanelistId"])));
+            int[] candidates = { NewPanelists(1)[0], p[0], p[2], p[1] };
+            Assert.True(sm.PanelistSurveyPanelistSave(candidates, project, drawn, 2, "http://c.test/s", Station, s1 + "," + s2, false, true));
+            Assert.Equal(new[] { p[0], p[2] }, Entries(drawn).Select(r => Convert.ToInt32(r["PanelistId"])));
             sm.PanelistSurveyPanelistSaveCustomSample(CustomRows(p, "", "", "", "", "", ""), project, custom, 1, "http://c.test/s", Station, s2.ToString(), false, true);
             Assert.Equal(new[] { p[1] }, Entries(custom).Select(r => Convert.ToInt32(r["PanelistId"])));
         }
