@@ -165,9 +165,9 @@ namespace PMSBL.Entity
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // Text.Equals throws if this answer's Text is null; comparison is ordinal and
+            // A null Text matches only another null Text; comparison is ordinal and
             // case-sensitive.
-            return Text.Equals(other.Text);
+            return string.Equals(Text, other.Text);
         }
     }
     [Serializable]
