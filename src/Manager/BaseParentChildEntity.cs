@@ -461,7 +461,7 @@ namespace PMSBL.Manager
                                         // sends nothing.
                                         if (!type.PropertyType.IsGenericType)
                                         {
-                                            PropertyInfo subtype = type.DeclaringType.GetProperty(item.ChildProperty.EntityFieldName);
+                                            PropertyInfo subtype = type.PropertyType.GetProperty(item.ChildProperty.EntityFieldName);
                                             BaseEntity subEntity = (BaseEntity)type.GetValue(entity, null);
                                             if (null != subtype && subEntity != null)
                                             {
@@ -538,6 +538,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                throw;
             }
             SqlHelper sqlHelper = new SqlHelper();
             // The procedure runs outside any try, so a failure here propagates to Save, where the
@@ -578,7 +579,7 @@ namespace PMSBL.Manager
                                                     // The key is read from the returned column named by
                                                     // ParentProperty.DatabaseFieldName. If that column
                                                     // is missing, an exception aborts the rest of this
-                                                    // loop and is only logged.
+                                                    // loop and is logged and rethrown.
                                                     int parentId = table.Rows[0][item.ParentProperty.DatabaseFieldName].ToIntSafe();
                                                     // SaveEntityList is found by name via reflection on
                                                     // the runtime type. It must stay public and must not
@@ -645,6 +646,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                throw;
             }
 
             try
@@ -954,9 +956,10 @@ namespace PMSBL.Manager
             }
             catch (Exception ex)
             {
-                // A failure part way through is only logged. Elements before it stay saved unless
-                // an outer transaction rolls them back.
+                // A failure part way through is logged and rethrown. Elements before it stay saved
+                // unless an outer transaction rolls them back.
                 ExceptionLogger.Log(ex);
+                throw;
             }
             return entityList;
         }
@@ -1086,8 +1089,8 @@ namespace PMSBL.Manager
                             {
                                 // DBNull on a nullable property becomes null. On a non-nullable
                                 // property, Convert.ChangeType throws for DBNull and aborts the
-                                // whole row. ConvertToEntityList then stops and returns the rows
-                                // converted so far.
+                                // whole row. ConvertToEntityList then stops, logs the error and
+                                // rethrows it.
                                 value = Convert.ChangeType(value, Nullable.GetUnderlyingType(type.PropertyType));
                             }
                         }
@@ -1212,8 +1215,8 @@ namespace PMSBL.Manager
         }
 
         /// <summary>
-        /// Rows are converted in order. The first failing row ends the loop, and the partial list
-        /// is returned after logging.
+        /// Rows are converted in order. The first failing row ends the loop, and the error is
+        /// logged and rethrown.
         /// </summary>
         public virtual List<U> ConvertToEntityList<U>(DataTable table, string parentEntityTrail = null) where U : BaseEntity, new()
         {
@@ -1233,6 +1236,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                throw;
             }
             return EntityList;
         }
@@ -1290,7 +1294,7 @@ namespace PMSBL.Manager
                                 // of an inferred type. These parameters are named without "@",
                                 // unlike the default case.
                                 sqlParameterCollection.Add(new SqlParameter(p.Name, SqlDbType.DateTime));
-                                sqlParameterCollection[p.Name].Value = p.GetValue(obj, null);
+                                sqlParameterCollection[p.Name].Value = p.GetValue(obj, null) ?? DBNull.Value;
                                 break;
                             default:
                                 if (p.GetValue(obj, null) != null)
@@ -1423,7 +1427,7 @@ namespace PMSBL.Manager
             // The buffer is reused for each item. Rows.Add copies the values into the new row.
             object[] values = new object[properties.Count];
             // A null list throws here. The exception reaches the reflection call in SaveEntity and
-            // is logged there, so the parameter is then missing.
+            // is logged there and rethrown.
             foreach (U item in data)
             {
                 for (int i = 0; i < values.Length; i++)
