@@ -51,6 +51,8 @@ namespace PMSBL.Tests
             Assert.Equal(0m, d.CR);
             Assert.Equal(DateTime.MinValue, d.CreatedDate);
             Assert.Equal(0, new CampaignDashboardManager().Get(-1, null, null).CampaignId);
+            int big = Convert.ToInt32(Db.Scalar("INSERT INTO Campaign (ID) SELECT IFNULL(MAX(ID), 0) + 40000 FROM Campaign; SELECT MAX(ID) FROM Campaign"));
+            Assert.Equal(big, new CampaignDashboardManager().Get(big, null, null).CampaignId);
         }
     }
 }

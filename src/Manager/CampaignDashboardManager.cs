@@ -41,7 +41,7 @@ namespace PMSBL.Manager
 
                     // A null column becomes zero or an empty string, so the page cannot tell a
                     // missing figure from a real zero.
-                    s.CampaignId = r.IsNull("CampaignId") ? 0 : Convert.ToInt16(r["CampaignId"]);
+                    s.CampaignId = r.IsNull("CampaignId") ? 0 : Convert.ToInt32(r["CampaignId"]);
                     s.CampaignName = r.IsNull("CampaignName") ? string.Empty : r["CampaignName"].ToString();
                     // Byte fields hold only 0 to 255; a larger market or campaign type ID throws
                     // here.
