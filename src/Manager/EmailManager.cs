@@ -616,8 +616,8 @@ namespace PMSBL.Manager
             mailclient.UseDefaultCredentials = false;
             mailclient.EnableSsl = true;
 
-            string username = "<SES_SMTP_USERNAME>";
-            string password = "<SES_SMTP_PASSWORD>";
+            string username = string.Empty;
+            string password = string.Empty;
             string settingValue = string.Empty;          
 
             // The internal app setting wins over the panel station setting. Both are read from
