@@ -80,7 +80,7 @@ namespace PMSBL.Manager
                             // The first returned category supplies the name used for all branch
                             // choices below.
                             PMSBL.Entity.QuestionCategory QC = lstQuestionCategory.FirstOrDefault();
-                            QuestionCategoryText = QC.CategoryName;
+                            QuestionCategoryText = QC != null ? QC.CategoryName : string.Empty;
                         }
 
                         queryOutput.QuestioncategoryText = QuestionCategoryText;
@@ -148,7 +148,7 @@ namespace PMSBL.Manager
                                                 // 1, 2, 3, 4, 6, 7 and 8, adds no entry for this
                                                 // criterion. The result can therefore hold fewer
                                                 // entries than there are criteria.
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     // Types 1 and 2, type 4 and type 3 all send
@@ -208,7 +208,7 @@ namespace PMSBL.Manager
                                             // dispatch as the branch above.
                                             if (oper != null)
                                             {
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -288,7 +288,7 @@ namespace PMSBL.Manager
                                 {
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -333,7 +333,7 @@ namespace PMSBL.Manager
                                 {
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -415,7 +415,7 @@ namespace PMSBL.Manager
                                             // type 3 call, noted at its line.
                                             if (oper != null)
                                             {
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -474,7 +474,7 @@ namespace PMSBL.Manager
                                             // use the same calls as the branch above.
                                             if (oper != null)
                                             {
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -552,7 +552,7 @@ namespace PMSBL.Manager
                                 {
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -599,7 +599,7 @@ namespace PMSBL.Manager
                                     // above it.
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -675,7 +675,7 @@ namespace PMSBL.Manager
                                         {
                                             if (oper != null)
                                             {
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -728,7 +728,7 @@ namespace PMSBL.Manager
                                             // use the same calls as the branch above.
                                             if (oper != null)
                                             {
-                                                int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                                int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                                 if (QuestionTypeId != 0)
                                                 {
                                                     if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -806,7 +806,7 @@ namespace PMSBL.Manager
                                 {
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)
@@ -852,7 +852,7 @@ namespace PMSBL.Manager
                                     // above it.
                                     if (oper != null)
                                     {
-                                        int QuestionTypeId = oper.FirstOrDefault().QuestionTypeID;
+                                        int QuestionTypeId = oper.Count > 0 ? oper.FirstOrDefault().QuestionTypeID : 0;
                                         if (QuestionTypeId != 0)
                                         {
                                             if (QuestionTypeId == 2 || QuestionTypeId == 1)

@@ -59,7 +59,7 @@ namespace PMSBL.Manager
                         if (lstQcatgTxt != null)
                         {
                             QuestionCategory dt = lstQcatgTxt.FirstOrDefault();
-                            strQuestioncategoryText = dt.CategoryName;
+                            strQuestioncategoryText = dt != null ? dt.CategoryName : string.Empty;
                         }
 
                         objQueryOutPut.QuestioncategoryText = strQuestioncategoryText;
@@ -111,7 +111,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOprator != null)
                                         {
-                                            int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                            int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                             // Textbox questions make no count call and add no
                                             // entry to the result. The same is true for any type
                                             // not named in the branches below.
@@ -169,7 +169,7 @@ namespace PMSBL.Manager
                                         // must be changed together to keep the results the same.
                                         if (lstOprator != null)
                                         {
-                                            int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                            int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                             if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                             {
                                                 if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
@@ -251,7 +251,7 @@ namespace PMSBL.Manager
                                 // fill checks, which were handled above.
                                 if (lstOprator != null)
                                 {
-                                    int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                    int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                     if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
@@ -301,7 +301,7 @@ namespace PMSBL.Manager
                                 // needs the same change here, or results will differ by operator.
                                 if (lstOprator != null)
                                 {
-                                    int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                    int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                     if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
@@ -401,7 +401,7 @@ namespace PMSBL.Manager
                         if (lstQcatgTxt != null)
                         {
                             QuestionCategory dt = lstQcatgTxt.FirstOrDefault();
-                            strQuestioncategoryText = dt.CategoryName;
+                            strQuestioncategoryText = dt != null ? dt.CategoryName : string.Empty;
                         }
 
                         objQueryOutPut.QuestioncategoryText = strQuestioncategoryText;
@@ -436,7 +436,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOprator != null)
                                         {
-                                            int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                            int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                             // Textbox and unlisted types add no entry to the
                                             // result.
                                             if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
@@ -479,7 +479,7 @@ namespace PMSBL.Manager
                                         // Identical to the = and != block; keep the two in step.
                                         if (lstOprator != null)
                                         {
-                                            int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                            int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                             if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                             {
                                                 if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
@@ -544,7 +544,7 @@ namespace PMSBL.Manager
                                 // fill check.
                                 if (lstOprator != null)
                                 {
-                                    int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                    int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                     if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)
@@ -586,7 +586,7 @@ namespace PMSBL.Manager
                                 // report method.
                                 if (lstOprator != null)
                                 {
-                                    int iQuestionTypeId = lstOprator.FirstOrDefault().QuestionTypeID;
+                                    int iQuestionTypeId = lstOprator.Count > 0 ? lstOprator.FirstOrDefault().QuestionTypeID : 0;
                                     if (iQuestionTypeId != (int)QuestionTypeEnum.Textbox)
                                     {
                                         if (iQuestionTypeId == (int)QuestionTypeEnum.Single_Response || iQuestionTypeId == (int)QuestionTypeEnum.Textbox_Numeric)

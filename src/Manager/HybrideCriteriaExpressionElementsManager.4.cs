@@ -90,7 +90,7 @@ namespace PMSBL.Manager
                             // Only the first category row returned is used; any further rows are
                             // ignored.
                             QuestionCategory objQ = lstQC.FirstOrDefault();
-                            strCategory = objQ.CategoryName;
+                            strCategory = objQ != null ? objQ.CategoryName : string.Empty;
                         }
                         // Every later branch compares this name, so it decides which kind of
                         // lookup the element gets.
@@ -190,7 +190,7 @@ namespace PMSBL.Manager
                                                 // The question type is taken from the first operator
                                                 // row only; the other rows can differ without effect
                                                 // here.
-                                                int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                 // A type of 0 means no row is produced for the
                                                 // element.
                                                 if (quesTypeId != 0)
@@ -279,7 +279,7 @@ namespace PMSBL.Manager
                                             {
                                                 // As above, only the first operator row's
                                                 // QuestionTypeID is used.
-                                                int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                 if (quesTypeId != 0)
                                                 {
                                                     // Types 1 and 2 pass AnswerText, the same as in the
@@ -431,7 +431,7 @@ namespace PMSBL.Manager
                                     {
                                         // The first operator row decides the type for the whole
                                         // element.
-                                        int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                        int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                         if (quesTypeId != 0)
                                         {
                                             // Types 1 and 2 pass AnswerText.
@@ -521,7 +521,7 @@ namespace PMSBL.Manager
                                 {
                                     if (lstOperator != null)
                                     {
-                                        int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                        int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                         if (quesTypeId != 0)
                                         {
                                             // Types 1 and 2 pass AnswerText.
@@ -676,7 +676,7 @@ namespace PMSBL.Manager
                                                 // skipped.
                                                 if (lstOperator != null)
                                                 {
-                                                    int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (quesTypeId != 0)
                                                     {
                                                         // Types 1 and 2 pass AnswerText, with campaign and
@@ -763,7 +763,7 @@ namespace PMSBL.Manager
                                                 // branch above.
                                                 if (lstOperator != null)
                                                 {
-                                                    int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (quesTypeId != 0)
                                                     {
                                                         // Types 1 and 2 pass AnswerText; the plain lookup
@@ -919,7 +919,7 @@ namespace PMSBL.Manager
                                         // the "=" / "!=" element produces no row.
                                         if (lstOperator != null)
                                         {
-                                            int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (quesTypeId != 0)
                                             {
                                                 // Types 1 and 2 pass AnswerText.
@@ -1004,7 +1004,7 @@ namespace PMSBL.Manager
                                         // equality branch.
                                         if (lstOperator != null)
                                         {
-                                            int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (quesTypeId != 0)
                                             {
                                                 // Types 1 and 2 pass AnswerText.
@@ -1143,7 +1143,7 @@ namespace PMSBL.Manager
                                                 // non-zero first type.
                                                 if (lstOperator != null)
                                                 {
-                                                    int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (quesTypeId != 0)
                                                     {
                                                         // In this path, types 1, 2, 3 and 4 share one branch
@@ -1196,7 +1196,7 @@ namespace PMSBL.Manager
                                                 // 4 in one branch, 6 to 8 in another.
                                                 if (lstOperator != null)
                                                 {
-                                                    int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (quesTypeId != 0)
                                                     {
                                                         // Types 1 to 4 pass AnswerText.
@@ -1304,7 +1304,7 @@ namespace PMSBL.Manager
                                     {
                                         // The first operator row's QuestionTypeID decides the
                                         // branch; 0 produces no row.
-                                        int quesTypeId = lstOperator.FirstOrDefault().QuestionTypeID;
+                                        int quesTypeId = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                         if (quesTypeId != 0)
                                         {
                                             // Types 1 to 4 pass AnswerText.

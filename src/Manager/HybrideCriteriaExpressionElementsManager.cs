@@ -94,9 +94,8 @@ namespace PMSBL.Manager
                                                 // Only the first operator's QuestionTypeID is read,
                                                 // so every operator returned for this question type
                                                 // is taken to share one type. An empty operator list
-                                                // makes FirstOrDefault return null and throws here,
-                                                // and the catch turns that into a false result.
-                                                int questiontypeid = operatorList.FirstOrDefault().QuestionTypeID;
+                                                // gives type 0, which leaves dataKey empty.
+                                                int questiontypeid = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
                                                 if (questiontypeid != 0)
                                                 {
                                                     // Types 1 to 4 store the answer text, while types 6,
@@ -125,7 +124,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int questiontypeid = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int questiontypeid = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
                                                 if (questiontypeid != 0)
                                                 {
                                                     if (questiontypeid == 2 || questiontypeid == 1)
@@ -175,7 +174,7 @@ namespace PMSBL.Manager
                                     if (operatorList != null)
                                     {
 
-                                        int questiontypeid = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int questiontypeid = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
                                         if (questiontypeid != 0)
                                         {
                                             if (questiontypeid == 2 || questiontypeid == 1)
@@ -202,7 +201,7 @@ namespace PMSBL.Manager
                                     if (operatorList != null)
                                     {
 
-                                        int questiontypeid = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int questiontypeid = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
                                         if (questiontypeid != 0)
                                         {
                                             if (questiontypeid == 2 || questiontypeid == 1)

@@ -78,7 +78,7 @@ namespace PMSBL.Manager
                             oplist = oman.OperatorGet(queryFilter);
                             if (oplist != null)
                             {
-                                int type = oplist.FirstOrDefault().QuestionTypeID;
+                                int type = oplist.Count > 0 ? oplist.FirstOrDefault().QuestionTypeID : 0;
                                 if (type != 0)
                                 {
                                     if (type == 4)
@@ -120,7 +120,7 @@ namespace PMSBL.Manager
 
                     if (oplist != null)
                     {
-                        int type = oplist.FirstOrDefault().QuestionTypeID;
+                        int type = oplist.Count > 0 ? oplist.FirstOrDefault().QuestionTypeID : 0;
                         if (type != 0)
                         {
                             if (type == 4)
@@ -376,7 +376,7 @@ namespace PMSBL.Manager
                             queryFilter.Add(new KeyValuePair<string, object>("QuestionTypeId", f.QuestionTypeId));
                             if (oplist != null)
                             {
-                                int type = oplist.FirstOrDefault().QuestionTypeID;
+                                int type = oplist.Count > 0 ? oplist.FirstOrDefault().QuestionTypeID : 0;
                                 if (type != 0)
                                 {
                                     if (type == 4)
@@ -416,7 +416,7 @@ namespace PMSBL.Manager
 
                     if (oplist != null)
                     {
-                        int type = oplist.FirstOrDefault().QuestionTypeID;
+                        int type = oplist.Count > 0 ? oplist.FirstOrDefault().QuestionTypeID : 0;
                         if (type != 0)
                         {
                             if (type == 4)

@@ -127,7 +127,7 @@ namespace PMSBL.Manager
                                                     // decides how the value is written. A type of 0, or
                                                     // a type not listed below, leaves ConditionValue
                                                     // empty.
-                                                    int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (questiontypeid != 0)
                                                     {
                                                         // For choice questions the answer text is the value.
@@ -162,7 +162,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (lstOperator != null)
                                                 {
-                                                    int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (questiontypeid != 0)
                                                     {
                                                         if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -247,7 +247,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOperator != null)
                                         {
-                                            int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (questiontypeid != 0)
                                             {
                                                 if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -277,7 +277,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOperator != null)
                                         {
-                                            int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (questiontypeid != 0)
                                             {
                                                 if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -494,7 +494,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (lstOperator != null)
                                                 {
-                                                    int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (questiontypeid != 0)
                                                     {
                                                         if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -524,7 +524,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (lstOperator != null)
                                                 {
-                                                    int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                                    int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                                     if (questiontypeid != 0)
                                                     {
                                                         if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -608,7 +608,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOperator != null)
                                         {
-                                            int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (questiontypeid != 0)
                                             {
                                                 if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)
@@ -638,7 +638,7 @@ namespace PMSBL.Manager
                                     {
                                         if (lstOperator != null)
                                         {
-                                            int questiontypeid = lstOperator.FirstOrDefault().QuestionTypeID;
+                                            int questiontypeid = lstOperator.Count > 0 ? lstOperator.FirstOrDefault().QuestionTypeID : 0;
                                             if (questiontypeid != 0)
                                             {
                                                 if (questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceSingleResponse || questiontypeid == (int)PMSLIB.Enumerations.QuestionType.MultipleChoiceMultipleResponse)

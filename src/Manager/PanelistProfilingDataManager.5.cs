@@ -127,7 +127,7 @@ namespace PMSBL.Manager
                                                  // empty and the term ends in "A$".
                                                  if (opgetList != null)
                                                  {
-                                                     int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                                     int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                                      if (OpTypeId != 0)
                                                      {
                                                          if (OpTypeId == 2 || OpTypeId == 1)
@@ -153,7 +153,7 @@ namespace PMSBL.Manager
                                              {
                                                  if (opgetList != null)
                                                  {
-                                                     int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                                     int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                                      if (OpTypeId != 0)
                                                      {
                                                          if (OpTypeId == 2 || OpTypeId == 1)
@@ -222,7 +222,7 @@ namespace PMSBL.Manager
                                      {
                                          if (opgetList != null)
                                          {
-                                             int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                             int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                              if (OpTypeId != 0)
                                              {
                                                  if (OpTypeId == 2 || OpTypeId == 1)
@@ -248,7 +248,7 @@ namespace PMSBL.Manager
                                      {
                                          if (opgetList != null)
                                          {
-                                             int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                             int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                              if (OpTypeId != 0)
                                              {
                                                  if (OpTypeId == 2 || OpTypeId == 1)
@@ -427,7 +427,7 @@ namespace PMSBL.Manager
                                              {
                                                  if (opgetList != null)
                                                  {
-                                                     int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                                     int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                                      if (OpTypeId != 0)
                                                      {
                                                          if (OpTypeId == 2 || OpTypeId == 1)
@@ -453,7 +453,7 @@ namespace PMSBL.Manager
                                              {
                                                  if (opgetList != null)
                                                  {
-                                                     int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                                     int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                                      if (OpTypeId != 0)
                                                      {
                                                          if (OpTypeId == 2 || OpTypeId == 1)
@@ -517,7 +517,7 @@ namespace PMSBL.Manager
                                      {
                                          if (opgetList != null)
                                          {
-                                             int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                             int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                              if (OpTypeId != 0)
                                              {
                                                  if (OpTypeId == 2 || OpTypeId == 1)
@@ -543,7 +543,7 @@ namespace PMSBL.Manager
                                      {
                                          if (opgetList != null)
                                          {
-                                             int OpTypeId = opgetList.FirstOrDefault().QuestionTypeID;
+                                             int OpTypeId = opgetList.Count > 0 ? opgetList.FirstOrDefault().QuestionTypeID : 0;
                                              if (OpTypeId != 0)
                                              {
                                                  if (OpTypeId == 2 || OpTypeId == 1)

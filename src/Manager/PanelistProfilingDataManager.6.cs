@@ -142,7 +142,7 @@ namespace PMSBL.Manager
                                                     // The first operator returned decides how the answer
                                                     // is coded. Types 1–4 use the answer text, types 6–8
                                                     // use the answer id.
-                                                    var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                                    var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                                     if (QsTypeId != 0)
                                                     {
                                                         if (QsTypeId == 2 || QsTypeId == 1)
@@ -169,7 +169,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (ObjList != null)
                                                 {
-                                                    var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                                    var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                                     if (QsTypeId != 0)
                                                     {
                                                         if (QsTypeId == 2 || QsTypeId == 1)
@@ -241,7 +241,7 @@ namespace PMSBL.Manager
                                     {
                                         if (ObjList != null)
                                         {
-                                            var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                            var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                             if (QsTypeId != 0)
                                             {
                                                 if (QsTypeId == 2 || QsTypeId == 1)
@@ -268,7 +268,7 @@ namespace PMSBL.Manager
                                     {
                                         if (ObjList != null)
                                         {
-                                            var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                            var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                             if (QsTypeId != 0)
                                             {
                                                 if (QsTypeId == 2 || QsTypeId == 1)
@@ -458,7 +458,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (ObjList != null)
                                                 {
-                                                    var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                                    var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                                     if (QsTypeId != 0)
                                                     {
                                                         if (QsTypeId == 2 || QsTypeId == 1)
@@ -485,7 +485,7 @@ namespace PMSBL.Manager
                                             {
                                                 if (ObjList != null)
                                                 {
-                                                    var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                                    var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                                     if (QsTypeId != 0)
                                                     {
                                                         if (QsTypeId == 2 || QsTypeId == 1)
@@ -553,7 +553,7 @@ namespace PMSBL.Manager
                                     {
                                         if (ObjList != null)
                                         {
-                                            var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                            var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                             if (QsTypeId != 0)
                                             {
                                                 if (QsTypeId == 2 || QsTypeId == 1)
@@ -580,7 +580,7 @@ namespace PMSBL.Manager
                                     {
                                         if (ObjList != null)
                                         {
-                                            var QsTypeId = ObjList.FirstOrDefault().QuestionTypeID;
+                                            var QsTypeId = ObjList.Count > 0 ? ObjList.FirstOrDefault().QuestionTypeID : 0;
                                             if (QsTypeId != 0)
                                             {
                                                 if (QsTypeId == 2 || QsTypeId == 1)

@@ -84,7 +84,7 @@ namespace PMSBL.Manager
                                         // carry it as the choice id. Any other type leaves the
                                         // answer empty. The type is taken from the first operator
                                         // returned for the question.
-                                        switch (_Operator.FirstOrDefault().QuestionTypeID)
+                                        switch (_Operator.Count > 0 ? _Operator.FirstOrDefault().QuestionTypeID : 0)
                                         {
 
                                             case 2:
@@ -123,7 +123,7 @@ namespace PMSBL.Manager
                                     // Uses the same type mapping as the = and != branch.
                                     if (_Operator != null)
                                     {
-                                        switch (_Operator.FirstOrDefault().QuestionTypeID)
+                                        switch (_Operator.Count > 0 ? _Operator.FirstOrDefault().QuestionTypeID : 0)
                                         {
 
                                             case 2:
@@ -240,7 +240,7 @@ namespace PMSBL.Manager
 
                                     if (_Operator != null)
                                     {
-                                        switch (_Operator.FirstOrDefault().QuestionTypeID)
+                                        switch (_Operator.Count > 0 ? _Operator.FirstOrDefault().QuestionTypeID : 0)
                                         {
 
                                             case 2:
@@ -278,7 +278,7 @@ namespace PMSBL.Manager
                                 {
                                     if (_Operator != null)
                                     {
-                                        switch (_Operator.FirstOrDefault().QuestionTypeID)
+                                        switch (_Operator.Count > 0 ? _Operator.FirstOrDefault().QuestionTypeID : 0)
                                         {
 
                                             case 2:

@@ -219,7 +219,7 @@ namespace PMSBL.Manager
                                 // is matched. An element whose type is not listed here is not
                                 // added, so the output can be shorter than the stored element
                                 // list.
-                                switch (oList.FirstOrDefault().QuestionTypeID)
+                                switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                 {
                                     case (int)Enumerations.QuestionType.SmallText:
                                     case (int)Enumerations.QuestionType.LargeText:
@@ -256,7 +256,7 @@ namespace PMSBL.Manager
                         {
                             if (oList != null)
                             {
-                                switch (oList.FirstOrDefault().QuestionTypeID)
+                                switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                 {
                                     case (int)Enumerations.QuestionType.SmallText:
                                     case (int)Enumerations.QuestionType.LargeText:
@@ -366,7 +366,7 @@ namespace PMSBL.Manager
                         if (_resultList != null)
                         {
                             QuestionCategory quecat = _resultList.FirstOrDefault();
-                            _questioncategoryName = quecat.CategoryName;
+                            _questioncategoryName = quecat != null ? quecat.CategoryName : string.Empty;
                         }
                         output.QuestioncategoryText = _questioncategoryName;
                         // For internal fields, QuestionId is an internal field id. Operators are
@@ -398,7 +398,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                            int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                             // The resolved question type is copied onto the output
                                             // so later stages can read it.
                                             output.QuestionTypeID = QTypeid;
@@ -440,7 +440,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                            int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                             output.QuestionTypeID = QTypeid;
                                             switch (QTypeid)
                                             {
@@ -505,7 +505,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                    int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                     output.QuestionTypeID = QTypeid;
                                     switch (QTypeid)
                                     {
@@ -544,7 +544,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                    int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                     output.QuestionTypeID = QTypeid;
                                     switch (QTypeid)
                                     {
@@ -635,7 +635,7 @@ namespace PMSBL.Manager
                         if (_resultList != null)
                         {
                             QuestionCategory quecat = _resultList.FirstOrDefault();
-                            _questioncategoryName = quecat.CategoryName;
+                            _questioncategoryName = quecat != null ? quecat.CategoryName : string.Empty;
                         }
                         output.QuestioncategoryText = _questioncategoryName;
                         if (_questioncategoryName.Trim() == "Internal Fields")
@@ -662,7 +662,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                            int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                             output.QuestionTypeID = QTypeid;
                                             switch (QTypeid)
                                             {
@@ -702,7 +702,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                            int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                             output.QuestionTypeID = QTypeid;
                                             switch (QTypeid)
                                             {
@@ -791,7 +791,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                    int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                     output.QuestionTypeID = QTypeid;
                                     switch (QTypeid)
                                     {
@@ -830,7 +830,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    int QTypeid = oList.FirstOrDefault().QuestionTypeID;
+                                    int QTypeid = oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0;
                                     output.QuestionTypeID = QTypeid;
                                     switch (QTypeid)
                                     {
@@ -1054,7 +1054,7 @@ namespace PMSBL.Manager
                         if (_resultList != null)
                         {
                             QuestionCategory quecat = _resultList.FirstOrDefault();
-                            _questioncategoryName = quecat.CategoryName;
+                            _questioncategoryName = quecat != null ? quecat.CategoryName : string.Empty;
                         }
                         output.QuestioncategoryText = _questioncategoryName;
                         if (_questioncategoryName.Trim() == "Internal Fields")
@@ -1081,7 +1081,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            switch (oList.FirstOrDefault().QuestionTypeID)
+                                            switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                             {
                                                 case (int)Enumerations.QuestionType.SmallText:
                                                 case (int)Enumerations.QuestionType.LargeText:
@@ -1119,7 +1119,7 @@ namespace PMSBL.Manager
                                     {
                                         if (oList != null)
                                         {
-                                            switch (oList.FirstOrDefault().QuestionTypeID)
+                                            switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                             {
                                                 case (int)Enumerations.QuestionType.SmallText:
                                                 case (int)Enumerations.QuestionType.LargeText:
@@ -1179,7 +1179,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    switch (oList.FirstOrDefault().QuestionTypeID)
+                                    switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                     {
                                         case (int)Enumerations.QuestionType.SmallText:
                                         case (int)Enumerations.QuestionType.LargeText:
@@ -1216,7 +1216,7 @@ namespace PMSBL.Manager
                             {
                                 if (oList != null)
                                 {
-                                    switch (oList.FirstOrDefault().QuestionTypeID)
+                                    switch (oList.Count > 0 ? oList.FirstOrDefault().QuestionTypeID : 0)
                                     {
                                         case (int)Enumerations.QuestionType.SmallText:
                                         case (int)Enumerations.QuestionType.LargeText:

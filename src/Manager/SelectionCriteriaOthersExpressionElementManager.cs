@@ -257,7 +257,7 @@ namespace PMSBL.Manager
                                     // The question type comes from the first operator returned.
                                     // Only that type decides which answer value is sent to the
                                     // lookup.
-                                    int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                    int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                     switch (OperatorType)
                                     {
@@ -310,7 +310,7 @@ namespace PMSBL.Manager
                             {
                                 if (operatorList != null)
                                 {
-                                    int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                    int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                     switch (OperatorType)
                                     {
@@ -428,7 +428,7 @@ namespace PMSBL.Manager
                             if (questionCategory != null)
                             {
                                 QuestionCategory obj = questionCategory.FirstOrDefault();
-                                QuestionCategory = obj.CategoryName;
+                                QuestionCategory = obj != null ? obj.CategoryName : string.Empty;
                             }
 
                             queryOutput.QuestioncategoryText = QuestionCategory;
@@ -467,7 +467,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -525,7 +525,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -612,7 +612,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
@@ -665,7 +665,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
@@ -763,7 +763,7 @@ namespace PMSBL.Manager
                             if (questionCategory != null)
                             {
                                 QuestionCategory obj = questionCategory.FirstOrDefault();
-                                QuestionCategory = obj.CategoryName;
+                                QuestionCategory = obj != null ? obj.CategoryName : string.Empty;
                             }
 
                             queryOutput.QuestioncategoryText = QuestionCategory;
@@ -799,7 +799,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -857,7 +857,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -966,7 +966,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
@@ -1019,7 +1019,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
@@ -1265,7 +1265,7 @@ namespace PMSBL.Manager
                             if (questionCategory != null)
                             {
                                 QuestionCategory obj = questionCategory.FirstOrDefault();
-                                QuestionCategory = obj.CategoryName;
+                                QuestionCategory = obj != null ? obj.CategoryName : string.Empty;
                             }
 
                             queryOutput.QuestioncategoryText = QuestionCategory;
@@ -1301,7 +1301,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -1359,7 +1359,7 @@ namespace PMSBL.Manager
                                         {
                                             if (operatorList != null)
                                             {
-                                                int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                                int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                                 switch (OperatorType)
                                                 {
@@ -1444,7 +1444,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
@@ -1497,7 +1497,7 @@ namespace PMSBL.Manager
                                 {
                                     if (operatorList != null)
                                     {
-                                        int OperatorType = operatorList.FirstOrDefault().QuestionTypeID;
+                                        int OperatorType = operatorList.Count > 0 ? operatorList.FirstOrDefault().QuestionTypeID : 0;
 
                                         switch (OperatorType)
                                         {
