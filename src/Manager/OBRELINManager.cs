@@ -151,9 +151,11 @@ namespace PMSBL.Manager
                 }
             }
 
-            // The output parameter starts as null with InputOutput direction, so it has no
-            // declared type or size; a string output may therefore come back cut short.
+            // The output parameter starts as null with InputOutput direction and is declared as
+            // a string of maximum size, so a string output comes back whole.
             SqlParameter sqlParam = new SqlParameter(outputParam, null);
+            sqlParam.SqlDbType = SqlDbType.NVarChar;
+            sqlParam.Size = -1;
             sqlParam.Direction = ParameterDirection.InputOutput;
             cmd.Parameters.Add(sqlParam);
 
