@@ -1,11 +1,11 @@
 DELIMITER //
--- One procedure for the three parameter sets the code sends: (MarkeetID, FromMonth),
+-- One procedure for the three parameter sets the code sends: (MarketID, FromMonth),
 -- (MarketID, FromDate, ToDate) and none. FromMonth is 'yyyy-MM' (or a date in that month);
 -- an empty (or 0) market or month means all.
-CREATE PROCEDURE PanelistIncentivesToExcelGet(IN MarkeetID VARCHAR(20), IN FromMonth VARCHAR(20), IN MarketID VARCHAR(20),
+CREATE PROCEDURE PanelistIncentivesToExcelGet(IN FromMonth VARCHAR(20), IN MarketID VARCHAR(20),
     IN FromDate DATETIME, IN ToDate DATETIME)
 BEGIN
-    DECLARE v_market VARCHAR(20) DEFAULT NULLIF(NULLIF(IFNULL(MarketID, MarkeetID), ''), '0');
+    DECLARE v_market VARCHAR(20) DEFAULT NULLIF(NULLIF(MarketID, ''), '0');
     SET FromMonth = NULLIF(FromMonth, '');
     SELECT i.ID, i.PanelistId, p.FirstName, p.LastName, p.Email, p.MobileNo, p.MarketID, i.Points,
         c.ItemName, i.TransactionDate
@@ -20,7 +20,7 @@ BEGIN
 END //
 CREATE PROCEDURE PanelistIncentivesToExcelGet_Demo1()
 BEGIN
-    CALL PanelistIncentivesToExcelGet(NULL, NULL, NULL, NULL, NULL);
+    CALL PanelistIncentivesToExcelGet(NULL, NULL, NULL, NULL);
 END //
 CREATE PROCEDURE PanelistOfflineIncentivesToExcelGet(IN MarketID VARCHAR(20), IN FromMonth VARCHAR(20))
 BEGIN

@@ -36,9 +36,9 @@ namespace PMSBL.Manager
             {
 
                 List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
-                // This overload sends the market as @MarkeetID while the offline export sends
-                // @MarketID; the name must match the procedure's declared parameter exactly.
-                param.Add(new KeyValuePair<string, string>("@MarkeetID", marketId));
+                // This overload sends the market as @MarketID, as the offline export does;
+                // the name must match the procedure's declared parameter exactly.
+                param.Add(new KeyValuePair<string, string>("@MarketID", marketId));
                 param.Add(new KeyValuePair<string, string>("@FromMonth", fromMonth));
                 SqlHelper sqlHelper = new SqlHelper();
                 dt = sqlHelper.GetDataTable("dbo.PanelistIncentivesToExcelGet", param);
