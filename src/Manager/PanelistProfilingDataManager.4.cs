@@ -355,8 +355,8 @@ namespace PMSBL.Manager
                                     }
                                 }
 
-                                // This overwrites the category text set when the group opened.
-                                CategoryText = query.Questioncategory;
+                                // This sets the category text from the current entry.
+                                CategoryText = query.QuestioncategoryText.Trim();
                                 #endregion
                             }
                             else
