@@ -67,8 +67,8 @@ namespace PMSBL.Manager
                          // closed uses the operator of the row that opened it.
                          string Temp_Operator = outputList.FirstOrDefault().OperatorText;
                          // Temp_cat starts as the category display name. Further down it is
-                         // overwritten with the category id for rows that join the group, and with
-                         // the display name again when a new group opens. Whichever value it holds
+                         // set to the display name again for rows that join the group, and when a
+                         // new group opens. Whichever value it holds
                          // when the group closes is what gets passed to
                          // PanelistByCountCriteriaGet.
                          string Temp_cat = outputList.FirstOrDefault().QuestioncategoryText;
@@ -317,9 +317,9 @@ namespace PMSBL.Manager
                                      }
                                  }
 
-                                 // Overwrites the display name with the category id for any row
+                                 // Keeps the category display name for any row
                                  // that joins an existing group.
-                                 Temp_cat = BLExpression.Questioncategory;
+                                 Temp_cat = BLExpression.QuestioncategoryText.Trim();
                              }
                              else
                              {
@@ -391,7 +391,7 @@ namespace PMSBL.Manager
                                  QstPanelistID = new List<int>();
                                  firstQR = false;
                                  // The new group's operator, category and key are taken from the
-                                 // current row. Unlike the matching branch, Temp_cat is set to the
+                                 // current row. As in the matching branch, Temp_cat is set to the
                                  // display name here.
                                  Temp_Operator = BLExpression.OperatorText.Trim();
                                  Temp_cat = BLExpression.QuestioncategoryText.Trim();
