@@ -88,6 +88,14 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a }, resolve("AND"));
             Assert.Equal(new[] { a, b, c }, resolve("OR"));
             Assert.Equal(new[] { b }, resolve("NOT"));
+
+            // An exclusion group of two criteria on the hybrid, closed by the next question, is still resolved as the hybrid.
+            Func<QueryOutput> onHybrid = () => CriteriaRows.Output(hybrid, hybridCat, "Hybrid", "Not in list", "");
+            var items = new List<QueryOutput> { onHybrid(), onHybrid(), CriteriaRows.Output(text, cat, general, "=", "Yes") };
+            var m = new PanelistProfilingDataManager();
+            Assert.Equal(new[] { b }, m.BindExpressionTable(items)[0].PanelistIds);
+            Assert.Equal(new[] { b }, m.BindExpressionTable(items, 0, 0, 0)[0].PanelistIds);
+            Assert.Equal(new[] { b }, m.BindExpressionTable(items, 0)[0].PanelistIds);
         }
 
         [Fact]

@@ -76,8 +76,8 @@ namespace PMSBL.Manager
                         // it is emitted.
                         string nextop = outputList.FirstOrDefault().OperatorText;
 
-                        // This starts as the category text, but every item that joins a group
-                        // overwrites it with the category id. It is passed as the last argument of
+                        // This holds the category text, refreshed by every item that joins a group.
+                        // It is passed as the last argument of
                         // PanelistByCriteriaGet, so the value it holds at that moment matters.
                         string catext = outputList.FirstOrDefault().QuestioncategoryText;
 
@@ -340,8 +340,8 @@ namespace PMSBL.Manager
                                     }
                                 }
 
-                                // The category id overwrites the category text held in catext.
-                                catext = item.Questioncategory;
+                                // The item's category text refreshes the value held in catext.
+                                catext = item.QuestioncategoryText.Trim();
                             }
                             else
                             {
@@ -416,8 +416,7 @@ namespace PMSBL.Manager
                                 // The new group's key and operator come from the current item,
                                 // which is then processed below as the group's first condition.
                                 nextop = item.OperatorText.Trim();
-                                // Right after the reset this holds the category text again; the
-                                // next item with the same key replaces it with the id.
+                                // Right after the reset this holds the new group's category text.
                                 catext = item.QuestioncategoryText.Trim();
                                 QusID = item.QuestionId.ToString().Trim();
                                 CatID = item.Questioncategory.Trim();
