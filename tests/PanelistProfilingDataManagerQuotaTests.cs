@@ -210,13 +210,13 @@ namespace PMSBL.Tests
             Assert.Equal(2, nested.Count(new[] { 5, 6, 7, 8 }.Contains));
             Assert.Equal(5, nested.Count);
 
-            // Plain: the Count column and the answer as written (" M " matches no one, which throws).
+            // Plain: the Count column and the answer as written (" M " matches no one, so only F's four are drawn).
             t.Rows[0]["Answer"] = "M";
             var plain = m.GetPanelistforSingleQus(outputs, t, 10, pool());
             Assert.Equal(1, plain.Count(new[] { 1, 2, 3, 4 }.Contains));
             Assert.Equal(4, plain.Count(new[] { 5, 6, 7, 8 }.Contains));
             t.Rows[0]["Answer"] = " M ";
-            Assert.Throws<ArgumentNullException>(() => m.GetPanelistforSingleQus(outputs, t, 10, pool()));
+            Assert.Equal(new[] { 5, 6, 7, 8 }, m.GetPanelistforSingleQus(outputs, t, 10, pool()).OrderBy(id => id));
         }
 
         [Fact]

@@ -199,7 +199,7 @@ namespace PMSBL.Manager
 
                     //Find those panelists who have opted for a specific response to a specific question
                     // ... for e.g. panelists who have opted for 'Hi'(row[i]) as response to Question '1. Choose Any' (row.Table.Columns[i].ColumnName)
-                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe().Trim() == row[0].ToStringSafe().Trim()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault();
+                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe().Trim() == row[0].ToStringSafe().Trim()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault() ?? Enumerable.Empty<int>();
                     var vCommonIds = vPanelistIds.Intersect(vOverallPanelistIds);
 
                     int toBeFilled = row[identifier].ToIntSafe();
@@ -383,7 +383,7 @@ namespace PMSBL.Manager
 
                     //Find those panelists who have opted for a specific response to a specific question
                     // ... for e.g. panelists who have opted for 'Hi'(row[i]) as response to Question '1. Choose Any' (row.Table.Columns[i].ColumnName)
-                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe() == row[0].ToStringSafe()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault();
+                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe() == row[0].ToStringSafe()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault() ?? Enumerable.Empty<int>();
 
                     // In this variant, every row's matches are pooled into one candidate set.
                     // toBeFilled ends up as the last row's Count, which becomes the single target.
@@ -462,7 +462,7 @@ namespace PMSBL.Manager
                     ExpressionOutput outputexp = new ExpressionOutput();
                     //Find those panelists who have opted for a specific response to a specific question
                     // ... for e.g. panelists who have opted for 'Hi'(row[i]) as response to Question '1. Choose Any' (row.Table.Columns[i].ColumnName)
-                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe() == row[0].ToStringSafe()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault();
+                    var vPanelistIds = outputList.Where(qus => qus.AnswerText.ToStringSafe() == row[0].ToStringSafe()).Select(qus => qus.PanelistIds).ToList().FirstOrDefault() ?? Enumerable.Empty<int>();
                     var vCommonIds = vPanelistIds.Intersect(vOverallPanelistIds);
 
                     toBeFilled = row[identifier].ToIntSafe();
