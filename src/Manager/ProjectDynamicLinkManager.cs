@@ -81,12 +81,13 @@ namespace PMSBL.Manager
                 dtdb = dataHelper.GetDataTable(projectDynamicCmd);
 
             }
-            catch (SqlException)
+            catch (SqlException ex)
             {
+                ExceptionLogger.Log(ex);
             }
             catch (Exception ex)
             {
-                // SqlException is handled by the catch above without logging, so only non-SQL
+                // SqlException is handled and logged by the catch above, so only non-SQL
                 // failures are logged here.
                 ExceptionLogger.Log(ex);
             }
