@@ -158,6 +158,14 @@ namespace PMSBL.Tests
             Assert.Matches("^[A-Z0-9]{10,32}$", rows[0]["UniqueId"].ToString());
             Assert.Equal(rows[1]["UniqueId"], Station0(rows[1]));
 
+            // (d) a placeholder in other letters is replaced all the same, in a panelist's link and in the client link.
+            int d = NewSample(project), e = NewSample(project);
+            Assert.True(sm.PanelistSurveyPanelistSave(NewPanelists(1), project, d, 0, "unused", Station, null, false, false, false, new[] { "http://c.test/a?id=<#UniqueID#>" }));
+            Assert.True(sm.PanelistSurveyPanelistSave(NewPanelists(1), project, e, 0, "http://c.test/s?u=<#UNIQUEID#>", Station, null));
+            rows = Entries(d).Concat(Entries(e)).ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.All(rows, r => Assert.EndsWith("=" + r["UniqueId"], r["SurveyUrl"].ToString()));
+
             // No list: nothing is called; an empty one still runs.
             Assert.False(sm.PanelistSurveyPanelistSave(null, project, c, 0, "http://c.test/s", Station, null));
             Assert.True(sm.PanelistSurveyPanelistSave(new int[0], project, c, 0, "http://c.test/s", Station, null));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Data.SqlClient;
 using PMSDAL;
 using PMSBL.Entity;
@@ -697,6 +698,14 @@ namespace PMSBL.Manager
             return (int)(value % range);
         }
 
+        /// <summary>
+        /// Replaces every occurrence of placeholder in text with value, ignoring letter case.
+        /// </summary>
+        private static string ReplaceIgnoreCase(string text, string placeholder, string value)
+        {
+            return Regex.Replace(text, Regex.Escape(placeholder), m => value, RegexOptions.IgnoreCase);
+        }
+
         public string GenrateUniqueID(Random r1)
         {
             string id = string.Empty;
@@ -922,7 +931,7 @@ namespace PMSBL.Manager
                                 {
                                     _idorLinks = IdsOrLinks[t];
                                 }
-                                sUrl = _idorLinks.Replace(uniqueIdbyPtnr, uniqueId);
+                                sUrl = ReplaceIgnoreCase(_idorLinks, uniqueIdbyPtnr, uniqueId);
                             }
                             else if (IsIdsorLink && IdsOrLinks != null)
                             {
@@ -938,7 +947,7 @@ namespace PMSBL.Manager
                                 }
                                 else
                                 {
-                                    sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId);
+                                    sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId);
                                 }
                             }
                             else
@@ -953,7 +962,7 @@ namespace PMSBL.Manager
                                 }
                                 else
                                 {
-                                    sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId);
+                                    sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId);
                                 }
                             }
                             // The panel-station link always carries the encrypted form of the
@@ -1231,7 +1240,7 @@ namespace PMSBL.Manager
                             {
                                 _idorLinks = IdsOrLinks[dtCustomSample.Rows.IndexOf(r)];
                             }
-                            sUrl = _idorLinks.Replace(uniqueIdbyPtnr, uniqueId);
+                            sUrl = ReplaceIgnoreCase(_idorLinks, uniqueIdbyPtnr, uniqueId);
                         }
                         else if (IsIdsorLink && IdsOrLinks != null)
                         {
@@ -1242,7 +1251,7 @@ namespace PMSBL.Manager
                             }
                             else
                             {
-                                sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId);
+                                sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId);
                             }
                         }
                         else
@@ -1255,7 +1264,7 @@ namespace PMSBL.Manager
                             }
                             else
                             {
-                                sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId);
+                                sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId);
                             }
                         }
                         encryptedString = PMSLIB.EncryptedQueryString.Encrypt(uniqueId);
@@ -1420,7 +1429,7 @@ namespace PMSBL.Manager
                             {
                                 _idorLinks = IdsOrLinks[dtUniqueId.Rows.IndexOf(r)];
                             }
-                            sUrl = _idorLinks.Replace(uniqueIdbyPtnr, uniqueId);
+                            sUrl = ReplaceIgnoreCase(_idorLinks, uniqueIdbyPtnr, uniqueId);
                         }
                         else if (IsIdsorLink && IdsOrLinks != null)
                         {
@@ -1430,7 +1439,7 @@ namespace PMSBL.Manager
                             }
                             else
                             {
-                                sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId.ToStringSafe());
+                                sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId.ToStringSafe());
                             }
                         }
                         else
@@ -1442,7 +1451,7 @@ namespace PMSBL.Manager
                             }
                             else
                             {
-                                sUrl = ClntUrl.Replace("<#uniqueid#>", uniqueId.ToStringSafe());
+                                sUrl = ReplaceIgnoreCase(ClntUrl, "<#uniqueid#>", uniqueId.ToStringSafe());
                             }
                         }
                         encryptedString = PMSLIB.EncryptedQueryString.Encrypt(uniqueId);
