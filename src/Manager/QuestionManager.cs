@@ -382,7 +382,7 @@ namespace PMSBL.Manager
 
         /// <summary>
         /// Returns true when no panel member has used the choice, meaning it may be deleted. When
-        /// the query fails, count stays 0, so this also returns true.
+        /// the query fails, this returns false.
         /// </summary>
         public bool IsAnswerChoicePanelistAssociated(int questionID, int answerChoiceID)
         {
@@ -404,6 +404,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                return false;
             }
             // Any count of 0 or below, or no rows at all, means "not associated".
             return count <= 0;
@@ -435,8 +436,7 @@ namespace PMSBL.Manager
 
 
         /// <summary>
-        /// True means the question has no panel member answers. A failed query also gives true,
-        /// because count stays 0.
+        /// True means the question has no panel member answers. A failed query gives false.
         /// </summary>
         public bool IsQuestionPanelistAssociated(int questionID)
         {
@@ -458,6 +458,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                return false;
             }
             return count <= 0;
         }
@@ -624,7 +625,7 @@ namespace PMSBL.Manager
 
         /// <summary>
         /// True means no panel member answers for that parent choice within the group; a failed
-        /// query also gives true.
+        /// query gives false.
         /// </summary>
         public bool IsAnswerChoicePanelistAssociatedForGridType(int groupquestionID, int parentanswerChoiceID)
         {
@@ -646,6 +647,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                return false;
             }
             return count <= 0;
         }
@@ -673,6 +675,7 @@ namespace PMSBL.Manager
             catch (Exception ex)
             {
                 ExceptionLogger.Log(ex);
+                return false;
             }
             return count <= 0;
         }
