@@ -49,6 +49,7 @@ namespace PMSBL.Tests
             Assert.Equal("panelbuilding", all[1]);
             Assert.Equal("popupaprofiler", all[6]);
             Assert.Equal(7, all.Count);
+            Assert.Equal("single_response", Common.GetAll<PMSBL.Entity.QuestionTypeEnum>()[1]);
             Assert.Throws<ArgumentException>(() => Common.GetAll<int>());
         }
 

@@ -54,12 +54,14 @@ namespace PanelManagementSystem
             if (!enumeratedType.IsEnum)
                 throw new System.ArgumentException("Enumeration type is expected.");
             System.Collections.Generic.Dictionary<int, string> keyValuePairs = new System.Collections.Generic.Dictionary<int, string>();
-            // Key 0 is reserved for the placeholder, so an enum that defines a member equal to 0
-            // makes the later Add throw on a duplicate key.
+            // Key 0 is reserved for the placeholder, so an enum member equal to 0
+            // is not listed separately.
             keyValuePairs.Add(0, "----Select----");
             // Casting each value to int throws for enums whose underlying type is not int.
             foreach (int val in Enum.GetValues(enumeratedType))
             {
+                if (val == 0)
+                    continue;
                 string value = Enum.GetName(enumeratedType, val);
                 // Names are lowercased, e.g. NotDone becomes "notdone".
                 keyValuePairs.Add(val, value.ToString().ToLower());
