@@ -262,7 +262,7 @@ namespace PMSBL.Tests
             Assert.Equal("iPhone", row.Rows[0][1]);
         }
 
-        // Issue 25: each questionnaire row's question is stored and comes back with the campaign.
+        // Each questionnaire row's question is stored and comes back with the campaign.
         [Fact]
         public void SavePECampaignStoresEachRowsQuestionAndGetReadsItBack()
         {
@@ -276,7 +276,7 @@ namespace PMSBL.Tests
 
             int id = new CampaignManager().SavePECampaign(campaign);
 
-            // Issue 28: the campaign's budget, description, country, language and flags are stored and read back.
+            // The campaign's budget, description, country, language and flags are stored and read back.
             Campaign read = new CampaignManager().Get(id);
             Assert.Equal(new object[] { 250m, text, 4, 5, true, (byte)2, true },
                 new object[] { read.TotalBudget, read.CampaignDescription, read.CountryId, read.LanguageId, read.IsQualityFollowUp, read.StatusId, read.IsPopProfilerEnable });

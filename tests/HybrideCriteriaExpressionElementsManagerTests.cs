@@ -102,7 +102,7 @@ namespace PMSBL.Tests
             AppDomain.CurrentDomain.SetData("ids", result.SelectMany(r => r.PanelistIds).OrderBy(x => x).ToArray());
         }
 
-        // Issue 25: a dropdown (type 8) criterion is counted by its answer choice id.
+        // A dropdown (type 8) criterion is counted by its answer choice id.
         [Fact]
         public void ReportCountsADropdownCriterionByItsAnswerChoice()
         {

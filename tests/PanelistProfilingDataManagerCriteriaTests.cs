@@ -193,7 +193,7 @@ namespace PMSBL.Tests
             Assert.Equal("Z", m.Number2String(26, true));
         }
 
-        // Issue 25: a hybrid question whose expression negates an element after AND, or at its start.
+        // A hybrid question whose expression negates an element after AND, or at its start.
         [Fact]
         public void HybridExpressionTakesNotAfterAndAndAtTheStart()
         {
@@ -215,7 +215,7 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { c }, resolve("NOT {0} AND {1}"));
         }
 
-        // Issue 25: the coded criterion carries the answer the database's question type calls for.
+        // The coded criterion carries the answer the database's question type calls for.
         [Fact]
         public void ExpressionTablesCodeTheAnswerByTheQuestionsType()
         {

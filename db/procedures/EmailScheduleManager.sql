@@ -1,4 +1,4 @@
--- Procedures of EmailScheduleManager (issue 18). An e-mail row (Emails) has its sender type in
+-- Procedures of EmailScheduleManager. An e-mail row (Emails) has its sender type in
 -- EmailType; EmailSchedule rows (EmailRowId -> Emails.ID) say when its batches go out; its
 -- recipients with their mail-merge data are EmailRecipient rows.
 DELIMITER //

@@ -1,4 +1,4 @@
--- Procedures of EmailTemplateManager (issue 18). Templates live in EmailTemplate; Category and
+-- Procedures of EmailTemplateManager. Templates live in EmailTemplate; Category and
 -- Market are the filters the code sends, CampaignId links a template to a campaign.
 DELIMITER //
 CREATE PROCEDURE EmailTemplateGet(IN ID INT, IN Category VARCHAR(100), IN Market INT, IN TemplateName VARCHAR(200))

@@ -1,4 +1,4 @@
--- Procedures called by src/Manager/ProjectDynamicLinkManager.cs (issue 15). The link batch arrives as a JSON array of rows.
+-- Procedures called by src/Manager/ProjectDynamicLinkManager.cs. The link batch arrives as a JSON array of rows.
 DELIMITER //
 
 CREATE PROCEDURE ProjectDynamicLinkSave(IN ProjectDynamicLinkTbl LONGTEXT)

@@ -1,4 +1,4 @@
--- Procedures called by src/Manager/ProjectManager.cs (issue 14).
+-- Procedures called by src/Manager/ProjectManager.cs.
 -- Panelist survey status codes used here: 1 complete, 2 terminate, 3 quota full, 4 quality fail, 5 duplicate.
 DELIMITER //
 

@@ -1,5 +1,5 @@
--- Generic ProjectSample procedures that ProjectManager's base Get/Save call for the project's samples (issue 14),
--- and the project pick list it shares with ProjectSampleManager; then the rest of ProjectSampleManager (issue 15).
+-- Generic ProjectSample procedures that ProjectManager's base Get/Save call for the project's samples,
+-- and the project pick list it shares with ProjectSampleManager; then the rest of ProjectSampleManager.
 -- A survey entry (PanelistSurvey row) without an outcome has PanelistSurveyStatus 0; table-valued parameters
 -- arrive as JSON arrays of row objects.
 DELIMITER //
