@@ -117,9 +117,8 @@ namespace PMSBL.Manager
                 ExceptionLogger.Log(Ex);
             }
             // This call runs outside the try block, so an error here reaches the caller.
-            var x = Convert.ToInt16(_helper.ExecuteScalar(sqlCmd));
-            Flag = x;
-            return x;
+            Flag = Convert.ToInt16(_helper.ExecuteScalar(sqlCmd));
+            return Flag;
         }
 
 
