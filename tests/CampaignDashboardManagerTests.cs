@@ -53,6 +53,7 @@ namespace PMSBL.Tests
             Assert.Equal(0, new CampaignDashboardManager().Get(-1, null, null).CampaignId);
             int big = Convert.ToInt32(Db.Scalar("INSERT INTO Campaign (ID) SELECT IFNULL(MAX(ID), 0) + 40000 FROM Campaign; SELECT MAX(ID) FROM Campaign"));
             Assert.Equal(big, new CampaignDashboardManager().Get(big, null, null).CampaignId);
+            Db.Query("DELETE FROM Campaign WHERE ID = @p0; ALTER TABLE Campaign AUTO_INCREMENT = 1", big);
         }
     }
 }
