@@ -206,8 +206,8 @@ namespace PMSBL.Tests
             Assert.Equal("!= ''", m.GetQuestionType(date, 1, "Profile", "Is filled", "x"));
             Assert.Equal("= ''", m.GetQuestionType(date, 1, "Profile", "Is not filled", "x"));
 
-            Assert.Equal("Between 1-5", m.GetQuestionType(number, 1, "Profile", "in list", "1-5"));
-            Assert.Equal("Not Between 1-5", m.GetQuestionType(number, 1, "Profile", "not in list", "1-5"));
+            Assert.Equal("Between 1 AND 5", m.GetQuestionType(number, 1, "Profile", "in list", "1-5"));
+            Assert.Equal("Not Between 1 AND 5", m.GetQuestionType(number, 1, "Profile", "not in list", "1-5"));
             Assert.Equal("> cast('5' as int)", m.GetQuestionType(number, 1, "Profile", ">", "5"));
             Assert.Equal("= cast('5' as int)", m.GetQuestionType(number, 1, "Profile", "in list", "5"));
             Assert.Equal(" not in ( 3)", m.GetQuestionType(child, 5, "Child", "not in list", "3"));
@@ -217,6 +217,7 @@ namespace PMSBL.Tests
             Assert.Equal(" not in ( 1,2)", m.GetQuestionType(multi, 1, "Profile", "Not in list", "1,2"));
             Assert.Equal("Like  '%x%'", m.GetQuestionType(multi, 1, "Profile", "Contains", "x"));
             Assert.Equal("Not Like  '%x%'", m.GetQuestionType(multi, 1, "Profile", "Doesn't contains", "x"));
+            Assert.Equal("Like  '%O''Neil%'", m.GetQuestionType(multi, 1, "Profile", "Contains", "O'Neil"));
 
             Assert.Equal("= 'a'", m.GetQuestionType(other, 1, "Profile", "Contains all of", "a"));
             Assert.Equal("!= 'O''Neil'", m.GetQuestionType(other, 1, "Profile", "Not in list", "O'Neil"));
@@ -237,6 +238,8 @@ namespace PMSBL.Tests
 
             Assert.Equal("= convert(date,'31/12/2020',103)", m.GetQuestionType(q, 1, "Profile", "=", "31/12/2020", new List<Operator> { new Operator { QuestionTypeID = 4 } }));
             Assert.Equal(" in ( 4)", m.GetQuestionType(q, 1, "Profile", "Contains all of", "4", new List<Operator> { new Operator { QuestionTypeID = 8 } }));
+            Assert.Equal("= 'O''Neil'", m.GetQuestionType(q, 1, "Profile", "In list", "O'Neil", new List<Operator> { new Operator { QuestionTypeID = 8 } }));
+            Assert.Equal("Between 1 AND 5", m.GetQuestionType(q, 1, "Profile", "between", "1-5", new List<Operator> { new Operator { QuestionTypeID = 3 } }));
             Assert.Equal("= 'x'", m.GetQuestionType(q, 1, "Profile", "=", "x", new List<Operator> { new Operator { QuestionTypeID = 2 } }));
             Assert.Contains("AnswerText--31/12/2020", File.ReadAllText(Path.Combine(folder, "qblogans.txt")));
         }

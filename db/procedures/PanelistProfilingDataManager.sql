@@ -97,7 +97,7 @@ BEGIN
 END //
 
 -- The criteria searches run the comparison fragment the C# code builds (GetQuestionType), e.g. "= 'Yes'",
--- "> cast('5' as int)", "Between 18-30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
+-- "> cast('5' as int)", "Between 18 AND 30", "< convert(date,'31/12/2020',103)", " in ( 4,7)".
 -- CriteriaPanelistSql turns its T-SQL forms into MariaDB's and gives the SELECT of the matching PanelistId rows, with
 -- one placeholder for the question id: of the profile answers to the question, or, for the internal-fields category
 -- (4), of the Panelist column that the InternalFields row names (ColumnName, else FieldName). A date answer is read
@@ -110,8 +110,7 @@ BEGIN
     DECLARE vDate BOOLEAN;
     DECLARE vField VARCHAR(100) DEFAULT CriteriaField(QuesionId, Category);
     SET vCond = REGEXP_REPLACE(vCond, '(?i)convert\\(\\s*date\\s*,\\s*(\'[^\']*\')\\s*,\\s*103\\s*\\)', 'STR_TO_DATE(\\1,\'%d/%m/%Y\')');
-    SET vCond = REGEXP_REPLACE(vCond, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)');
-    SET vCond = TRIM(REGEXP_REPLACE(vCond, '(?i)between\\s+(-?[0-9.]+)\\s*-\\s*(-?[0-9.]+)', 'BETWEEN \\1 AND \\2'));
+    SET vCond = TRIM(REGEXP_REPLACE(vCond, '(?i)\\s+as\\s+int\\s*\\)', ' AS SIGNED)'));
     SET vDate = vCond LIKE '%STR_TO_DATE(%';
     IF vCond = '' THEN
         RETURN 'SELECT NULL AS PanelistId FROM DUAL WHERE ? IS NULL AND FALSE';

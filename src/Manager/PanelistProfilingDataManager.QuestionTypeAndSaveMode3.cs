@@ -190,19 +190,19 @@ namespace PMSBL.Manager
                             Ans = "= ''";
                         else if (opr.ToLower() == "in list".ToLower())
                         {
-                            Ans = "Between " + Ans;
+                            Ans = "Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower().Equals("not in list".ToLower()))
                         {
-                            Ans = "Not Between " + Ans;
+                            Ans = "Not Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower() == "between")
                         {
-                            Ans = "Between " + Ans;
+                            Ans = "Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower() == "not between")
                         {
-                            Ans = "Not Between " + Ans;
+                            Ans = "Not Between " + Ans.Replace("-", " AND ");
                         }
                         else
                         {
@@ -239,6 +239,7 @@ namespace PMSBL.Manager
                 }
                 else if (QType == "multi")
                 {
+                    Ans = Ans.Replace("'", "''");
                     if (opr == "=" || opr == "!=")
                         Ans = opr + " '" + Ans + "'";
                     else if (opr.ToLower() == "Is filled".ToLower())
@@ -488,19 +489,19 @@ namespace PMSBL.Manager
                             Ans = "= ''";
                         else if (opr.ToLower() == "in list".ToLower())
                         {
-                            Ans = "Between " + Ans;
+                            Ans = "Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower().Equals("not in list".ToLower()))
                         {
-                            Ans = "Not Between " + Ans;
+                            Ans = "Not Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower() == "between")
                         {
-                            Ans = "Between " + Ans;
+                            Ans = "Between " + Ans.Replace("-", " AND ");
                         }
                         else if (opr.ToLower() == "not between")
                         {
-                            Ans = "Not Between " + Ans;
+                            Ans = "Not Between " + Ans.Replace("-", " AND ");
                         }
                         else
                         {
@@ -537,6 +538,7 @@ namespace PMSBL.Manager
                 }
                 else if (QType == "multi")
                 {
+                    Ans = Ans.Replace("'", "''");
                     if (opr == "=" || opr == "!=")
                         Ans = opr + " '" + Ans + "'";
                     else if (opr.ToLower() == "Is filled".ToLower())
