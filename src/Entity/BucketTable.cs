@@ -1,8 +1,9 @@
 namespace PMSBL.Entity
 {
     /// <summary>
-    /// Bucket row shape without the child list or flags of Buckets; not marked Serializable.
+    /// Bucket row shape without the child list or flags of Buckets.
     /// </summary>
+    [System.Serializable]
     public class BucketTable : BaseEntity
     {
         #region PrivateVariable

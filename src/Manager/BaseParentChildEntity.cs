@@ -226,8 +226,8 @@ namespace PMSBL.Manager
         }
 
         /// <summary>
-        /// The count reuses the Get procedure, not a separate count procedure. It is the first
-        /// column of the first row, converted with ToIntSafe.
+        /// The count reuses the Get procedure, not a separate count procedure. It is the number
+        /// of rows that procedure returns.
         /// </summary>
         public virtual int GetCount(KeyValuePair<string, object> filter, string tableName)
         {
@@ -259,7 +259,7 @@ namespace PMSBL.Manager
                 SqlHelper sqlHelper = new SqlHelper();
                 // Any failure is logged and yields 0, so a count of 0 does not prove that there
                 // are no rows.
-                count = sqlHelper.ExecuteScalar(command).ToIntSafe();
+                count = sqlHelper.GetDataTable(command).Rows.Count;
             }
             catch (Exception ex)
             {
