@@ -41,6 +41,7 @@ namespace PMSBL.Tests
             Assert.False(string.IsNullOrEmpty(unique));
             Assert.Equal(id, Convert.ToInt32(bm.getRfpDetails(unique).Rows[0]["BidID"]));
             Assert.Contains(bm.ChkBidAccess(5), b => b.BidID == id && b.OppurtunityName == name);
+            Assert.DoesNotContain(bm.ChkBidAccess(6), b => b.BidID == id);
 
             // Saving again with the bid id updates the same bid; a flag left off leaves its part alone.
             var bid = NewBid(name + "2");

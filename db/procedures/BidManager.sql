@@ -117,11 +117,14 @@ BEGIN
     SELECT r.* FROM BidRolesAndResponsibilities r WHERE r.BidID = Bidid;
 END //
 
-CREATE PROCEDURE spChkUsrAccessToBid()
+-- The active bids the user created or whose AllowAccessTo list holds the user's e-mail address.
+CREATE PROCEDURE spChkUsrAccessToBid(IN UserID INT)
 BEGIN
     SELECT b.BidID, b.AccountEntityID, b.BidExecutiveID, b.OppurtunityName, b.MethodologyID, b.TypeOfStudyID, b.BidStatusID,
         b.AllowAccessTo, b.ClientName, b.CreatedBy, b.CreatedDate, b.IsActive
-    FROM Bid b WHERE COALESCE(b.IsActive, 1) <> 0 ORDER BY b.BidID;
+    FROM Bid b WHERE COALESCE(b.IsActive, 1) <> 0 AND (b.CreatedBy = UserID OR EXISTS (SELECT 1 FROM User u
+        WHERE u.ID = UserID AND FIND_IN_SET(u.Email, REPLACE(COALESCE(b.AllowAccessTo, ''), ' ', '')) > 0))
+    ORDER BY b.BidID;
 END //
 
 CREATE PROCEDURE spSaveBidBasicDetails_test(IN Bidtable LONGTEXT, IN BidAudience LONGTEXT, IN BidFlag BOOLEAN, IN BidAudienceFlag BOOLEAN,

@@ -146,10 +146,9 @@ namespace PMSBL.Manager
 
             try
             {
-                // No UserID parameter is passed, so the result depends only on the procedure and
-                // not on the argument.
                 SqlCommand cmd = new SqlCommand("spChkUsrAccessToBid");
                 cmd.CommandType = CommandType.StoredProcedure;
+                cmd.Parameters.AddWithValue("@UserID", UserID);
 
                 SqlHelper dal = new SqlHelper();
 
@@ -921,8 +920,8 @@ namespace PMSBL.Manager
             }
             catch (Exception ex)
             {
+                return false;
             }
-            // Always returns true; any database error is swallowed above.
             return true;
         }
 
@@ -1087,8 +1086,8 @@ namespace PMSBL.Manager
             }
             catch (Exception ex)
             {
+                return false;
             }
-            // Always returns true, even if the status update failed.
             return true;
         }
 
@@ -1100,8 +1099,7 @@ namespace PMSBL.Manager
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.AddWithValue("@BidId", obj.BidId);
                 // Enum.Parse throws when the status text is not a BidFollowUpStatus name or
-                // number; the empty catch below swallows that, so the row is left unchanged and
-                // true is still returned.
+                // number; the row is then left unchanged and false is returned.
                 cmd.Parameters.AddWithValue("@FollowupStatus", (int)Enum.Parse(typeof(BidFollowUpStatus), obj.Status.ToStringSafe()));
                 cmd.Parameters.AddWithValue("@Remarks", obj.Remarks);
                 SqlHelper qry = new SqlHelper();
@@ -1109,6 +1107,7 @@ namespace PMSBL.Manager
             }
             catch (Exception ex)
             {
+                return false;
             }
             return true;
         }
