@@ -29,6 +29,15 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { a, b }, Resolve(hybrid, project, "IsReminderPanelistFilter", "TRUE"));
             Assert.Equal(new[] { b, e }, Resolve(hybrid, project, "SendOutReminder", sendOut.ToString()));
             Assert.Equal(new[] { a, b, e }, Resolve(hybrid, project, "IsReminderPanelistFilter", "false"));
+
+            // A numeric criterion with an operator other than = or != compares its answer in the reminder and send-out lookups too.
+            int number = CriteriaRows.Question(3, cat), old = CriteriaRows.Panelist(number, "40"), young = CriteriaRows.Panelist(number, "20");
+            Db.Query("INSERT INTO PanelistSurvey (PanelistId, ProjectId, SampleId) VALUES (@p0, @p1, 0), (@p2, @p1, 0)", old, project, young);
+            Db.Query("INSERT INTO PanelistCampaign (PanelistId, SendOutPEId) VALUES (@p0, @p1), (@p2, @p1)", old, sendOut, young);
+            int over = Db.Insert("INSERT INTO HybrideQuestion (QuestionText) VALUES (@p0)", Db.Unique("H"));
+            new HybrideCriteriaExpressionElementsManager().HybrideCriteriaExpressionElementsSave(new List<QueryOutput> { CriteriaRows.Output(number, cat, general, ">", "30") }, over);
+            Assert.Equal(new[] { old }, Resolve(over, project, "IsReminderPanelistFilter", "TRUE"));
+            Assert.Equal(new[] { old }, Resolve(over, project, "SendOutReminder", sendOut.ToString()));
         }
 
         [Fact]

@@ -565,12 +565,12 @@ namespace PMSBL.Manager
                                             {
                                                 if (HttpContext.Current.Session["IsReminderPanelistFilter"] != null && (HttpContext.Current.Session["IsReminderPanelistFilter"].ToStringSafe().ToLower() == "true" || HttpContext.Current.Session["ProjectQuotaType"].ToStringSafe().ToLower() == "true"))
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.ReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, lstOperator, projectId, isAProjectLevelReminder) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else if (HttpContext.Current.Session["SendOutReminder"] != null)
                                                 {
-                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), "", item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
+                                                    objTemp.PanelistIds = objPanManager.SendOutReminderPanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId, HttpContext.Current.Session["SendOutReminder"].ToIntSafe(), lstOperator) ?? objTemp.PanelistIds;
                                                     lstTemp.Add(objTemp);
                                                 }
                                                 else
@@ -731,7 +731,7 @@ namespace PMSBL.Manager
                                                             }
                                                             else
                                                             {
-                                                                objTemp.PanelistIds = objPanManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), "", sampleId, campaignID, emailCommuniqueId) ?? objTemp.PanelistIds;
+                                                                objTemp.PanelistIds = objPanManager.PanelistByCriteriaGet(Convert.ToInt32(item.QuestionId), item.AnswerText, item.OperatorText, item.Category.ToString(), strCategory, sampleId, campaignID, emailCommuniqueId) ?? objTemp.PanelistIds;
                                                                 lstTemp.Add(objTemp);
                                                             }
                                                         }
