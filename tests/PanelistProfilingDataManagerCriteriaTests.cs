@@ -86,6 +86,7 @@ namespace PMSBL.Tests
                 return new PanelistProfilingDataManager().PanelistByCriteriaGet(hybrid, "", "=", hybridCat.ToString(), "Hybrid", 0, 0, 0).OrderBy(x => x).ToList();
             };
             Assert.Equal(new[] { a }, resolve("AND"));
+            Assert.Equal(new[] { a }, new PanelistProfilingDataManager().PanelistByCriteriaGetInternalFields(hybrid, "", "=", hybridCat.ToString(), "Hybrid", 0, 0).Select(r => (int)r["PanelistId"]));
             Assert.Equal(new[] { a, b, c }, resolve("OR"));
             Assert.Equal(new[] { b }, resolve("NOT"));
 

@@ -538,11 +538,14 @@ namespace PMSBL.Manager
                     List<QueryOutput> lstoutput = expressionManager.HybrideCriteriaExpressionElementsGet(Qlist, SampleId, default(int), default(int));
                     if (lstoutput != null)
                     {
-                        // The IDs from the expression are computed here but never assigned to
-                        // rows. For Hybrid or internal-field categories this method therefore
-                        // always returns an empty list.
+                        // The IDs from the expression are handed back as rows with one PanelistId column.
                         var listdt = BindExpressionTable(lstoutput, SampleId, default(int), default(int));
                         int[] respondentIds = ValidateFinalExpression(expression, listdt);
+                        DataTable ids = new DataTable();
+                        ids.Columns.Add("PanelistId", typeof(int));
+                        foreach (int id in listdt.Count == 1 ? listdt[0].PanelistIds : this.GetListRepondent(respondentIds))
+                            ids.Rows.Add(id);
+                        rows = ids.AsEnumerable().ToList();
                     }
                 }
                 else
