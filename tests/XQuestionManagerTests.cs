@@ -83,6 +83,14 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { sub }, question.SubQuestions.Select(q => q.ID));
             Assert.Contains("<td align='center'>Col</td>", question.GridTypeQuestionView);
             Assert.Equal(question.GridTypeQuestionView, new XQuestionManager().Get(null, null, false, group, false, 0, 6).GridTypeQuestionView);
+
+            // The sub-questions come in the language asked for.
+            Db.Query("INSERT INTO QuestionTranslation (QuestionId, QuestionText, LanguageId) VALUES (@p0, 'sub9', 9)", sub);
+            Assert.Equal("sub9", new XQuestionManager().Get(null, null, false, group, false, 0, 9).SubQuestions.Single().QuestionText);
+            Assert.Equal("sub9", new XQuestionManager().Get(null, null, false, group, false, 0, 9, null, null, null, null).SubQuestions.Single().QuestionText);
+            int prescreener = Db.Insert("INSERT INTO PreScreener (PrescreenerXML) VALUES (@p0)",
+                "<XCampiagn><pages><XPage><questions><XQuestion><ID>" + group + "</ID></XQuestion></questions></XPage></pages></XCampiagn>");
+            Assert.Equal("sub9", new XQuestionManager().QuestionGetByPrescreen(prescreener, 9).Single().SubQuestions.Single().QuestionText);
         }
 
         [Fact]

@@ -316,7 +316,7 @@ namespace PMSBL.Manager
                     {
                         QuestionManager objQuestionManager = new QuestionManager();
 
-                        question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, 6);
+                        question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, LanguageId != 0 ? LanguageId : 6);
 
                         question.GridTypeQuestionView = CreateGridTypeQuestionView(question);
                     }
@@ -400,7 +400,7 @@ namespace PMSBL.Manager
                     {
                         QuestionManager objQuestionManager = new QuestionManager();
 
-                        question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, 6);
+                        question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, LanguageId != 0 ? LanguageId : 6);
 
                         question.GridTypeQuestionView = CreateGridTypeQuestionView(question);
                     }
@@ -528,7 +528,7 @@ namespace PMSBL.Manager
                                 {
                                     QuestionManager objQuestionManager = new QuestionManager();
 
-                                    question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, 6);
+                                    question.SubQuestions = objQuestionManager.QuestionGridSubQuestionGet(question.ID, LanguageId);
 
                                     question.GridTypeQuestionView = CreateGridTypeQuestionView(question);
                                 }
