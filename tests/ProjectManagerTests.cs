@@ -410,5 +410,16 @@ namespace PMSBL.Tests
             Assert.Equal(420, pm.API_Ratecardget(30, 15, speciality));
             Assert.Equal(0, pm.API_Ratecardget(31, 15, speciality));
         }
+
+        // The capture needs SQL Server (README); on MariaDB it fails, and the connection it opened is given back all the same.
+        [Fact]
+        public void CaptureReleasesTheConnectionItOpens()
+        {
+            Func<long> sessions = () => Convert.ToInt64(Db.Scalar("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = DATABASE()"));
+            long before = sessions();
+            for (int i = 0; i < 3; i++)
+                new ProjectManager().capturepaneliststatusfeaturesdetails(new PanelistSurvey(), "1", "2", "s");
+            Assert.True(sessions() <= before);
+        }
     }
 }

@@ -1257,9 +1257,9 @@ namespace PMSBL.Manager
         {
             
             List<string> ProjectStatusDetails = new List<string>();
+            SqlHelper sqlHelper = new SqlHelper();
             try
             {
-                SqlHelper sqlHelper = new SqlHelper();
                 SqlConnection conn = sqlHelper.OpenConnection();
 
                 SqlCommand cmd = new SqlCommand("usp_panelistsurveydatacapture", conn);
@@ -1285,6 +1285,10 @@ namespace PMSBL.Manager
             {
                 ExceptionLogger.Log(ex);
 
+            }
+            finally
+            {
+                sqlHelper.CloseConnection();
             }
         }
         /// <summary>
