@@ -35,6 +35,24 @@ namespace PMSBL.Tests
             Assert.Equal(new[] { b }, resolved[1].PanelistIds);
         }
 
+        // A zip code dropdown with "in list" keeps the listed codes, not a choice id, and is matched on them.
+        [Fact]
+        public void AZipCodeListIsMatchedOnItsCodes()
+        {
+            int sample = 800000 + CriteriaRows.Category();
+            var criteria = new SelectionCriteriaManager().SelectionCriteriaSave(new SelectionCriteria { SampleId = sample, CombinedFinalExpression = "x" });
+            int zip = CriteriaRows.Question(8, 1);
+            int a = CriteriaRows.Panelist(zip, "75001"), b = CriteriaRows.Panelist(zip, "13001");
+            Db.Query("UPDATE Panelist SET MarketId = @p0 WHERE ID IN (@p1, @p2)", sample, a, b);
+            var codes = CriteriaRows.Output(zip, 1, "Geography", "in list", "75001", 16);
+            codes.QuestionTypeID = 8;
+            var m = new SelectionCriteriaExpressionElementManager();
+            Assert.True(m.SelectionCriteriaExpressionElementSave(new List<QueryOutput> { codes }, criteria.ID));
+            var list = new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("SampleId", sample) };
+            Assert.Equal(new[] { a }, m.SelectionCriteriaExpressionElementGet(list, sample).Single().PanelistIds);
+            Assert.Equal(new[] { a }, m.RoutingSelectionCriteriaExpressionElementGet(list, sample).Single().PanelistIds);
+        }
+
         [Fact]
         public void RoutingResolvesASamplesElementsWithinTheMarket()
         {

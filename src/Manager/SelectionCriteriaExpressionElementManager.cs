@@ -572,7 +572,7 @@ namespace PMSBL.Manager
                                         case (int)Enumerations.QuestionType.CheckBox:
                                         case (int)Enumerations.QuestionType.Datalist:
                                             List<Int32> PanelistIds_Checkbox
-                                                = panelistProfilingManager.PanelistByCriteriaGet(Convert.ToInt32(_element.QuestionId), _element.AnswerChoiceId.ToString(), _element.OperatorText, _element.Category.ToString(), _questioncategoryName, SampleId);
+                                                = panelistProfilingManager.PanelistByCriteriaGet(Convert.ToInt32(_element.QuestionId), ((QTypeid == (int)Enumerations.QuestionType.Dropdown || QTypeid == (int)Enumerations.QuestionType.Datalist) && (_element.OperatorText.ToLower() == "in list" || _element.OperatorText.ToLower() == "not in list") && _element.Category == (int)Enumerations.QuestionCategory.ZipCode ? _element.AnswerText : _element.AnswerChoiceId.ToString()), _element.OperatorText, _element.Category.ToString(), _questioncategoryName, SampleId);
                                             if (PanelistIds_Checkbox != null) output.PanelistIds = PanelistIds_Checkbox;
                                             outputlist.Add(output);
                                             break;
@@ -1242,7 +1242,7 @@ namespace PMSBL.Manager
                                         case (int)Enumerations.QuestionType.CheckBox:
                                         case (int)Enumerations.QuestionType.Datalist:
                                             List<Int32> PanelistIds_Checkbox
-                                                = panelistProfilingManager.PanelistByCountCriteriaGet(Convert.ToInt32(_element.QuestionId), _element.AnswerChoiceId.ToString(), _element.OperatorText, _element.Category.ToString(), _questioncategoryName, marketId);
+                                                = panelistProfilingManager.PanelistByCountCriteriaGet(Convert.ToInt32(_element.QuestionId), ((oList.FirstOrDefault().QuestionTypeID == (int)Enumerations.QuestionType.Dropdown || oList.FirstOrDefault().QuestionTypeID == (int)Enumerations.QuestionType.Datalist) && (_element.OperatorText.ToLower() == "in list" || _element.OperatorText.ToLower() == "not in list") && _element.Category == (int)Enumerations.QuestionCategory.ZipCode ? _element.AnswerText : _element.AnswerChoiceId.ToString()), _element.OperatorText, _element.Category.ToString(), _questioncategoryName, marketId);
                                             if (PanelistIds_Checkbox != null) output.PanelistIds = PanelistIds_Checkbox;
                                             outputlist.Add(output);
                                             break;
