@@ -270,7 +270,7 @@ namespace PMSBL.Manager
         }
 
         /// <summary>
-        /// Errors are logged and not rethrown, so the caller cannot see a failed update.
+        /// Errors are logged and rethrown, so the caller sees a failed update.
         /// </summary>
         public void UpdateCampaignTheme(PMSBL.Entity.CampaignTheme CampaignTh)
         {
@@ -295,6 +295,7 @@ namespace PMSBL.Manager
             catch (Exception exp)
             {
                 ExceptionLogger.Log(exp);
+                throw;
             }
         }
 
